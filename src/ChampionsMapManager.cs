@@ -1,0 +1,290 @@
+using UnityEngine;
+using System.Collections;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+public class ChampionsMapManager : Photon.MonoBehaviour {
+
+	public static ChampionsMapManager instance;
+
+
+	public ObscuredFloat teamHp_A=100;
+	public ObscuredFloat teamHp_B=100;
+
+	public UISprite hp_My;
+	public UISprite hp_En;
+
+	
+	private ObscuredFloat maxHp=500;
+	
+	public bool isATeam=false;
+	private bool isHpMemory=false;
+	
+	public GameObject statue_Meat;
+	public GameObject statue_Grass;
+	private ObscuredFloat tempHp=0;
+	private ObscuredBool isStart=false;
+	private ObscuredFloat startTime=30;
+
+	public bool isGameEnd=false;
+
+	private MapInfo mapInfo;
+	
+	private bool isStartOk=false;
+
+	public GameObject[] walls;
+
+	void Awake()
+	{
+		instance=this;
+	}
+	
+	void OnDestroy ()
+	{
+		instance=null;
+	}
+	
+	void Update()
+	{
+				if (isStart == false)
+				{
+							if(PhotonNetwork.isMasterClient==true)
+							{
+									startTime-=Time.deltaTime;
+									if(startTime<=0)
+									{
+										
+										isStart=true;
+									}
+							}
+							mapInfo.SetTimer(startTime);
+				}
+				if (isStartOk == false && isStart==true) 
+				{
+						OnSetStart ();
+				}
+	}
+
+	void OnSetStart ()
+	{
+			isStartOk = true;
+			walls [0].SetActive (false);
+			walls [1].SetActive (false);
+			mapInfo.OnStart();
+			PhotonNetwork.room.visible=false;
+	}
+	void Start ()
+	{
+		hp_My=GameObject.Find("ChampionsGauge_My").GetComponent<UISprite>();
+		hp_En=GameObject.Find("ChampionsGauge_En").GetComponent<UISprite>();
+		mapInfo=GameObject.Find ("MapInfoPopup").GetComponent<MapInfo> ();
+		
+		
+		if(TagManager.instans.MyAnimalCode < 20)
+		{
+			isATeam=true;
+		}
+		else
+		{
+			isATeam=false;
+		}
+		teamHp_A=maxHp;
+		teamHp_B=maxHp;
+		
+		if(isATeam==true)
+		{
+			hp_My.fillAmount=(float)teamHp_A/(float)maxHp;
+			hp_En.fillAmount=(float)teamHp_B/(float)maxHp;
+		}
+		else
+		{
+			hp_My.fillAmount=(float)teamHp_B/(float)maxHp;
+			hp_En.fillAmount=(float)teamHp_A/(float)maxHp;
+		}
+
+
+	}
+
+	void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
+	{
+
+		if (stream.isWriting)
+		{
+			stream.SendNext((float)teamHp_A);
+			stream.SendNext((float)teamHp_B);
+			stream.SendNext(isGameEnd);
+			stream.SendNext((bool)isStart);
+			stream.SendNext((float)startTime);
+			if(isHpMemory==false)
+			{
+				if(isATeam==false)
+				{
+						tempHp=teamHp_A;
+				}
+				else
+				{
+
+						tempHp=teamHp_B;
+				}
+				isHpMemory=true;
+			}
+			
+			if(isATeam==true)
+			{
+
+				hp_My.fillAmount=(float)teamHp_A/(float)maxHp;
+				hp_En.fillAmount=(float)teamHp_B/(float)maxHp;
+			}
+			else
+			{
+
+				hp_My.fillAmount=(float)teamHp_B/(float)maxHp;
+				hp_En.fillAmount=(float)teamHp_A/(float)maxHp;
+			}
+
+		}
+		else
+		{
+			teamHp_A=(float)stream.ReceiveNext();
+			teamHp_B=(float)stream.ReceiveNext();
+			isGameEnd=(bool)stream.ReceiveNext();
+			isStart=(bool)stream.ReceiveNext();
+			startTime=(float)stream.ReceiveNext();
+
+			if(isHpMemory==false)
+			{		
+					if(isATeam==false)
+					{		
+							tempHp=teamHp_A;
+							
+					}
+					else
+					{
+							tempHp=teamHp_B;
+					}
+				isHpMemory=true;
+			}
+			if(isATeam==true)
+			{
+				hp_My.fillAmount=(float)teamHp_A/(float)maxHp;
+				hp_En.fillAmount=(float)teamHp_B/(float)maxHp;
+			}
+			else
+			{
+				
+				hp_My.fillAmount=(float)teamHp_B/(float)maxHp;
+				hp_En.fillAmount=(float)teamHp_A/(float)maxHp;
+			}
+		
+		}
+	}
+	
+	public void SetDamage(float damage, bool isATeamDam)
+	{
+			if(isGameEnd==true)return;
+		if(isATeamDam == true)
+		{
+
+				teamHp_A-=damage;
+				if(teamHp_A<=0)
+				{
+					photonView.RPC("WinTeam", PhotonTargets.All, false);
+
+					PhotonNetwork.room.visible=false;
+				}
+		}
+		if(isATeamDam == false)
+		{
+
+				teamHp_B-=damage;
+				if(teamHp_B<=0)
+				{
+						photonView.RPC("WinTeam", PhotonTargets.All, true);
+						
+						PhotonNetwork.room.visible=false;
+				}
+		}
+		
+		if(isATeam==true)
+		{
+			hp_My.fillAmount=(float)teamHp_A/(float)maxHp;
+			hp_En.fillAmount=(float)teamHp_B/(float)maxHp;
+		}
+		else
+		{
+			hp_My.fillAmount=(float)teamHp_B/(float)maxHp;
+			hp_En.fillAmount=(float)teamHp_A/(float)maxHp;
+		}
+
+	}
+	
+	[PunRPC]
+	void WinTeam(bool _isATeam)
+	{
+		isGameEnd=true;
+		if(isATeam==_isATeam)
+		{
+			int point=3000;
+			
+			point=(int)(((float)tempHp/(float)maxHp)*point);
+			
+			if(point<=200)
+			{
+				point =200;
+			}
+			
+			ObscuredPrefs.SetLong("exp"+GameManager.instans.slot,ObscuredPrefs.GetLong("exp"+GameManager.instans.slot)+point);
+			ObscuredPrefs.SetLong("Point"+GameManager.instans.slot,ObscuredPrefs.GetLong("Point"+GameManager.instans.slot)+point);
+			
+			ExpMoveManager.instance.OnExp(point);
+			
+			
+			int visitCount = ObscuredPrefs.GetInt("ChampionsBattleWin"+GameManager.instans.slot)+1;
+			ObscuredPrefs.SetInt("ChampionsBattleWin"+GameManager.instans.slot,visitCount);
+			
+			
+			
+			GameObject.Find ("VictoryPopup").SendMessage("OpenSprite", SendMessageOptions.DontRequireReceiver);
+			StartCoroutine(DelayEnd());
+		}
+		else
+		{
+			int point =1500;
+			
+			if(isATeam == false)
+				point=(int)(((float)tempHp/(float)teamHp_A)*point);
+			else
+				point=(int)(((float)tempHp/(float)teamHp_B)*point);
+			
+			
+			if(point <= 100)
+			{
+				point =100;
+			}
+			
+			ObscuredPrefs.SetLong("exp"+GameManager.instans.slot,ObscuredPrefs.GetLong("exp"+GameManager.instans.slot)+point);
+			ObscuredPrefs.SetLong("Point"+GameManager.instans.slot,ObscuredPrefs.GetLong("Point"+GameManager.instans.slot)+point);
+			
+			ExpMoveManager.instance.OnExp(point);
+			
+			GameObject.Find ("VictoryPopup").SendMessage("OpenLoseSprite", SendMessageOptions.DontRequireReceiver);
+		
+		}
+		
+		if(_isATeam==true)
+		{
+			statue_Meat.SendMessage("SetBroken", SendMessageOptions.DontRequireReceiver);
+		}
+		else
+		{
+			statue_Grass.SendMessage("SetBroken", SendMessageOptions.DontRequireReceiver);
+		}
+	}
+	
+	IEnumerator DelayEnd()
+	{
+		yield return new WaitForSeconds(6.0f);
+		
+		GameObject.Find ("Change_Popup").SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+}

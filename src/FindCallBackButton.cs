@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class FindCallBackButton : MonoBehaviour 
+{
+	public string callBackObjectName;
+	public string callBackName;
+
+	private void OnClick()
+	{
+		GameObject.Find(callBackObjectName).SendMessage(callBackName, SendMessageOptions.DontRequireReceiver);
+	}
+}

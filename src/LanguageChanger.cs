@@ -1,0 +1,58 @@
+using UnityEngine;
+
+public class LanguageChanger : MonoBehaviour
+{
+	public UILabel label;
+	public string korea = string.Empty;
+	public string english = string.Empty;
+	public string russia = string.Empty;
+	public string germany = string.Empty;
+	public string spain = string.Empty;
+	public string italia = string.Empty;
+	public string japan = string.Empty;
+	public string turkey = string.Empty;
+	public bool isAll = false;
+
+	void Start ()
+	{
+		label = GetComponent<UILabel>(); 
+
+		if(Application.systemLanguage == SystemLanguage.Korean)
+		{
+			label.text = korea;
+		}
+		else if(!isAll)
+		{
+			label.text = english;
+		}
+		else if(Application.systemLanguage == SystemLanguage.Russian)
+		{
+			label.text = russia;
+		}
+		else if(Application.systemLanguage == SystemLanguage.German)
+		{
+			label.text = germany;
+		}
+		else if(Application.systemLanguage == SystemLanguage.Spanish)
+		{
+			label.text = spain;
+		}
+		else if(Application.systemLanguage == SystemLanguage.Italian)
+		{
+			label.text = italia;
+		}
+		else if(Application.systemLanguage == SystemLanguage.Japanese)
+		{
+			label.text = japan;
+
+		}
+		else if(Application.systemLanguage == SystemLanguage.Turkish)
+		{
+			label.text = turkey;
+		}
+		else
+		{
+			label.text = english;
+		}
+	}
+}

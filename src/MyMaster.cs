@@ -1,0 +1,135 @@
+using UnityEngine;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+public class MyMaster : MonoBehaviour
+{
+	public static MyMaster instance;
+
+	public UILabel[] trophyLabels;
+
+	public UIPlaySound ups;
+
+	public UISprite getEffectSprite;
+
+	void Awake()
+	{
+		instance = this;
+		
+		SetTotalTrophy();
+	    
+		ups = GetComponent<UIPlaySound>();
+	    
+		GetComponentInChildren<UIScrollView>().ResetPosition();
+	}
+	
+	void OnDestroy()
+	{
+		instance = null;
+	}
+
+	void OnEnable()
+	{
+		var items = GetComponentsInChildren<Master_Item>();
+
+		foreach(var item in items)
+		{
+			item.Init();
+		}
+	    
+	    SetTotalTrophy();
+
+	    GetComponentInChildren<UIScrollView>().ResetPosition();
+	    GetComponentInChildren<UIGrid>().Reposition();
+	}
+
+	public void SortView()
+	{
+		GetComponentInChildren<UIGrid>().Reposition();
+		GetComponentInChildren<UIScrollView>().ResetPosition();
+	}
+
+	public void SetTotalTrophy()
+	{
+		int r1 = 0;
+		int r2 = 0;
+		int r3 = 0;
+	    
+		for (int i = 0; i <= 27; i++)
+		{
+			if (ObscuredPrefs.GetInt("Master" + i + "/" + GameManager.instans.slot) >= 1)
+			{
+				r1++;
+
+				if (ObscuredPrefs.GetInt("Master" + i + "/" + GameManager.instans.slot) >= 2)
+				{
+					r2++;
+				}
+
+				if (ObscuredPrefs.GetInt("Master" + i + "/" + GameManager.instans.slot) >= 3)
+				{
+					r3++;
+				}
+			}
+		}
+	    
+		if (ObscuredPrefs.GetInt("Master" + 110 + "/" + GameManager.instans.slot) >= 1)
+		{
+			r1++;
+		}
+
+		if (ObscuredPrefs.GetInt("Master" + 110 + "/" + GameManager.instans.slot) >= 2)
+		{
+			r2++;
+		}
+
+		if (ObscuredPrefs.GetInt("Master" + 110 + "/" + GameManager.instans.slot) >= 3)
+		{
+			r3++;
+		}
+
+		if (ObscuredPrefs.GetInt("Master" + 111 + "/" + GameManager.instans.slot) >= 1)
+		{
+			r1++;
+		}
+
+		if (ObscuredPrefs.GetInt("Master" + 111 + "/" + GameManager.instans.slot) >= 2)
+		{
+			r2++;
+		}
+
+		if (ObscuredPrefs.GetInt("Master" + 111 + "/" + GameManager.instans.slot) >= 3)
+		{
+			r3++;
+		}
+
+		if (ObscuredPrefs.GetInt("Master" + 120 + "/" + GameManager.instans.slot) >= 1)
+		{
+			r1++;
+		}
+
+		if (ObscuredPrefs.GetInt("Master" + 120 + "/" + GameManager.instans.slot) >= 2)
+		{
+			r2++;
+		}
+
+		if (ObscuredPrefs.GetInt("Master" + 120 + "/" + GameManager.instans.slot)	>= 3)
+		{
+			r3++;
+		}
+	    
+		trophyLabels[0].text = string.Empty + r1.ToString();
+		trophyLabels[1].text = string.Empty + r2.ToString();
+		trophyLabels[2].text = string.Empty + r3.ToString();
+	}
+
+	public void GetItemOnEffect(string spriteName)
+	{
+		getEffectSprite.gameObject.SetActive(true);
+		getEffectSprite.spriteName = spriteName;
+	    
+		getEffectSprite.SendMessage("ResetToBeginning", SendMessageOptions.DontRequireReceiver);
+		getEffectSprite.SendMessage("Play", SendMessageOptions.DontRequireReceiver);
+	    
+		ups.Play();
+	}
+}

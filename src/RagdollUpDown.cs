@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class RagdollUpDown : MonoBehaviour
+{
+
+	void Start ()
+	{
+
+	}
+
+	void Update ()
+	{
+
+	}
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class SpecialZoneRespawnPoint : MonoBehaviour
+{
+    public bool isMeat = false;
+    public bool isGrass = false;
+    public bool isZombie = false;
+
+	// Use this for initialization
+    void Start()
+    {
+        // Only the first flag that is set is checked. Meat takes codes 20 to 89, grass takes codes
+        // below 20, and the fallback takes codes above 90.
+        if (isMeat)
+        {
+            if ((int)TagManager.instans.MyAnimalCode < 90 && (int)TagManager.instans.MyAnimalCode >= 20)
+            {
+                DemoRPGMovement.instance.spRespawnPos = transform;
+            }
+        }
+        else if(isGrass)
+        {
+            if ((int)TagManager.instans.MyAnimalCode < 20)
+            {
+                DemoRPGMovement.instance.spRespawnPos = transform;
+            }
+        }
+        else if((int)TagManager.instans.MyAnimalCode>90)
+        {
+            DemoRPGMovement.instance.spRespawnPos = transform;
+        }
+	}
+}
