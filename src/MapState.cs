@@ -1,0 +1,8 @@
+public enum MapState
+{
+	Set,
+	Eater,
+	ZombieExc,
+	AllTeam,
+	AllEnemy
+}

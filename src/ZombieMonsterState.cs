@@ -1,0 +1,7 @@
+public enum ZombieMonsterState
+{
+	Idle,
+	Move,
+	Attack,
+	Skill
+}

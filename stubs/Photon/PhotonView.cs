@@ -1,0 +1,122 @@
+// Stand-in for PUN's PhotonView: a networked object's id and owner; RPCs run on the one copy in the process, whatever the target.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public class PhotonView : UnityEngine.MonoBehaviour
+{
+    static readonly Dictionary<string, MethodInfo[]> methods = new Dictionary<string, MethodInfo[]>();
+
+    public int viewID;
+    public int ownerId;
+    public List<Component> ObservedComponents = new List<Component>();
+
+    public PhotonPlayer owner { get { return PhotonNetwork.Player(ownerId); } }
+    public bool isMine { get { return ownerId != 0 && ownerId == PhotonNetwork.player.ID || owner == null && PhotonNetwork.isMasterClient; } }
+    public bool isSceneView { get { return viewID / 1000 == 0; } }
+
+    void Awake()
+    {
+        if (viewID == 0) viewID = PhotonNetwork.NextSceneViewID();
+    }
+
+    public void TransferOwnership(PhotonPlayer newOwner) { ownerId = newOwner == null ? 0 : newOwner.ID; }
+    public void TransferOwnership(int newOwnerId) { ownerId = newOwnerId; }
+
+    public static PhotonView Find(int viewID)
+    {
+        foreach (GameObject go in World.objects.ToList())
+        {
+            if (go.destroyed || !go.inScene) continue;
+            foreach (PhotonView v in go.GetComponents<PhotonView>())
+                if (v.viewID == viewID) return v;
+        }
+        return null;
+    }
+
+    public void RPC(string methodName, PhotonTargets target, params object[] parameters) { Run(methodName, target, parameters); }
+    public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters) { Run(methodName, targetPlayer, parameters); }
+
+    void Run(string methodName, object target, object[] args)
+    {
+        args = args ?? new object[0];
+        PhotonServer.rpcs.Add(new PhotonRpc { view = this, method = methodName, target = target, args = args });
+        if (!this) return;
+        bool found = false;
+        foreach (UnityEngine.MonoBehaviour mb in gameObject.GetComponents<UnityEngine.MonoBehaviour>())
+        {
+            MethodInfo m = Methods(mb.GetType(), methodName).FirstOrDefault(x => x.IsDefined(typeof(PunRPC), true) && Fits(x, args));
+            if (m == null || !mb) continue;
+            found = true;
+            object result = Call(m, mb, Arguments(m, args));
+            if (result is IEnumerator routine) mb.StartCoroutine(routine);
+        }
+        if (!found)
+            Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" marked with the [PunRPC] attribute that takes " + args.Length + " argument(s).");
+    }
+
+    /// <summary>Calls OnPhotonSerializeView(stream, info) on the observed components (or every component that has it).</summary>
+    internal void Serialize(PhotonStream stream)
+    {
+        var info = new PhotonMessageInfo(stream.isWriting ? PhotonNetwork.player : owner, Time.time, this);
+        List<Component> targets = ObservedComponents != null && ObservedComponents.Count > 0 ? ObservedComponents.ToList() : gameObject.GetComponents<Component>().ToList();
+        foreach (Component c in targets)
+        {
+            if (!c) continue;
+            MethodInfo m = Methods(c.GetType(), "OnPhotonSerializeView").FirstOrDefault(x => x.GetParameters().Length == 2 && x.GetParameters()[0].ParameterType == typeof(PhotonStream));
+            if (m != null) Call(m, c, new object[] { stream, info });
+        }
+    }
+
+    static MethodInfo[] Methods(Type type, string name)
+    {
+        string key = type.FullName + ":" + name;
+        if (!methods.TryGetValue(key, out MethodInfo[] found))
+        {
+            var list = new List<MethodInfo>();
+            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+                list.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(m => m.Name == name && !m.IsGenericMethodDefinition));
+            methods[key] = found = list.ToArray();
+        }
+        return found;
+    }
+
+    static bool Fits(MethodInfo m, object[] args)
+    {
+        ParameterInfo[] ps = m.GetParameters();
+        if (ps.Length != args.Length && !(ps.Length == args.Length + 1 && ps[args.Length].ParameterType == typeof(PhotonMessageInfo))) return false;
+        for (int i = 0; i < args.Length; i++)
+        {
+            Type t = ps[i].ParameterType;
+            bool ok = args[i] == null ? !t.IsValueType : t.IsInstanceOfType(args[i]) || args[i] is IConvertible && (t.IsPrimitive || t.IsEnum);
+            if (!ok) return false;
+        }
+        return true;
+    }
+
+    object[] Arguments(MethodInfo m, object[] args)
+    {
+        ParameterInfo[] ps = m.GetParameters();
+        var result = new object[ps.Length];
+        for (int i = 0; i < args.Length; i++) result[i] = Convert(args[i], ps[i].ParameterType);
+        if (ps.Length > args.Length) result[args.Length] = new PhotonMessageInfo(PhotonNetwork.player, Time.time, this);
+        return result;
+    }
+
+    static object Convert(object value, Type type)
+    {
+        if (value == null || type.IsInstanceOfType(value)) return value;
+        if (value is IConvertible && (type.IsPrimitive || type.IsEnum))
+            return type.IsEnum ? Enum.ToObject(type, value) : System.Convert.ChangeType(value, type);
+        return value;
+    }
+
+    static object Call(MethodInfo m, object target, object[] args)
+    {
+        try { return m.Invoke(target, args); }
+        catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.SoftJointLimit.
+namespace UnityEngine
+{
+    public struct SoftJointLimit
+    {
+        public float limit;
+        public float bounciness;
+        public float contactDistance;
+    }
+}

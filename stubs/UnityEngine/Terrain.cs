@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.Terrain: the active terrain the host sets, if any.
+namespace UnityEngine
+{
+    public class Terrain : Behaviour
+    {
+        public static Terrain activeTerrain;
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.YieldInstruction.
+namespace UnityEngine
+{
+    public class YieldInstruction { }
+}
