@@ -13,7 +13,7 @@ public class FriendListItem : MonoBehaviour
 		nameLabel.text = friendName;
 		index = inIndex;
 		code = friendCode;
-		stateLabel.text = "Offline";
+		stateLabel.text = string.Empty;
 		goBtn.SetActive(false);
 		transform.parent = FriendListManager.instance.sv.GetComponentInChildren<UIGrid>().transform;
 		transform.localScale = Vector3.one;
@@ -30,7 +30,8 @@ public class FriendListItem : MonoBehaviour
 
 	void FinalCheck()
 	{
-		SetCheck();
+		if (!FriendListManager.instance.isTempFriendOns[index])
+			stateLabel.text = "Offline";
 	}
 
 	public void OnGo()
