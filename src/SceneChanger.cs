@@ -4,13 +4,12 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 public class SceneChanger : MonoBehaviour
 {
-	public string[] sceneNames;
-	public float delayTime = 1f;
+	public string[] SceneNames;
 
 	public IEnumerator DelayStart()
 	{
-		yield return new WaitForSeconds(delayTime);
+		yield return new WaitForSeconds(1);
 		int slot = ObscuredPrefs.GetInt("Slot");
-		Application.LoadLevel(sceneNames[ObscuredPrefs.GetInt("MapSelectIndex" + slot)]);
+		Application.LoadLevel(SceneNames[ObscuredPrefs.GetInt("MapSelectIndex" + slot)]);
 	}
 }
