@@ -1,5 +1,6 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 public class LobbyTests : GameTest
@@ -55,5 +56,118 @@ public class LobbyTests : GameTest
         Assert.True(lobby.slotBuyButton.activeSelf);
         lobby.OnNext();
         Assert.False(lobby.NextBtn.activeSelf);
+        lobby.OnPreview();
+        Assert.True(lobby.NextBtn.activeSelf);
+    }
+
+    [Fact]
+    public void PlayLoadsTheGameForAUsedSlotAndCreationForAnEmptyOne()
+    {
+        SaveSlot(2, "Leo", 21, 5);
+        ObscuredPrefs.SetInt("MapIndex2", 3);
+        ObscuredPrefs.SetInt("Slot", 9);
+        OpenLobby();
+        Assert.Equal(4, lobby.slotIndex);
+        Assert.False(lobby.NextBtn.activeSelf);
+
+        lobby.OnPreview();
+        lobby.OnPreview();
+        lobby.OnPlayButton();
+        Assert.Equal("SceneChanger", Application.loadedLevelName);
+        Assert.Equal(3, ObscuredPrefs.GetInt("MapSelectIndex2"));
+
+        OpenLobby();
+        lobby.OnPreview();
+        lobby.OnPlayButton();
+        Assert.Equal("PlayerCreateScene", Application.loadedLevelName);
+        Assert.Equal(1, ObscuredPrefs.GetInt("Slot"));
+    }
+
+    LobbyAnimalSpwan Spawner(int slot, GameObject quad)
+    {
+        GameObject go = Inactive("Spawn" + slot, typeof(LobbyAnimalSpwan));
+        go.tag = "ZEN";
+        LobbyAnimalSpwan spawn = go.GetComponent<LobbyAnimalSpwan>();
+        spawn.slot = slot;
+        spawn.viewQuad = quad;
+        go.SetActive(true);
+        return spawn;
+    }
+
+    void Drag(float x)
+    {
+        Input.SetMouseButton(0, true);
+        Input.mousePosition = new Vector3(x, 360, 0);
+        Host.Frame();
+        Input.mousePosition = new Vector3(x + 30, 360, 0);
+        Host.Frame();
+        Input.SetMouseButton(0, false);
+    }
+
+    [Fact]
+    public void TheSlotsModelLoadsTurnsUnderADragAndGoesWithTheSlot()
+    {
+        SaveSlot(2, "Kim", 3, 9);
+        SaveSlot(1, "Doe", 7, 12, 1);
+        ObscuredPrefs.SetLong("Point1", 500);
+        OpenLobby();
+        DragQuad quad = Add<DragQuad>("Quad");
+        quad.index = 1;
+        LobbyAnimalSpwan spawn = Spawner(1, quad.gameObject);
+        LobbyAnimalSpwan other = Spawner(2, Obj("Quad2"));
+        GameObject quad0 = Obj("Quad0");
+        Spawner(0, quad0);
+        quad.drag_object = spawn.gameObject;
+        Drag_GameObject turner = spawn.gameObject.AddComponent<Drag_GameObject>();
+        turner.index = 1;
+        turner.drag_object = spawn.gameObject;
+        Host.Frame();
+        Assert.Equal("Deer_W(Clone)", spawn.transform.GetChild(0).name);
+        Assert.Equal("Elephant(Clone)", other.transform.GetChild(0).name);
+        Assert.False(quad0.activeSelf);
+
+        quad.SendMessage("OnPress", true);
+        Drag(100);
+        quad.SendMessage("OnPress", false);
+        Drag(100);
+        Drag(640);
+        Assert.Equal(300f, spawn.transform.eulerAngles.y, 2);
+
+        Assert.Equal(0f, AudioListener.volume);
+        lobby.SoundOnOff();
+        Assert.Equal(1f, AudioListener.volume);
+        Assert.True(ObscuredPrefs.GetBool("isSoundOn"));
+
+        lobby.OnDeleteCharacter();
+        Host.Frame();
+        Assert.Equal(0, spawn.transform.childCount);
+        Assert.Equal(1, other.transform.childCount);
+        Assert.False(PlayerPrefs.HasKey("PlayerLevel1") || PlayerPrefs.HasKey("Point1"));
+        Assert.True(lobby.newPlayerObj.activeSelf);
+    }
+
+    [Fact]
+    public void BuyingASlotUnlocksItOnlyOnceTheStoreApproves()
+    {
+        PurchaseTests.OpenStore();
+        Add<LobbyIap>("LobbyIap");
+        ObscuredPrefs.SetInt("Slot", 3);
+        OpenLobby();
+
+        lobby.OnSlotBuyButton();
+        Assert.True(lobby.lockObj.activeSelf);
+        Assert.False(lobby.playButton.activeSelf);
+        Assert.False(ObscuredPrefs.GetBool("IsNoADS"));
+
+        UnityPurchasing.Approve("wildanimalsonline_slot1");
+        lobby.OnSlotBuyButton();
+        Assert.False(lobby.lockObj.activeSelf || lobby.slotBuyButton.activeSelf);
+        Assert.True(lobby.playButton.activeSelf);
+        Assert.True(ObscuredPrefs.GetBool("IsNoADS"));
+
+        lobby.OnNext();
+        Assert.True(lobby.lockObj.activeSelf);
+        OpenLobby();
+        Assert.True(lobby.playButton.activeSelf);
     }
 }
