@@ -6,6 +6,8 @@ using System.Net.Sockets;
 
 public class SeverTimeCheck : MonoBehaviour
 {
+    public string ntpServer = "time.windows.com";
+
     public SeverTimeCheck()
     {
 
@@ -13,8 +15,6 @@ public class SeverTimeCheck : MonoBehaviour
 
     public DateTime GetNetworkTime()
     {
-        const string ntpServer = "time.windows.com";
-
         // NTP message size - 48 bytes (RFC 2030)
         var ntpData = new byte[48];
 
