@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class ChangeScenePopup : MonoBehaviour
 {
@@ -20,6 +21,12 @@ public class ChangeScenePopup : MonoBehaviour
 		if (isNext)
 			return;
 		isNext = true;
+		StartCoroutine(NextScene(sceneName));
+	}
+
+	IEnumerator NextScene(string sceneName)
+	{
+		yield return new WaitForSeconds(1);
 		PhotonNetwork.Disconnect();
 		Application.LoadLevel(sceneName);
 	}

@@ -11,17 +11,6 @@ public class PlayerFindManager : MonoBehaviour
 		instance = this;
 	}
 
-	void OnDestroy()
-	{
-		instance = null;
-	}
-
-	void Update()
-	{
-		if (tVid != -1 && !targetTr)
-			UnTarget();
-	}
-
 	public void SetTarget(Transform target, int vid)
 	{
 		targetTr = target;
