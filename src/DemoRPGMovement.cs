@@ -31,16 +31,22 @@ public class DemoRPGMovement : MonoBehaviour
 		SpawnPlayer();
 		if (ObscuredPrefs.GetInt("Baby" + GameManager.instans.slot) >= 100)
 			petObj = PhotonNetwork.Instantiate("Pet", spRespawnPos.position, Quaternion.identity, 0);
-		FindObjectOfType<ConnectAndJoinRandom>().OnPropertyCheck();
+		ConnectAndJoinRandom cjr = FindObjectOfType<ConnectAndJoinRandom>();
+		if (cjr)
+			cjr.OnPropertyCheck();
 		newPlayerObject.SendMessage("OnSystemChat");
 		FindObjectOfType<LoadingPanel>().OffPanel();
 	}
 
 	public void SpawnPlayer()
 	{
+		SpawnPlayer(spRespawnPos);
+	}
+
+	void SpawnPlayer(Transform at)
+	{
 		string name = "Players/" + (int)TagManager.instans.MyAnimalCode + (isUpZombie ? "_Up" : "");
-		newPlayerObject = PhotonNetwork.Instantiate(name, spRespawnPos.position, spRespawnPos.rotation, 0);
-		OnCamPlayerTarget();
+		newPlayerObject = PhotonNetwork.Instantiate(name, at.position, at.rotation, 0);
 	}
 
 	public void OnCamPlayerTarget()
@@ -59,21 +65,14 @@ public class DemoRPGMovement : MonoBehaviour
 	public void OnZombieUp()
 	{
 		isUpZombie = true;
-		ReplacePlayer();
+		Transform at = newPlayerObject.transform;
+		newPlayerObject.GetComponent<PlayerPhotonControl>().OnZombieUp();
+		SpawnPlayer(at);
 	}
 
 	public void OnPlayerToBoss(int animalCode, int killCode)
 	{
-		if (animalCode != TagManager.instans.MyAnimalCode || !newPlayerObject)
-			return;
-		ReplacePlayer();
-	}
-
-	void ReplacePlayer()
-	{
-		spRespawnPos.position = newPlayerObject.transform.position;
-		PhotonNetwork.Destroy(newPlayerObject.GetComponent<UiTargetFollow>().targetUi.gameObject);
-		PhotonNetwork.Destroy(newPlayerObject);
-		SpawnPlayer();
+		if (animalCode == TagManager.instans.MyAnimalCode && newPlayerObject)
+			newPlayerObject.GetPhotonView().RPC("SetKing", PhotonTargets.All, true);
 	}
 }
