@@ -12,6 +12,7 @@ public class MapScene
     public ChatManager chat;
     public FriendListPopup friendList;
     public UILabel expLabel;
+    public ChatInput chatBox;
 
     public GameObject player { get { return spawner.newPlayerObject; } }
 
@@ -40,7 +41,7 @@ public class MapScene
         RegisterPrefabs(animalCode);
 
         var scene = new MapScene();
-        var cam = Obj("Main Camera", null, typeof(Camera));
+        var cam = Obj("Main Camera", null, typeof(Camera), typeof(FollowCamera));
         cam.tag = "MainCamera";
         Obj("Joystick", null, typeof(UIJoystick)).tag = "NGUI_JOYSTICK";
         Transform hud = Obj("HudPanel").transform;
@@ -52,6 +53,8 @@ public class MapScene
         foreach (string name in new[] { "PlayerLevelLabel", "PlayerExpLabel", "PlayerPointLabel" }) Obj(name, hud, typeof(UILabel));
         foreach (string name in new[] { "PlayerExpSprite", "SummonButtonFill", "PowerBtnCoolTime" }) Obj(name, hud, typeof(UISprite));
         Obj("AttackButton", hud, typeof(AttackButton));
+        scene.chatBox = Obj("ChatInput", hud, typeof(ChatInput)).GetComponent<ChatInput>();
+        scene.chatBox.inputLabel = Obj("ChatInputLabel", scene.chatBox.transform, typeof(UILabel)).GetComponent<UILabel>();
         Obj("PowerBtn", hud, typeof(CallBackButton)).GetComponent<CallBackButton>().callBackName = "OnPowerBtn";
         Obj("SummonButton", hud, typeof(CallBackButton), typeof(UISprite)).GetComponent<CallBackButton>().callBackName = "OnSummonBtn";
 
@@ -91,7 +94,7 @@ public class MapScene
         return scene;
     }
 
-    // The prefabs PhotonNetwork.Instantiate loads: the player of that animal, its name plate, its friend entry, the die object.
+    // The prefabs PhotonNetwork.Instantiate loads: the player of that animal, its name plate, its friend entry, the die object, the pet.
     public static void RegisterPrefabs(int animalCode)
     {
         GameObject p = Resources.Prefab("Players/" + animalCode, typeof(PhotonView), typeof(CharacterController), typeof(AudioSource),
@@ -138,6 +141,13 @@ public class MapScene
             typeof(FriendPhotonObject).GetField(name).SetValue(f, Obj(name, f.chidsObj.transform));
 
         Resources.Prefab("DieObject", typeof(PhotonView), typeof(DieObject));
+
+        GameObject pet = Resources.Prefab("Pet", typeof(PhotonView), typeof(UnityEngine.AI.NavMeshAgent), typeof(PetController), typeof(UiTargetFollow));
+        Obj("Body", pet.transform, typeof(Animator));
+        var petUi = Resources.Prefab("PetNameUi", typeof(PhotonView), typeof(PetNmaUi)).GetComponent<PetNmaUi>();
+        petUi.imagesObj = Obj("Images", petUi.transform);
+        petUi.label = Obj("Name", petUi.transform, typeof(UILabel)).GetComponent<UILabel>();
+        petUi.gradeSprite = Obj("Grade", petUi.transform, typeof(UISprite)).GetComponent<UISprite>();
     }
 
     // Runs the frames from the scene's start to the local player standing in the room.
