@@ -180,6 +180,7 @@ public class InterfaceTests : GameTest
 		popup.OnGoHome();
 		Assert.Equal("LobbyScene_Zombie", Application.loadedLevelName);
 		Assert.False(PhotonNetwork.connected);
+		Host.Frame();
 
 		var home = Add<MinimapMapChangeButton>("Map3");
 		home.index = 3;

@@ -14,6 +14,7 @@ public class MatchmakingTests : GameTest
         ObscuredPrefs.SetFloat("GameVersion_", 1.5f);
         ObscuredPrefs.SetInt("Heck", 2);
         Application.LoadLevel("Forest");
+        Host.Frame();
         Add<GameManager>("GameManager");
         GameObject tags = Inactive("TagManager", typeof(TagManager));
         tags.GetComponent<TagManager>().isTest = false;

@@ -12,9 +12,18 @@ namespace UnityEngine
         public static readonly List<string> openedURLs = new List<string>();
         public static bool quit;
 
+        static bool loading;
+
         public static void LoadLevel(string name)
         {
             loadedLevelName = name;
+            loading = true;
+        }
+
+        internal static void FinishLoad()
+        {
+            if (!loading) return;
+            loading = false;
             foreach (GameObject go in World.objects.Where(o => o.transform.parent == null && !o.dontDestroy && !o.isAsset).ToList())
                 go.DestroyNow();
             World.objects.RemoveAll(go => go.destroyed);
@@ -29,6 +38,7 @@ namespace UnityEngine
             platform = RuntimePlatform.WindowsEditor;
             systemLanguage = SystemLanguage.English;
             loadedLevelName = "";
+            loading = false;
             openedURLs.Clear();
             quit = false;
         }

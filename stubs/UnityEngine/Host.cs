@@ -27,6 +27,7 @@ namespace UnityEngine
             Coroutine.RunAll();
             Each(behaviours, "LateUpdate");
             World.FlushDestroyed();
+            Application.FinishLoad();
             Input.EndFrame();
         }
 
