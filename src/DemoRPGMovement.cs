@@ -31,7 +31,9 @@ public class DemoRPGMovement : MonoBehaviour
 		SpawnPlayer();
 		if (ObscuredPrefs.GetInt("Baby" + GameManager.instans.slot) >= 100)
 			petObj = PhotonNetwork.Instantiate("Pet", spRespawnPos.position, Quaternion.identity, 0);
-		FindObjectOfType<ConnectAndJoinRandom>().OnPropertyCheck();
+		ConnectAndJoinRandom join = FindObjectOfType<ConnectAndJoinRandom>();
+		if (join)
+			join.OnPropertyCheck();
 		newPlayerObject.SendMessage("OnSystemChat");
 		FindObjectOfType<LoadingPanel>().OffPanel();
 	}
