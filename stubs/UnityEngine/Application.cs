@@ -15,7 +15,8 @@ namespace UnityEngine
         public static void LoadLevel(string name)
         {
             loadedLevelName = name;
-            foreach (GameObject go in World.objects.Where(o => o.transform.parent == null && !o.dontDestroy && !o.isAsset).ToList())
+            // Newest first, so that what was spawned goes before the scene's managers its OnDestroy may still reach.
+            foreach (GameObject go in World.objects.Where(o => o.transform.parent == null && !o.dontDestroy && !o.isAsset).Reverse().ToList())
                 go.DestroyNow();
             World.objects.RemoveAll(go => go.destroyed);
         }
