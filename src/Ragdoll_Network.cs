@@ -8,14 +8,19 @@ public class Ragdoll_Network : Photon.MonoBehaviour
 
 	void Update()
 	{
+		if (dragVid < 0)
+			return;
 		if (dragTr)
 			transform.position = dragTr.position - dragTr.forward;
+		else
+			UnDragged(dragVid);
 	}
 
 	[PunRPC]
 	void RagdollDestroy()
 	{
-		PhotonNetwork.Destroy(gameObject);
+		if (PhotonNetwork.isMasterClient)
+			PhotonNetwork.Destroy(gameObject);
 	}
 
 	[PunRPC]
@@ -23,6 +28,7 @@ public class Ragdoll_Network : Photon.MonoBehaviour
 	{
 		dragVid = viewId;
 		dragTr = PhotonView.Find(viewId).transform;
+		gameObject.tag = "UnRagdoll";
 	}
 
 	[PunRPC]
@@ -32,6 +38,7 @@ public class Ragdoll_Network : Photon.MonoBehaviour
 			return;
 		dragVid = -1;
 		dragTr = null;
+		gameObject.tag = "Ragdoll";
 	}
 
 	[PunRPC]
