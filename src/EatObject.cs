@@ -30,7 +30,7 @@ public class EatObject : MonoBehaviour
 		// 네트워크에 연결 되어 있는경룡 RPC실행
 		if(pv)
 		{
-			pv.RPC("GetPoint", pv.owner, null);
+			pv.RPC("NGetPoint", pv.owner, null);
 		}
 		// 아니라면 혼자 오프라인 처리
 		else
@@ -43,6 +43,7 @@ public class EatObject : MonoBehaviour
 	}
 
 	// 게스트가 호출 싱크 작업
+	[PunRPC]
 	public void NGetPoint()
 	{
 		expPoint -= getPoint;
