@@ -229,7 +229,7 @@ public class PlayerStat : MonoBehaviour {
 	}
 	float GetStatSkillDamage()
 	{
-		return skillDam*((int)Stat_Damege*0.01f);
+		return skillDam*((int)Stat_SkillDamege*0.01f);
 	}
 	/// <summary>
 	/// Defence comes only from the upgrade count, at 0.03 per point.
