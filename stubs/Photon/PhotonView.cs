@@ -51,7 +51,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
             MethodInfo m = Methods(mb.GetType(), methodName).FirstOrDefault(x => x.IsDefined(typeof(PunRPC), true) && Fits(x, args));
             if (m == null || !mb) continue;
             found = true;
-            object result = Call(m, mb, Arguments(m, args));
+            object result = World.Invoke(m, mb, Arguments(m, args));
             if (result is IEnumerator routine) mb.StartCoroutine(routine);
         }
         if (!found)
@@ -67,7 +67,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
         {
             if (!c) continue;
             MethodInfo m = Methods(c.GetType(), "OnPhotonSerializeView").FirstOrDefault(x => x.GetParameters().Length == 2 && x.GetParameters()[0].ParameterType == typeof(PhotonStream));
-            if (m != null) Call(m, c, new object[] { stream, info });
+            if (m != null) World.Invoke(m, c, new object[] { stream, info });
         }
     }
 
@@ -101,22 +101,8 @@ public class PhotonView : UnityEngine.MonoBehaviour
     {
         ParameterInfo[] ps = m.GetParameters();
         var result = new object[ps.Length];
-        for (int i = 0; i < args.Length; i++) result[i] = Convert(args[i], ps[i].ParameterType);
+        for (int i = 0; i < args.Length; i++) result[i] = World.Convert(args[i], ps[i].ParameterType);
         if (ps.Length > args.Length) result[args.Length] = new PhotonMessageInfo(PhotonNetwork.player, Time.time, this);
         return result;
-    }
-
-    static object Convert(object value, Type type)
-    {
-        if (value == null || type.IsInstanceOfType(value)) return value;
-        if (value is IConvertible && (type.IsPrimitive || type.IsEnum))
-            return type.IsEnum ? Enum.ToObject(type, value) : System.Convert.ChangeType(value, type);
-        return value;
-    }
-
-    static object Call(MethodInfo m, object target, object[] args)
-    {
-        try { return m.Invoke(target, args); }
-        catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
     }
 }

@@ -43,14 +43,18 @@ namespace UnityEngine
             MethodInfo m = candidates.FirstOrDefault(c => c.GetParameters().Length == (withValue ? 1 : 0)) ?? candidates[0];
             ParameterInfo[] ps = m.GetParameters();
             object[] args = ps.Length == 0 ? new object[0] : new[] { Convert(value, ps[0].ParameterType) };
-            object result;
-            try { result = m.Invoke(target, args); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            object result = Invoke(m, target, args);
             if (result is IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
             return true;
         }
 
-        static object Convert(object value, Type type)
+        internal static object Invoke(MethodInfo m, object target, object[] args)
+        {
+            try { return m.Invoke(target, args); }
+            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+        }
+
+        internal static object Convert(object value, Type type)
         {
             if (value == null || type.IsInstanceOfType(value)) return value;
             if (value is IConvertible && (type.IsPrimitive || type.IsEnum))
