@@ -43,7 +43,7 @@ public static class PhotonNetwork
         autoJoinLobby = true;
         AuthValues = null;
         Friends = null;
-        player = new PhotonPlayer(true, -1, "");
+        player = new PhotonPlayer(-1, "");
     }
 
     public static string playerName { get { return player.name; } set { player.name = value; } }

@@ -3,9 +3,8 @@ public class PhotonPlayer
 {
     internal Room room;
 
-    public PhotonPlayer(bool isLocal, int actorID, string name)
+    public PhotonPlayer(int actorID, string name)
     {
-        this.isLocal = isLocal;
         ID = actorID;
         this.name = name;
     }
@@ -13,7 +12,6 @@ public class PhotonPlayer
     public int ID { get; internal set; }
     public string userId { get; set; }
     public string name { get; set; }
-    public bool isLocal { get; private set; }
     public bool isMasterClient { get { return room != null && room.master == this; } }
 
     public override string ToString() { return "#" + ID + " '" + name + "'"; }

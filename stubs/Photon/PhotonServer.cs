@@ -29,7 +29,7 @@ public static class PhotonServer
         for (int i = 0; i < Math.Max(playerCount, userIds.Length); i++)
         {
             string id = i < userIds.Length ? userIds[i] : null;
-            room.Add(new PhotonPlayer(false, 0, id) { userId = id });
+            room.Add(new PhotonPlayer(0, id) { userId = id });
         }
         return room;
     }
@@ -57,19 +57,10 @@ public static class PhotonServer
 
     public static PhotonPlayer AddRemotePlayer(Room room, string userId, string name = null)
     {
-        return room.Add(new PhotonPlayer(false, 0, name ?? userId) { userId = userId });
+        return room.Add(new PhotonPlayer(0, name ?? userId) { userId = userId });
     }
 
     /// <summary>Takes a remote player out of its room (an empty room closes).</summary>
-    public static void RemoveRemotePlayer(PhotonPlayer player)
-    {
-        Room room = player.room;
-        if (room == null || player.isLocal) return;
-        room.players.Remove(player);
-        player.room = null;
-        if (room.players.Count == 0) rooms.Remove(room);
-    }
-
     public static Room FindRoom(string gameVersion, string name)
     {
         return rooms.FirstOrDefault(r => r.gameVersion == gameVersion && r.name == name);

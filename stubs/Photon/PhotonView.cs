@@ -12,12 +12,9 @@ public class PhotonView : UnityEngine.MonoBehaviour
 
     public int viewID;
     public int ownerId;
-    public List<Component> ObservedComponents = new List<Component>();
 
     public PhotonPlayer owner { get { return PhotonNetwork.Player(ownerId); } }
     public bool isMine { get { return ownerId != 0 && ownerId == PhotonNetwork.player.ID || owner == null && PhotonNetwork.isMasterClient; } }
-    public bool isSceneView { get { return viewID / 1000 == 0; } }
-
     void Awake()
     {
         if (viewID == 0) viewID = PhotonNetwork.NextSceneViewID();
@@ -58,12 +55,11 @@ public class PhotonView : UnityEngine.MonoBehaviour
             Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" marked with the [PunRPC] attribute that takes " + args.Length + " argument(s).");
     }
 
-    /// <summary>Calls OnPhotonSerializeView(stream, info) on the observed components (or every component that has it).</summary>
+    /// <summary>Calls OnPhotonSerializeView(stream, info) on every component of the object that has it.</summary>
     internal void Serialize(PhotonStream stream)
     {
         var info = new PhotonMessageInfo(stream.isWriting ? PhotonNetwork.player : owner, Time.time, this);
-        List<Component> targets = ObservedComponents != null && ObservedComponents.Count > 0 ? ObservedComponents.ToList() : gameObject.GetComponents<Component>().ToList();
-        foreach (Component c in targets)
+        foreach (Component c in gameObject.GetComponents<Component>())
         {
             if (!c) continue;
             MethodInfo m = Methods(c.GetType(), "OnPhotonSerializeView").FirstOrDefault(x => x.GetParameters().Length == 2 && x.GetParameters()[0].ParameterType == typeof(PhotonStream));

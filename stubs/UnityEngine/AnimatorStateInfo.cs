@@ -9,6 +9,5 @@ namespace UnityEngine
 
         public bool IsName(string name) { return stateName == name; }
         public bool IsTag(string tag) { return stateTag == tag; }
-        public float normalizedTime { get { return 0f; } }
     }
 }

@@ -19,8 +19,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return enabledField && gameObject.activeInHierarchy; } }
-
         internal void Invoke(string method)
         {
             if (!destroyed) World.Call(this, method, null, false);

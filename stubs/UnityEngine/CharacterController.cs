@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public static readonly List<Bounds> walls = new List<Bounds>();
         public Vector3 velocity { get; private set; }
-        public bool isGrounded { get; private set; }
 
         public CollisionFlags Move(Vector3 motion)
         {
@@ -32,7 +31,6 @@ namespace UnityEngine
             }
             transform.position = target;
             velocity = Time.deltaTime > 0 ? (target - start) / Time.deltaTime : Vector3.zero;
-            isGrounded = (flags & CollisionFlags.CollidedBelow) != 0;
             return flags;
         }
     }

@@ -10,7 +10,6 @@ namespace UnityEngine
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
         internal string methodName;
-        internal string invoked;
         internal bool done;
         object waiting;
         float resumeAt;

@@ -11,6 +11,5 @@ namespace UnityEngine
         public static void LogWarning(object message) { log.Add("Warning: " + message); }
         public static void LogError(object message) { log.Add("Error: " + message); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 }

@@ -48,24 +48,5 @@ namespace UnityEngine
             routines.Clear();
         }
 
-        public void Invoke(string methodName, float time) { StartCoroutine(Later(methodName, time, -1f)); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { StartCoroutine(Later(methodName, time, repeatRate)); }
-
-        public void CancelInvoke() { foreach (Coroutine c in routines) if (c.invoked != null) c.done = true; }
-
-        IEnumerator Later(string methodName, float time, float repeatRate)
-        {
-            routines[routines.Count - 1].invoked = methodName;
-            yield return new WaitForSeconds(time);
-            do
-            {
-                World.Call(this, methodName, null, false);
-                if (repeatRate < 0) yield break;
-                yield return new WaitForSeconds(repeatRate);
-            } while (true);
-        }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objName; } set { objName = value; } }
 
-        public int GetInstanceID() { return instanceId; }
-
         public override string ToString() { return name; }
 
         static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }

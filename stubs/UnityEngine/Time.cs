@@ -6,7 +6,6 @@ namespace UnityEngine
         internal static double now;
         public static float deltaTime { get; internal set; }
         public static float time { get { return (float)now; } }
-        public static float timeScale = 1f;
         public static int frameCount { get; internal set; }
     }
 }
