@@ -205,6 +205,26 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
+	public void EntThrowsItsSkillsAheadAndEatsThePlayerInReach()
+	{
+		MapScene scene = Join(7);
+		Resources.Prefab("Ragdolls/Player Ragdoll_Deer", typeof(PhotonView), typeof(Ragdoll_Network));
+		GameObject ent = Spawn(Monster("Ent", 121, typeof(MonsterSkill_Ent)), 4);
+		ent.SendMessage("OnSkillAttack", 1);
+		Assert.Equal(ent.transform.position + ent.transform.forward * 8, GameObject.Find("Ent_Skill_1(Clone)").transform.position);
+
+		Enter(ent, "SkillCollider", scene.player);
+		ent.SendMessage("OnEatAttack");
+		Host.Frame();
+		Assert.False(scene.player);
+		Assert.True(ent.GetComponent<Animator>().GetBool("IsEat"));
+		GameObject body = GameObject.Find("Player Ragdoll_Deer(Clone)");
+		ent.SendMessage("OnSkillEatFinish");
+		Host.Frame();
+		Assert.False(body);
+	}
+
+	[Fact]
 	public void MasterBringsAMonsterEachHourWhileNoneLivesAndTheBossOnceTheZoneIsEmpty()
 	{
 		PhotonServer.EnterRoom();
