@@ -1,15 +1,12 @@
 // Stand-in for PUN's PhotonView: a networked object's id and owner; RPCs run on the one copy in the process, whatever the target.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
 public class PhotonView : UnityEngine.MonoBehaviour
 {
-    static readonly Dictionary<string, MethodInfo[]> methods = new Dictionary<string, MethodInfo[]>();
-
     public int viewID;
     public int ownerId;
 
@@ -45,7 +42,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
         bool found = false;
         foreach (UnityEngine.MonoBehaviour mb in gameObject.GetComponents<UnityEngine.MonoBehaviour>())
         {
-            MethodInfo m = Methods(mb.GetType(), methodName).FirstOrDefault(x => x.IsDefined(typeof(PunRPC), true) && Fits(x, args));
+            MethodInfo m = World.Methods(mb.GetType(), methodName).FirstOrDefault(x => x.IsDefined(typeof(PunRPC), true) && Fits(x, args));
             if (m == null || !mb) continue;
             found = true;
             object result = World.Invoke(m, mb, Arguments(m, args));
@@ -62,22 +59,9 @@ public class PhotonView : UnityEngine.MonoBehaviour
         foreach (Component c in gameObject.GetComponents<Component>())
         {
             if (!c) continue;
-            MethodInfo m = Methods(c.GetType(), "OnPhotonSerializeView").FirstOrDefault(x => x.GetParameters().Length == 2 && x.GetParameters()[0].ParameterType == typeof(PhotonStream));
+            MethodInfo m = World.Methods(c.GetType(), "OnPhotonSerializeView").FirstOrDefault(x => x.GetParameters().Length == 2 && x.GetParameters()[0].ParameterType == typeof(PhotonStream));
             if (m != null) World.Invoke(m, c, new object[] { stream, info });
         }
-    }
-
-    static MethodInfo[] Methods(Type type, string name)
-    {
-        string key = type.FullName + ":" + name;
-        if (!methods.TryGetValue(key, out MethodInfo[] found))
-        {
-            var list = new List<MethodInfo>();
-            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
-                list.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(m => m.Name == name && !m.IsGenericMethodDefinition));
-            methods[key] = found = list.ToArray();
-        }
-        return found;
     }
 
     static bool Fits(MethodInfo m, object[] args)

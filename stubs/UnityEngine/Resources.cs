@@ -28,6 +28,7 @@ namespace UnityEngine
             {
                 prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
                 prefab.isAsset = true;
+                prefabs[path] = prefab;
             }
             return prefab;
         }

@@ -30,7 +30,7 @@ namespace UnityEngine
             {
                 var list = new List<MethodInfo>();
                 for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
-                    list.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition));
+                    list.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(m => m.Name == name && !m.IsGenericMethodDefinition));
                 methods[key] = found = list.ToArray();
             }
             return found;
@@ -38,7 +38,7 @@ namespace UnityEngine
 
         internal static bool Call(Component target, string name, object value, bool withValue)
         {
-            MethodInfo[] candidates = Methods(target.GetType(), name);
+            MethodInfo[] candidates = Methods(target.GetType(), name).Where(c => c.GetParameters().Length <= 1).ToArray();
             if (candidates.Length == 0) return false;
             MethodInfo m = candidates.FirstOrDefault(c => c.GetParameters().Length == (withValue ? 1 : 0)) ?? candidates[0];
             ParameterInfo[] ps = m.GetParameters();
