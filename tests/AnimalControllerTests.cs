@@ -45,6 +45,17 @@ public class AnimalControllerTests : GameTest
 	}
 
 	[Fact]
+	public void AnAnimalSetDownAboveTheGroundSettlesAtItsHeight()
+	{
+		MonsterController mc = Animal();
+		mc.transform.position = new Vector3(0, 5, 0);
+		Host.Run(2f);
+		Assert.Equal(1f, mc.transform.position.y, 3);
+		Host.Run(2f);
+		Assert.Equal(1f, mc.transform.position.y, 3);
+	}
+
+	[Fact]
 	public void StateBehavioursPickVariantsAndTheFifthIdleLoopMakesItTired()
 	{
 		MonsterController mc = Animal();

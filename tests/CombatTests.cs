@@ -19,7 +19,6 @@ public class CombatTests : GameTest
         ps.damage = 10; ps.skillDam = 20; ps.maxHP = 100; ps.speed = 6;
         p.GetComponent<PlayerPhotonControl>().skillEffect = Resources.Prefab("Fx");
         p.transform.Find("SkillCollider").gameObject.SetActive(true);
-        Obj("Ik", p.transform).AddComponent<RootMotion.FinalIK.GrounderQuadruped>();
         Obj("Mesh", p.transform).AddComponent<SkinnedMeshRenderer>();
         var rag = Resources.Prefab("Ragdolls/Player Ragdoll_Deer", typeof(PhotonView), typeof(Ragdoll_Network), typeof(EatObject), typeof(CapsuleCollider), typeof(Rigidbody));
         rag.tag = "Ragdoll";
@@ -44,7 +43,7 @@ public class CombatTests : GameTest
         Join();
         tpc.isBiteAnimal = false;
         Host.Run(1.5f);
-        GameObject foe = Remote(3, new Vector3(2, 0, -2));
+        GameObject foe = MapScene.Remote(3, new Vector3(2, 0, -2));
         Trigger("AttackCollider", "OnTriggerEnter", Body(foe));
         Assert.Same(Body(foe).gameObject, tpc.targetObj);
 
@@ -84,7 +83,7 @@ public class CombatTests : GameTest
         ObscuredPrefs.SetInt("Honor0", 1000);
         ObscuredPrefs.SetInt("Master3/0", 2);
         Join();
-        GameObject foe = Remote(3, new Vector3(0, 0, 3));
+        GameObject foe = MapScene.Remote(3, new Vector3(0, 0, 3));
         var wood = Obj("Tree").AddComponent<BoxCollider>();
         wood.tag = "WOOD";
         var skill = me.GetComponent<PlayerSkill>();
@@ -141,7 +140,7 @@ public class CombatTests : GameTest
         smm.scoreLabel_L = Add<UILabel>("L");
         smm.scoreLabel_R = Add<UILabel>("R");
         map.SetActive(true);
-        GameObject foe = Remote(3, Vector3.zero);
+        GameObject foe = MapScene.Remote(3, Vector3.zero);
         int foeId = foe.GetPhotonView().viewID;
         var ps = me.GetComponent<PlayerStat>();
 
@@ -177,7 +176,7 @@ public class CombatTests : GameTest
     public void AKillPaysTheKillerAndNearTeamMatesCountsBossesAndTheFifteenthNamesTheHunter()
     {
         Join();
-        GameObject near = Remote(7, new Vector3(0, 0, 10), "near"), far = Remote(7, new Vector3(0, 0, 20), "far");
+        GameObject near = MapScene.Remote(7, new Vector3(0, 0, 10), "near"), far = MapScene.Remote(7, new Vector3(0, 0, 20), "far");
         mv.RPC("OnExpUp", PhotonTargets.All, 30, true, 110, false);
 
         PhotonRpc share = Rpcs("OnExpUp").Last();
@@ -202,7 +201,7 @@ public class CombatTests : GameTest
     public void ABiteFromBehindHoldsAndHurtsUntilLetGoAndHeavyOrFullTargetsRefuse()
     {
         Join();
-        GameObject foe = Remote(3, new Vector3(0, 0, 1));
+        GameObject foe = MapScene.Remote(3, new Vector3(0, 0, 1));
         PhotonView fv = foe.GetPhotonView();
         var ppc = me.GetComponent<PlayerPhotonControl>();
         Host.Run(1.5f);
@@ -221,12 +220,19 @@ public class CombatTests : GameTest
         fv.RPC("SetBiteInfo", PhotonTargets.All, 0, 0, 0, 0);
         Press();
         GameObject jaw = tpc.jawObj;
-        Assert.Same(foe.GetComponent<BiteCheck>().JawPoint1.transform, jaw.GetComponent<JawSet>().point.transform.parent);
+        var bc = foe.GetComponent<BiteCheck>();
+        Assert.Same(bc.JawPoint1.transform, jaw.GetComponent<JawSet>().point.transform.parent);
+        Assert.Equal((10, jaw.GetPhotonView().viewID, 0), (bc.weight, bc.bitePlayer1, bc.bitePlayer2));
         Assert.False(ppc.smr.enabled);
         Press(false);
         Host.Frame();
         Assert.False(jaw);
         Assert.True(ppc.smr.enabled);
+        // The foe's owner takes the jaw off and sends its count to all.
+        PhotonRpc off = Rpcs("UnBite").Single();
+        Assert.Same(fv.owner, off.target);
+        fv.RPC("UnBite", PhotonNetwork.player, off.args);
+        Assert.Equal((0, 0), (bc.weight, bc.bitePlayer1));
 
         me.SendMessage("OnAttackFinish");
         Host.Run(5.1f);
@@ -244,8 +250,7 @@ public class CombatTests : GameTest
     public void EatingANetworkedBodyTakesBitesThroughItsOwnerAndAMonsterTakesAnEatenPlayer()
     {
         Join();
-        PhotonPlayer owner = PhotonServer.AddRemotePlayer("dead");
-        GameObject body = NewBody(new Vector3(0, 0, -1), owner);
+        GameObject body = NewBody(new Vector3(0, 0, -1), null);
         Trigger("AttackCollider", "OnTriggerEnter", body.GetComponent<Collider>());
         Host.Run(2.1f);
         Assert.Equal(10L, ObscuredPrefs.GetLong("Point0"));
@@ -254,7 +259,14 @@ public class CombatTests : GameTest
         Assert.False(body);
         Assert.Equal(20L, ObscuredPrefs.GetLong("Point0"));
         Assert.Equal(2, Pref("EatCount0"));
-        Assert.Equal(new object[] { owner, owner }, Rpcs("NGetPoint").Select(r => r.target));
+
+        PhotonPlayer owner = PhotonServer.AddRemotePlayer("dead");
+        body = NewBody(new Vector3(0, 0, -1), owner);
+        Trigger("AttackCollider", "OnTriggerEnter", body.GetComponent<Collider>());
+        Host.Run(4.1f);
+        Assert.True(body);
+        Assert.Equal(40L, ObscuredPrefs.GetLong("Point0"));
+        Assert.Equal(new object[] { null, null, owner, owner }, Rpcs("NGetPoint").Select(r => r.target));
 
         GameObject monster = Obj("Dragon");
         monster.AddComponent<PhotonView>();
@@ -262,34 +274,32 @@ public class CombatTests : GameTest
         mv.RPC("EatDie", mv.owner, monster.GetPhotonView().viewID);
         Host.Frame();
         Assert.False(me);
-        Assert.Same(Object.FindObjectOfType<Ragdoll_Network>().GetComponent<Rigidbody>(), mouth.connectedBody);
+        Assert.Equal("Player Ragdoll_Deer(Clone)", mouth.connectedBody.name);
+        Assert.NotSame(body, mouth.connectedBody.gameObject);
     }
 
     [Fact]
-    public void ASummonAsksTeamMatesAndAMateWhoPressesWithin4sIsBrought()
+    public void ASummonAsksEachTeamMateAndAMateWhoPressesWithin4sIsBrought()
     {
         Join();
-        var mate = Obj("Mate").AddComponent<PhotonView>();
-        mate.ownerId = PhotonServer.AddRemotePlayer("mate").ID;
-        Obj("Body", mate.transform).tag = "TE";
-        mate.transform.position = new Vector3(8, 0, 8);
+        GameObject m1 = MapScene.Remote(7, new Vector3(8, 0, 8), "m1"), m2 = MapScene.Remote(7, new Vector3(-8, 0, 8), "m2");
+        MapScene.Remote(3, new Vector3(0, 0, 8));
         Host.Run(5f);
         Click("SummonButton");
         Click("SummonButton");
-        PhotonRpc ask = Rpcs("SetSummonTarget").Single();
-        Assert.Same(mate.owner, ask.target);
-        Assert.Equal(mv.viewID, ask.args[0]);
+        PhotonRpc[] asks = Rpcs("SetSummonTarget");
+        Assert.Equal(new[] { m1.GetPhotonView().owner, m2.GetPhotonView().owner }, asks.Select(r => r.target));
+        Assert.All(asks, r => Assert.Equal(mv.viewID, r.args[0]));
         Assert.Equal(1, Pref("SummonCount0"));
 
-        mv.RPC("SetSummonTarget", mv.owner, mate.viewID);
+        mv.RPC("SetSummonTarget", PhotonNetwork.player, m1.GetPhotonView().viewID);
         Host.Run(3.9f);
         Click("SummonButton");
-        Assert.Equal(mate.transform.position, me.transform.position);
-        mv.RPC("SetSummonTarget", mv.owner, mate.viewID);
-        mate.transform.position = Vector3.one;
+        Assert.Equal(m1.transform.position, me.transform.position);
+        mv.RPC("SetSummonTarget", PhotonNetwork.player, m2.GetPhotonView().viewID);
         Host.Run(4.1f);
         Click("SummonButton");
-        Assert.NotEqual(Vector3.one, me.transform.position);
+        Assert.NotEqual(m2.transform.position, me.transform.position);
         Assert.Equal(2, Pref("SummonCount0"));
     }
 
@@ -317,18 +327,6 @@ public class CombatTests : GameTest
             Host.Run(5f);
         }
         Assert.Equal(3, Pref("DieCount0"));
-    }
-
-    // Another client's player as this client holds it: owned by that client, placed where its owner says.
-    static GameObject Remote(int code, Vector3 pos, string id = "foe")
-    {
-        GameObject go = PhotonNetwork.Instantiate("Players/7", pos, Quaternion.identity, 0);
-        PhotonView v = go.GetPhotonView();
-        v.ownerId = PhotonServer.AddRemotePlayer(id).ID;
-        go.GetComponentInChildren<TagChange>().AnimalCode = code;
-        PhotonServer.Serialize(v, new PhotonStream(false, pos, Quaternion.identity, CharacterState.Idle, false, false, 0f, 0, 0));
-        Host.Frame();
-        return go;
     }
 
     static GameObject NewBody(Vector3 pos, PhotonPlayer owner)

@@ -69,6 +69,7 @@ public class MapScene
         root.AddComponent<ChangeScenePopup>();
         var die = root.AddComponent<DiePanel>();
         die.obj = Obj("DieObj", hud);
+        die.obj.SetActive(false);
         die.netObj = Obj("NetObj", hud);
         die.heckObj = Obj("HeckObj", hud);
         var loading = root.AddComponent<LoadingPanel>();
@@ -105,6 +106,7 @@ public class MapScene
         body.GetComponent<TagChange>().AnimalCode = animalCode;
         body.GetComponent<TagChange>().camDist = new Vector2(15, 20);
         p.GetComponent<PlayerPhotonControl>().subObject = body;
+        Obj("Ik", p.transform, typeof(RootMotion.FinalIK.GrounderQuadruped));
         body.AddComponent<CapsuleCollider>();
         GameObject skill = Obj("SkillCollider", p.transform, typeof(SkillCollider));
         skill.SetActive(false);
@@ -148,6 +150,18 @@ public class MapScene
         petUi.imagesObj = Obj("Images", petUi.transform);
         petUi.label = Obj("Name", petUi.transform, typeof(UILabel)).GetComponent<UILabel>();
         petUi.gradeSprite = Obj("Grade", petUi.transform, typeof(UISprite)).GetComponent<UISprite>();
+    }
+
+    // Another client's player as this client holds it: owned by that client, placed where its owner says.
+    public static GameObject Remote(int code, Vector3 pos, string id = "foe")
+    {
+        GameObject go = PhotonNetwork.Instantiate("Players/7", pos, Quaternion.identity, 0);
+        PhotonView v = go.GetPhotonView();
+        v.ownerId = PhotonServer.AddRemotePlayer(id).ID;
+        go.GetComponentInChildren<TagChange>().AnimalCode = code;
+        PhotonServer.Serialize(v, new PhotonStream(false, pos, Quaternion.identity, CharacterState.Idle, false, false, 0f, 0, 0));
+        Host.Frame();
+        return go;
     }
 
     // Runs the frames from the scene's start to the local player standing in the room.

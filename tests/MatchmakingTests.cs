@@ -43,6 +43,8 @@ public class MatchmakingTests : GameTest
 
         Assert.Equal("device-0001Rex", PhotonNetwork.player.userId);
         Assert.Equal("Open", PhotonNetwork.room.name);
+        Assert.Single(Debug.log, "2"); // the join check lists the two rooms once
+        Assert.DoesNotContain(Debug.log, l => l.StartsWith("Error"));
         Assert.Equal(Version, PhotonNetwork.room.gameVersion);
 
         join.OnPropertyCheck();

@@ -192,8 +192,18 @@ public class MonsterTests : GameTest
 		hydra.SendMessage("OnSkillEnd");
 		Assert.All(breaths, b => Assert.False(b.activeSelf));
 
-		Enter(hydra, "SkillCollider", scene.player);
+		// A remote player eaten dies on its own client.
+		GameObject other = MapScene.Remote(7, new Vector3(-2, 0, 0));
+		Enter(hydra, "SkillCollider", other);
 		hydra.GetComponent<MonsterControl>().SetSkill(3);
+		hydra.SendMessage("OnEatAttack");
+		Host.Frame();
+		Assert.Same(other.GetPhotonView().owner, PhotonServer.rpcs.Single(r => r.method == "EatDie").target);
+		Assert.True(scene.player && !DiePanel.instance.obj.activeSelf);
+		Assert.Equal(0, ObscuredPrefs.GetInt("DieCount0"));
+
+		hydra.transform.Find("SkillCollider").SendMessage("OnTriggerExit", other.transform.Find("Body").GetComponent<Collider>());
+		Enter(hydra, "SkillCollider", scene.player);
 		hydra.SendMessage("OnEatAttack");
 		Host.Frame();
 		Assert.False(scene.player);

@@ -77,7 +77,7 @@ public class RoomFriendsTests : GameTest
     }
 
     [Fact]
-    public void ALikeOrADislikePerEntryMovesTheOwnersCountsHonorAndHp()
+    public void ALikeOrADislikeGoesToTheEntrysOwnerAndOnesReceivedMoveTheCountsHonorAndHp()
     {
         Join();
         PlayerStat ps = scene.player.GetComponent<PlayerStat>();
@@ -88,29 +88,32 @@ public class RoomFriendsTests : GameTest
         ObscuredPrefs.SetInt("BadCount0", 9);
         ObscuredPrefs.SetInt("Honor0", 1);
         ps.curHP = 1;
-        // The RPC to the owner runs on this one copy, so the owner's prefs and player are the local ones.
-        FriendPhotonObject rex = Entry("Rex");
+        FriendPhotonObject rex = Entry("Rex"), amy = Entry("Amy");
         rex.OnLike();
         rex.OnBed();
         rex.OnLike();
-        Assert.Equal(10, ObscuredPrefs.GetInt("GoodCount0"));
-        Assert.Equal(9, ObscuredPrefs.GetInt("BadCount0"));
-        Assert.Equal(2, ObscuredPrefs.GetInt("Honor0"));
-        Assert.Equal(max, (float)ps.curHP);
+        amy.OnBed();
+        amy.OnLike();
+        Assert.Equal(new[] { "SetLike -> " + rex.photonView.owner, "SetBed -> " + amy.photonView.owner },
+            PhotonServer.rpcs.Where(r => r.method == "SetLike" || r.method == "SetBed").Select(r => r.ToString()));
+        Assert.Equal(9, ObscuredPrefs.GetInt("GoodCount0"));
+        Assert.Equal(1f, (float)ps.curHP);
         Assert.True(scene.friendList.goodPopupObj.activeSelf);
         Assert.True(rex.likeOffBtn.activeSelf && rex.badOffBtn.activeSelf && !rex.likeOnBtn.activeSelf);
 
-        FriendPhotonObject amy = Entry("Amy");
-        amy.OnBed();
-        amy.OnLike();
-        Assert.Equal(10, ObscuredPrefs.GetInt("BadCount0"));
+        // What others send reaches this player's own entry.
+        own.photonView.RPC("SetLike", PhotonNetwork.player);
         Assert.Equal(10, ObscuredPrefs.GetInt("GoodCount0"));
+        Assert.Equal(2, ObscuredPrefs.GetInt("Honor0"));
+        Assert.Equal(max, (float)ps.curHP);
+        own.photonView.RPC("SetBed", PhotonNetwork.player);
+        Assert.Equal(10, ObscuredPrefs.GetInt("BadCount0"));
         Assert.Equal(1, ObscuredPrefs.GetInt("Honor0"));
         Assert.Equal(max - max / 3, (float)ps.curHP, 3);
 
         ObscuredPrefs.SetInt("BadCount0", 19);
         ps.curHP = 2;
-        Entry("Zed").OnBed();
+        own.photonView.RPC("SetBed", PhotonNetwork.player);
         Assert.Equal(20, ObscuredPrefs.GetInt("BadCount0"));
         Assert.Equal(1, ObscuredPrefs.GetInt("Honor0"));
         Assert.Equal(1f, (float)ps.curHP);
@@ -120,8 +123,6 @@ public class RoomFriendsTests : GameTest
     public void TheArrowTurnsToTheChosenPlayerAndHidesWhenDroppedOrGone()
     {
         Join();
-        // Other players' copies keep their grounder on.
-        Add<RootMotion.FinalIK.GrounderQuadruped>("Grounder", ((GameObject)Resources.Load("Players/7")).transform);
         FriendPhotonObject rex = Entry("Rex", playerAt: new Vector3(10, 0, 0));
         FriendPhotonObject amy = Entry("Amy", playerAt: new Vector3(0, 0, -10));
         PlayerFindArrow arrow = scene.player.GetComponentInChildren<PlayerFindArrow>();
@@ -154,36 +155,36 @@ public class RoomFriendsTests : GameTest
     public void ABabyRequestToAnOppositeSexPlayerLeadsBothToTheLoveRoomOnce()
     {
         Join();
-        own.wantBabyBtn.SetActive(false);
-        FriendPhotonObject same = Entry("Amy", "Sex_0"), mum = Entry("Mum", "Sex_1", true);
+        FriendPhotonObject same = Entry("Amy", "Sex_0"), mum = Entry("Mum", "Sex_1", true), rex = Entry("Rex");
         Assert.True(same.impossBtn.activeSelf && !same.possBtn.activeSelf);
         Assert.True(mum.impossBtn.activeSelf && !mum.possBtn.activeSelf);
-        mum.OnBaby();
-        Assert.False(own.wantBabyBtn.activeSelf);
-        Assert.NotEqual("btn_friend_red", scene.friendList.listBtnSprite.spriteName);
-
-        // Each SendBaby/CallOnBaby runs here, on the one copy: the answering side's list is this list.
-        FriendPhotonObject rex = Entry("Rex");
         Assert.True(rex.possBtn.activeSelf);
         rex.OnBaby();
+        PhotonRpc ask = PhotonServer.rpcs.Last();
+        Assert.Equal("SendBaby -> " + rex.photonView.owner, ask.ToString());
+        Assert.Equal(own.photonView.viewID, ask.args[0]);
         Assert.True(rex.impossBtn.activeSelf && !rex.possBtn.activeSelf);
-        Assert.True(own.wantBabyBtn.activeSelf);
+
+        // Rex asks too: his request reaches this player's own entry and lights the call on his.
+        own.photonView.RPC("SendBaby", PhotonNetwork.player, rex.photonView.viewID);
+        Assert.True(rex.wantBabyBtn.activeSelf);
         Assert.Equal("btn_friend_red", scene.friendList.listBtnSprite.spriteName);
 
         string me = PhotonNetwork.player.userId;
         rex.OnCallBaby();
         PhotonRpc call = PhotonServer.rpcs.Last();
-        Assert.Equal("CallOnBaby", call.method);
-        Assert.Same(rex.photonView.owner, call.target);
+        Assert.Equal("CallOnBaby -> " + rex.photonView.owner, call.ToString());
         Assert.Equal(me, call.args[0]);
         Assert.Equal(me, Pref("LoveRoomName"));
-        Assert.True(ObscuredPrefs.GetBool("IsMain_Love"));
+        Assert.False(ObscuredPrefs.GetBool("IsMain_Love"));
         Assert.Equal(50, ObscuredPrefs.GetInt("MapSelectIndex0"));
         Assert.False(scene.friendList.listObj.activeSelf);
 
+        own.photonView.RPC("CallOnBaby", PhotonNetwork.player, "Rex");
         rex.OnCallFight();
         Host.Run(1.1f);
         Assert.Equal("LoveInScene", Application.loadedLevelName);
+        Assert.Equal(me, Pref("LoveRoomName"));
         Assert.Equal("", Pref("FightRoomName"));
         Assert.Null(PhotonNetwork.room);
     }
@@ -195,12 +196,14 @@ public class RoomFriendsTests : GameTest
         FriendPhotonObject rex = Entry("Rex");
         rex.OnFight();
         rex.OnFight();
-        Assert.Single(PhotonServer.rpcs, r => r.method == "SendFight");
+        PhotonRpc ask = Assert.Single(PhotonServer.rpcs, r => r.method == "SendFight");
+        Assert.Same(rex.photonView.owner, ask.target);
         Assert.True(rex.noFightBtn.activeSelf && !rex.fBtn.activeSelf && !rex.fCBtn.activeSelf);
-        Assert.True(own.fCBtn.activeSelf && !own.fBtn.activeSelf);
-        Assert.Equal("btn_friend_red", scene.friendList.listBtnSprite.spriteName);
 
-        // Rex answers with the call button on this player's entry in his list: the RPC reaches this player's own entry.
+        // Rex's request reaches this player's own entry and lights the call on his; his call follows.
+        own.photonView.RPC("SendFight", PhotonNetwork.player, rex.photonView.viewID);
+        Assert.True(rex.fCBtn.activeSelf && !rex.fBtn.activeSelf);
+        Assert.Equal("btn_friend_red", scene.friendList.listBtnSprite.spriteName);
         own.photonView.RPC("CallOnFight", PhotonNetwork.player, "Rex");
         Assert.Equal("Rex", Pref("FightRoomName"));
         Assert.True(ObscuredPrefs.GetBool("IsMain_Fight"));

@@ -83,9 +83,12 @@ public static class PhotonNetwork
                 return;
             }
             if (AuthValues != null && !string.IsNullOrEmpty(AuthValues.UserId)) player.userId = AuthValues.UserId;
-            state = ClientState.ConnectedToMaster;
-            Send("OnConnectedToMaster");
-            if (!autoJoinLobby || state != ClientState.ConnectedToMaster) return;
+            if (!autoJoinLobby)
+            {
+                state = ClientState.ConnectedToMaster;
+                Send("OnConnectedToMaster");
+                return;
+            }
             state = ClientState.JoinedLobby;
             Send("OnJoinedLobby");
             if (state == ClientState.JoinedLobby) Send("OnReceivedRoomListUpdate");

@@ -60,7 +60,6 @@ public static class PhotonServer
         return room.Add(new PhotonPlayer(0, name ?? userId) { userId = userId });
     }
 
-    /// <summary>Takes a remote player out of its room (an empty room closes).</summary>
     public static Room FindRoom(string gameVersion, string name)
     {
         return rooms.FirstOrDefault(r => r.gameVersion == gameVersion && r.name == name);

@@ -1,4 +1,4 @@
-// Stand-in for PUN's PhotonTargets: who an RPC is meant for (in-process, it runs on the one copy whatever the target).
+// Stand-in for PUN's PhotonTargets: who an RPC is meant for (PhotonView.RPC runs it here only where this client is one of them).
 public enum PhotonTargets
 {
     All,

@@ -1,4 +1,4 @@
-// Stand-in for PUN's PhotonView: a networked object's id and owner; RPCs run on the one copy in the process, whatever the target.
+// Stand-in for PUN's PhotonView: a networked object's id and owner; an RPC runs on the one copy in the process where this client is one of its targets.
 using System;
 using System.Collections;
 using System.Linq;
@@ -38,7 +38,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
     {
         args = args ?? new object[0];
         PhotonServer.rpcs.Add(new PhotonRpc { view = this, method = methodName, target = target, args = args });
-        if (!this) return;
+        if (!this || !Reaches(target)) return;
         bool found = false;
         foreach (UnityEngine.MonoBehaviour mb in gameObject.GetComponents<UnityEngine.MonoBehaviour>())
         {
@@ -50,6 +50,13 @@ public class PhotonView : UnityEngine.MonoBehaviour
         }
         if (!found)
             Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" marked with the [PunRPC] attribute that takes " + args.Length + " argument(s).");
+    }
+
+    /// <summary>Other clients are played by the host: what they would run is only recorded.</summary>
+    static bool Reaches(object target)
+    {
+        if (target is PhotonTargets t) return t == PhotonTargets.All || t == PhotonTargets.AllBuffered || t == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient;
+        return target == PhotonNetwork.player || target == null && PhotonNetwork.isMasterClient;
     }
 
     /// <summary>Calls OnPhotonSerializeView(stream, info) on every component of the object that has it.</summary>
