@@ -27,7 +27,7 @@ public class DemoRPGMovement : MonoBehaviour
 
 	void OnJoinedRoom()
 	{
-		friendObject = PhotonNetwork.Instantiate("FriendPhotonObject", Vector3.zero, Quaternion.identity, 0);
+		friendObject = PhotonNetwork.Instantiate(TagManager.instans.isZombiePlayer ? "ZombieFriendPhotonObject" : "FriendPhotonObject", Vector3.zero, Quaternion.identity, 0);
 		SpawnPlayer();
 		if (ObscuredPrefs.GetInt("Baby" + GameManager.instans.slot) >= 100)
 			petObj = PhotonNetwork.Instantiate("Pet", spRespawnPos.position, Quaternion.identity, 0);
@@ -65,6 +65,8 @@ public class DemoRPGMovement : MonoBehaviour
 	public void OnZombieUp()
 	{
 		isUpZombie = true;
+		if (!newPlayerObject)
+			return;
 		Transform at = newPlayerObject.transform;
 		newPlayerObject.GetComponent<PlayerPhotonControl>().OnZombieUp();
 		SpawnPlayer(at);

@@ -137,6 +137,7 @@ public class FriendListManager : Photon.MonoBehaviour {
         PhotonNetwork.Disconnect();
         yield return new WaitForSeconds(1.5f);
 
+        total = 0;
         int connectNum = 0;
         while (true)
         {
@@ -205,8 +206,8 @@ public class FriendListManager : Photon.MonoBehaviour {
         Debug.Log("===============OnJoinedLobby");
         Debug.Log("PhotonNetwork.countOfPlayers: " + PhotonNetwork.countOfPlayers);
         Debug.Log("PhotonNetwork.countOfPlayersInRooms: " + PhotonNetwork.countOfPlayersInRooms);
-        // Adds up players in rooms over every lobby joined, so the label shows a running sum
-        // across servers.
+        // Adds up players in rooms over the lobbies the loop joins, each server once (FindFriend
+        // starts the sum again), so the label shows a running sum across servers.
         total += PhotonNetwork.countOfPlayersInRooms;
         countLabel.text = total.ToString();
     }

@@ -473,6 +473,7 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
             PhotonView subView = PhotonView.Find(viewId);
 
             subView.RPC("OnExpUp", subView.owner, ps.GetDieExpPoint(), true, (int)TagManager.instans.MyAnimalCode, false);
+            if (FightManager.instance) subView.RPC("PvPWin", subView.owner);
         }
         catch
         {

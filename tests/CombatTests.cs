@@ -160,6 +160,7 @@ public class CombatTests : GameTest
         Assert.Same(foe.GetPhotonView(), exp.view);
         Assert.Same(foe.GetPhotonView().owner, exp.target);
         Assert.Equal(new object[] { 15, true, 7, false }, exp.args);
+        Assert.Empty(Rpcs("PvPWin"));
         Assert.Equal("1", smm.scoreLabel_R.text);
         Assert.True(DiePanel.instance.obj.activeSelf);
 

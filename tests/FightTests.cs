@@ -1,3 +1,4 @@
+using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -21,7 +22,7 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void BothPlayersMeetInTheFightRoomAtTheirOwnStartsAndTheWinIsRecorded()
+    public void BothPlayersMeetInTheFightRoomAtTheirOwnStartsAndTheLoserTellsTheWinner()
     {
         MapScene scene = Fight(true);
         Assert.Equal("Duel", PhotonNetwork.room.name);
@@ -34,8 +35,23 @@ public class FightTests : GameTest
         scene = Fight(false);
         Assert.Equal(2, PhotonNetwork.room.playerCount);
         Assert.Equal(50, scene.player.transform.position.x);
-        scene.player.GetPhotonView().RPC("PvPWin", PhotonTargets.All);
+        // The rival's client, on its player's death, tells this player's client of the win.
+        PhotonView mine = scene.player.GetPhotonView();
+        mine.RPC("PvPWin", PhotonNetwork.player);
         Assert.Equal(1, ObscuredPrefs.GetInt("PvPWin0"));
         Assert.True(popup.winSprite.activeSelf);
+
+        // This player's death tells the rival's client.
+        Resources.Prefab("Ragdolls/Player Ragdoll_Deer", typeof(PhotonView));
+        PhotonView rival = MapScene.Remote(7, new Vector3(-50, 0, 0), "rival").GetPhotonView();
+        scene.player.GetComponent<PlayerStat>().curHP = 100;
+        Host.Run(3f);
+        for (int i = 0; i < 2; i++) mine.RPC("OnAttackDam", PhotonTargets.All, 500f, rival.viewID);
+        Host.Frame();
+        Assert.False(scene.player);
+        PhotonRpc win = PhotonServer.rpcs.Last(r => r.method == "PvPWin");
+        Assert.Same(rival, win.view);
+        Assert.Same(rival.owner, win.target);
+        Assert.Equal(1, ObscuredPrefs.GetInt("PvPWin0"));
     }
 }

@@ -39,6 +39,7 @@ public class FriendSearchTests : GameTest
         proto.nameLabel = Add<UILabel>("Name", item.transform);
         proto.stateLabel = Add<UILabel>("State", item.transform);
         proto.goBtn = Obj("Go", item.transform);
+        PhotonServer.AddRoom("Glade", "Forest00", 14, null, 4);
         PhotonServer.AddRoom("Oasis", "Desert00", 14, null, 3, "ann-id");
         FriendListManager m = Manager();
 
@@ -55,7 +56,7 @@ public class FriendSearchTests : GameTest
         Assert.Equal("Offline", bob.stateLabel.text);
         Assert.False(bob.goBtn.activeSelf);
         Assert.Equal(1f, m.loadingSprite.fillAmount);
-        Assert.Equal("3", m.countLabel.text);
+        Assert.Equal("7", m.countLabel.text);
 
         bob.OnDel();
         Assert.Equal("ann-id", ObscuredPrefs.GetString("Friends_Code1"));

@@ -95,7 +95,7 @@ public class MapScene
         return scene;
     }
 
-    // The prefabs PhotonNetwork.Instantiate loads: the player of that animal, its name plate, its friend entry, the die object, the pet.
+    // The prefabs PhotonNetwork.Instantiate loads: the player of that animal, its name plate, the living and the zombie friend entry, the die object, the pet.
     public static void RegisterPrefabs(int animalCode)
     {
         GameObject p = Resources.Prefab("Players/" + animalCode, typeof(PhotonView), typeof(CharacterController), typeof(AudioSource),
@@ -131,16 +131,20 @@ public class MapScene
         ui.hpSprite = Obj("Hp", plate.transform, typeof(UISprite)).GetComponent<UISprite>();
         ui.hpBackSprite = Obj("HpBack", plate.transform, typeof(UISprite)).GetComponent<UISprite>();
 
-        GameObject friend = Resources.Prefab("FriendPhotonObject", typeof(PhotonView), typeof(FriendPhotonObject), typeof(FindAnimalString));
-        var f = friend.GetComponent<FriendPhotonObject>();
-        f.chidsObj = Obj("Entry", friend.transform, typeof(UIDragScrollView));
-        f.nameLabel = Obj("Name", f.chidsObj.transform, typeof(UILabel)).GetComponent<UILabel>();
-        f.animalLabel = Obj("Animal", f.chidsObj.transform, typeof(UILabel)).GetComponent<UILabel>();
-        f.rankSprite = Obj("Rank", f.chidsObj.transform, typeof(UISprite)).GetComponent<UISprite>();
-        f.sexSprite = Obj("Sex", f.chidsObj.transform, typeof(UISprite)).GetComponent<UISprite>();
-        foreach (string name in new[] { "btns", "addButton", "delButton", "likeOnBtn", "likeOffBtn", "badOnBtn", "badOffBtn",
-            "wantBabyBtn", "impossBtn", "possBtn", "fBtn", "fCBtn", "noFightBtn", "findSprite" })
-            typeof(FriendPhotonObject).GetField(name).SetValue(f, Obj(name, f.chidsObj.transform));
+        foreach (string entry in new[] { "FriendPhotonObject", "ZombieFriendPhotonObject" })
+        {
+            GameObject friend = Resources.Prefab(entry, typeof(PhotonView), typeof(FriendPhotonObject), typeof(FindAnimalString));
+            friend.tag = entry.StartsWith("Zombie") ? "Zombie" : "Untagged";
+            var f = friend.GetComponent<FriendPhotonObject>();
+            f.chidsObj = Obj("Entry", friend.transform, typeof(UIDragScrollView));
+            f.nameLabel = Obj("Name", f.chidsObj.transform, typeof(UILabel)).GetComponent<UILabel>();
+            f.animalLabel = Obj("Animal", f.chidsObj.transform, typeof(UILabel)).GetComponent<UILabel>();
+            f.rankSprite = Obj("Rank", f.chidsObj.transform, typeof(UISprite)).GetComponent<UISprite>();
+            f.sexSprite = Obj("Sex", f.chidsObj.transform, typeof(UISprite)).GetComponent<UISprite>();
+            foreach (string name in new[] { "btns", "addButton", "delButton", "likeOnBtn", "likeOffBtn", "badOnBtn", "badOffBtn",
+                "wantBabyBtn", "impossBtn", "possBtn", "fBtn", "fCBtn", "noFightBtn", "findSprite" })
+                typeof(FriendPhotonObject).GetField(name).SetValue(f, Obj(name, f.chidsObj.transform));
+        }
 
         Resources.Prefab("DieObject", typeof(PhotonView), typeof(DieObject));
 

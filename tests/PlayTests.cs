@@ -216,39 +216,49 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void AZombieUpgradesOnceForTwentyHonour()
+    public void AZombieUpgradesOnceForTwentyHonourAliveOrAtItsRespawn()
     {
-        ObscuredPrefs.SetInt("Honor0", 10);
-        MapScene scene = Join(100);
-        GameObject upgraded = (GameObject)Resources.Load("Players/100");
-        MapScene.RegisterPrefabs(100);
-        upgraded.name = "100_Up";
-        Resources.Register("Players/100_Up", upgraded);
-        var button = Add<ZombieUpgrade>("ZombieUpButton");
-        button.popupObj = Obj("ZombieUpPopup");
-        button.popupObj.SetActive(false);
-        Host.Frame();
-        Assert.True(button.gameObject.activeSelf);
+        foreach (bool dead in new[] { false, true })
+        {
+            Host.Reset();
+            ObscuredPrefs.SetInt("Honor0", 10);
+            MapScene scene = Join(100);
+            GameObject upgraded = (GameObject)Resources.Load("Players/100");
+            MapScene.RegisterPrefabs(100);
+            upgraded.name = "100_Up";
+            Resources.Register("Players/100_Up", upgraded);
+            var button = Add<ZombieUpgrade>("ZombieUpButton");
+            button.popupObj = Obj("ZombieUpPopup");
+            button.popupObj.SetActive(false);
+            Host.Frame();
+            Assert.True(button.gameObject.activeSelf);
 
-        GameObject old = scene.player;
-        old.transform.position = new Vector3(5, 0, 5);
-        button.OnZombieUp();
-        button.OnOk();
-        Assert.True(button.popupObj.activeSelf);
-        Assert.Same(old, scene.player);
+            Assert.True(scene.spawner.friendObject.CompareTag("Zombie"));
+            GameObject old = scene.player;
+            old.transform.position = new Vector3(5, 0, 5);
+            button.OnZombieUp();
+            button.OnOk();
+            Assert.True(button.popupObj.activeSelf);
+            Assert.Same(old, scene.player);
 
-        ObscuredPrefs.SetInt("Honor0", 45);
-        button.OnOk();
-        Host.Frame();
-        Assert.False(old);
-        Assert.Equal("100_Up(Clone)", scene.player.name);
-        Assert.True(scene.player.transform.position == new Vector3(5, 0, 5));
-        Assert.Equal(25, ObscuredPrefs.GetInt("Honor0"));
-        Assert.False(button.popupObj.activeSelf);
-        button.OnZombieUp();
-        button.OnOk();
-        Assert.False(button.popupObj.activeSelf);
-        Assert.Equal(25, ObscuredPrefs.GetInt("Honor0"));
+            Resources.Prefab("Ragdolls/Player Ragdoll_Deer", typeof(PhotonView));
+            if (dead) old.SendMessage("DownDie");
+            Host.Frame();
+            ObscuredPrefs.SetInt("Honor0", 45);
+            button.OnOk();
+            Host.Frame();
+            Assert.False(old);
+            Assert.Equal(25, ObscuredPrefs.GetInt("Honor0"));
+            Assert.False(button.popupObj.activeSelf);
+            Assert.Equal(dead, !scene.player);
+            Host.Run(dead ? 5f : 0f);
+            Assert.Equal("100_Up(Clone)", scene.player.name);
+            Assert.Equal(dead ? scene.spawner.spRespawnPos.position : new Vector3(5, 0, 5), scene.player.transform.position);
+            button.OnZombieUp();
+            button.OnOk();
+            Assert.False(button.popupObj.activeSelf);
+            Assert.Equal(25, ObscuredPrefs.GetInt("Honor0"));
+        }
     }
 
     [Fact]

@@ -25,11 +25,11 @@ public class RoomFriendsTests : GameTest
     }
 
     // Another player's entry once its owner's stream arrived (name, animal, rank, sex, baby, player view id).
-    static FriendPhotonObject Entry(string userId, string sex = "Sex_1", bool baby = false, Vector3? playerAt = null)
+    static FriendPhotonObject Entry(string userId, string sex = "Sex_1", bool baby = false, Vector3? playerAt = null, string prefab = "FriendPhotonObject")
     {
         PhotonPlayer owner = PhotonServer.AddRemotePlayer(userId);
         int vid = playerAt == null ? -1 : Remote("Players/7", owner, playerAt.Value).GetPhotonView().viewID;
-        GameObject go = Remote("FriendPhotonObject", owner);
+        GameObject go = Remote(prefab, owner);
         Host.Frame();
         PhotonServer.Serialize(go.GetPhotonView(), new PhotonStream(false, userId, "Wolf", "class_ui_2", sex, baby, vid));
         return go.GetComponent<FriendPhotonObject>();
@@ -71,9 +71,8 @@ public class RoomFriendsTests : GameTest
         Assert.Equal(full, Pref("Friends_Code0"));
         Assert.Equal(1, ObscuredPrefs.GetInt("AddFriendCount0"));
 
-        // A zombie's entry is hidden from the living.
-        ((GameObject)Resources.Load("FriendPhotonObject")).tag = "Zombie";
-        Assert.False(Entry("Zed").chidsObj.activeSelf);
+        // A zombie player's entry is hidden from the living.
+        Assert.False(Entry("Zed", prefab: "ZombieFriendPhotonObject").chidsObj.activeSelf);
     }
 
     [Fact]

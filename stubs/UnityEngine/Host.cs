@@ -45,6 +45,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            foreach (GameObject go in World.objects.Where(o => o.transform.parent == null && !o.isAsset).ToList()) go.DestroyNow();
             foreach (GameObject go in World.objects.ToList()) go.destroyed = true;
             World.objects.Clear();
             World.destroyQueue.Clear();
