@@ -56,7 +56,6 @@ public class BattleTests : GameTest
         ObscuredPrefs.SetInt("Stat_Damege0", 9);
         Build(7);
         ((GameObject)Resources.Load("Players/7")).GetComponent<PlayerStat>().maxHP = 100;
-        Resources.Prefab("Ragdolls/Player Ragdoll_Deer", typeof(PhotonView));
         SpecialMapManager map = Special(false);
         scene.JoinRoom();
         Assert.Equal("isGrass", scene.spawner.spRespawnPos.name);

@@ -42,7 +42,6 @@ public class FightTests : GameTest
         Assert.True(popup.winSprite.activeSelf);
 
         // This player's death tells the rival's client.
-        Resources.Prefab("Ragdolls/Player Ragdoll_Deer", typeof(PhotonView));
         PhotonView rival = MapScene.Remote(7, new Vector3(-50, 0, 0), "rival").GetPhotonView();
         scene.player.GetComponent<PlayerStat>().curHP = 100;
         Host.Run(3f);

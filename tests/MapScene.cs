@@ -95,7 +95,7 @@ public class MapScene
         return scene;
     }
 
-    // The prefabs PhotonNetwork.Instantiate loads: the player of that animal, its name plate, the living and the zombie friend entry, the die object, the pet.
+    // The prefabs PhotonNetwork.Instantiate loads: the player of that animal, its name plate, the living and the zombie friend entry, the die object, the ragdoll, the pet.
     public static void RegisterPrefabs(int animalCode)
     {
         GameObject p = Resources.Prefab("Players/" + animalCode, typeof(PhotonView), typeof(CharacterController), typeof(AudioSource),
@@ -147,6 +147,7 @@ public class MapScene
         }
 
         Resources.Prefab("DieObject", typeof(PhotonView), typeof(DieObject));
+        Resources.Prefab("Ragdolls/Player Ragdoll_Deer", typeof(PhotonView), typeof(Ragdoll_Network));
 
         GameObject pet = Resources.Prefab("Pet", typeof(PhotonView), typeof(UnityEngine.AI.NavMeshAgent), typeof(PetController), typeof(UiTargetFollow));
         Obj("Body", pet.transform, typeof(Animator));

@@ -184,7 +184,6 @@ public class MonsterTests : GameTest
 
 		GameObject prefab = Monster("Hydra", 125, typeof(MonsterSkill_Hydra));
 		prefab.GetComponent<MonsterSkill_Hydra>().breathEffects = new[] { 0, 1, 2 }.Select(i => Child(prefab, "Breath" + i)).ToArray();
-		Resources.Prefab("Ragdolls/Player Ragdoll_Deer", typeof(PhotonView), typeof(Ragdoll_Network));
 		GameObject hydra = Spawn(prefab, -4);
 		var breaths = hydra.GetComponent<MonsterSkill_Hydra>().breathEffects;
 		hydra.SendMessage("OnSkillAttack", 2);
@@ -218,7 +217,6 @@ public class MonsterTests : GameTest
 	public void EntThrowsItsSkillsAheadAndEatsThePlayerInReach()
 	{
 		MapScene scene = Join(7);
-		Resources.Prefab("Ragdolls/Player Ragdoll_Deer", typeof(PhotonView), typeof(Ragdoll_Network));
 		GameObject ent = Spawn(Monster("Ent", 121, typeof(MonsterSkill_Ent)), 4);
 		ent.SendMessage("OnSkillAttack", 1);
 		Assert.Equal(ent.transform.position + ent.transform.forward * 8, GameObject.Find("Ent_Skill_1(Clone)").transform.position);

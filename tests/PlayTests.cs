@@ -176,7 +176,6 @@ public class PlayTests : GameTest
     [Fact]
     public void ChatLinesReachTheListsByColourAndSideAndTheDeadChatThroughTheirDieObject()
     {
-        Resources.Prefab("Ragdolls/Player Ragdoll_Deer", typeof(PhotonView));
         MapScene scene = Join(7);
         Assert.Null(scene.spawner.petObj);
         Say(scene, "hi", false);
@@ -241,7 +240,6 @@ public class PlayTests : GameTest
             Assert.True(button.popupObj.activeSelf);
             Assert.Same(old, scene.player);
 
-            Resources.Prefab("Ragdolls/Player Ragdoll_Deer", typeof(PhotonView));
             if (dead) old.SendMessage("DownDie");
             Host.Frame();
             ObscuredPrefs.SetInt("Honor0", 45);
