@@ -251,9 +251,9 @@ public class ChampionsMapManager : Photon.MonoBehaviour {
 			int point =1500;
 			
 			if(isATeam == false)
-				point=(int)(((float)tempHp/(float)teamHp_A)*point);
+				point=(int)(((float)tempHp-(float)teamHp_A)/(float)maxHp*point);
 			else
-				point=(int)(((float)tempHp/(float)teamHp_B)*point);
+				point=(int)(((float)tempHp-(float)teamHp_B)/(float)maxHp*point);
 			
 			
 			if(point <= 100)

@@ -96,7 +96,8 @@ public class JawSet : Photon.MonoBehaviour
 		if(photonView.isMine)
 		{
 			targetObj.GetPhotonView().RPC("UnBite", targetObj.GetPhotonView().owner, weight, photonView.viewID);
-			DemoRPGMovement.instance.camObj.SendMessage("Set_Camera_Target", DemoRPGMovement.instance.newPlayerObject.transform);
+			if(DemoRPGMovement.instance.newPlayerObject)
+				DemoRPGMovement.instance.camObj.SendMessage("Set_Camera_Target", DemoRPGMovement.instance.newPlayerObject.transform);
 			PhotonNetwork.Destroy(photonView);
 		}
 	}

@@ -148,7 +148,8 @@ public class MonsterPhotonControl : Photon.MonoBehaviour {
 	void PlayerDie(int viewId){
 		photonView.RPC ("OnRagdoll", PhotonTargets.MasterClient);
 		PhotonView otherPv = PhotonView.Find (viewId);
-		otherPv.RPC ("OnExpUp", otherPv.owner, (int)mc.exp, true, GetComponentInChildren<TagChange>().AnimalCode, isBoss);
+		if (otherPv)
+			otherPv.RPC ("OnExpUp", otherPv.owner, (int)mc.exp, true, GetComponentInChildren<TagChange>().AnimalCode, isBoss);
 		if (isBoss) {
 			photonView.RPC ("BossDiePopup", PhotonTargets.All);
 		}

@@ -27,6 +27,7 @@ public class PlayerLevelUp : MonoBehaviour
 		levelLabel.gameObject.SendMessage("ResetToBeginning",SendMessageOptions.DontRequireReceiver);
 		levelLabel.gameObject.SendMessage("Play",SendMessageOptions.DontRequireReceiver);
 
+		StopAllCoroutines();
 		StartCoroutine(LevelUp());
 	}
 

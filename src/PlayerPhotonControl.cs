@@ -91,7 +91,7 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
 
         ps.Init();
 
-        if ((int)TagManager.instans.MyAnimalCode > 90)
+        if ((int)TagManager.instans.MyAnimalCode >= 90)
         {
             isZombie = true; 
         }
@@ -280,9 +280,10 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
             return;
         }
 
+        float shareDist = ExpDist;
         if (isBossDie)
         {
-            ExpDist = 9999f;
+            shareDist = 9999f;
         }
 
         if (isZombie)
@@ -321,7 +322,7 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
 
             for (int i = 0; i < tagGameObjects.Length; i++)
             {
-                if (tagGameObjects[i] && Vector3.Distance(transform.position, tagGameObjects[i].transform.position) <= ExpDist)
+                if (tagGameObjects[i] && Vector3.Distance(transform.position, tagGameObjects[i].transform.position) <= shareDist)
                 {
                     PhotonView subView = tagGameObjects[i].transform.parent.gameObject.GetPhotonView();
 
@@ -704,16 +705,26 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
     }
 
     [PunRPC]
-    public void SetNoHeck()
+    public void SetNoHeck(PhotonMessageInfo info)
     {
+        if (!info.sender.isMasterClient)
+        {
+            return;
+        }
+
         ObscuredPrefs.SetInt("Heck", 0);
         hack = ObscuredPrefs.GetInt("Heck");
         ObscuredPrefs.SetInt("ManagerSetHeck", 1);
     }
 
     [PunRPC]
-    public void SetStat(int damage, int defance, int speed, int maxHp, int skilldam, int honor)
+    public void SetStat(int damage, int defance, int speed, int maxHp, int skilldam, int honor, PhotonMessageInfo info)
     {
+        if (!info.sender.isMasterClient)
+        {
+            return;
+        }
+
         int slot = GameManager.instans.slot;
 
         ObscuredPrefs.SetInt("Stat_Damege" + slot, damage);

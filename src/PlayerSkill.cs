@@ -114,7 +114,7 @@ public class PlayerSkill : MonoBehaviour
 
         isRunAttackActionOn = false;
 
-        runspeed = 15;
+        runspeed = 20;
         stopTimer = 2;
 
         if (_skillState == SKILL_STATE.BackAttack)

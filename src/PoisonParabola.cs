@@ -13,6 +13,6 @@ public class PoisonParabola : MonoBehaviour
 	{
 		rg = GetComponent<Rigidbody>();
 		// A single push at spawn, 5 forward plus 4 up; gravity then shapes the arc.
-		rg.AddForce(transform.forward * 5f + Vector3.up * 4f);
+		rg.AddForce(transform.forward * 5f + Vector3.up * 4f, ForceMode.Impulse);
 	}
 }

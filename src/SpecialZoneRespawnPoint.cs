@@ -10,7 +10,7 @@ public class SpecialZoneRespawnPoint : MonoBehaviour
     void Start()
     {
         // Only the first flag that is set is checked. Meat takes codes 20 to 89, grass takes codes
-        // below 20, and the fallback takes codes above 90.
+        // below 20, and the fallback takes codes 90 and above.
         if (isMeat)
         {
             if ((int)TagManager.instans.MyAnimalCode < 90 && (int)TagManager.instans.MyAnimalCode >= 20)
@@ -25,7 +25,7 @@ public class SpecialZoneRespawnPoint : MonoBehaviour
                 DemoRPGMovement.instance.spRespawnPos = transform;
             }
         }
-        else if((int)TagManager.instans.MyAnimalCode>90)
+        else if((int)TagManager.instans.MyAnimalCode>=90)
         {
             DemoRPGMovement.instance.spRespawnPos = transform;
         }

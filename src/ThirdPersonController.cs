@@ -578,9 +578,10 @@ public class ThirdPersonController : MonoBehaviour
         if(isSummonOn)
         {
             summonBtnSprite.color = Color.white;
-            // Teleporting assumes that the summonViewId view still exists within the 4 s window
-            // that SetSummon sets.
-            transform.position = PhotonView.Find(summonViewId).transform.position;
+            // Teleports to the summoning view, if it still exists, within the 4 s window that
+            // SetSummon sets.
+            if (PhotonView.Find(summonViewId))
+                transform.position = PhotonView.Find(summonViewId).transform.position;
             isSummonOn = false;
             
             Instantiate(Resources.Load("Effect/PetSummon"), transform.position, Quaternion.identity);

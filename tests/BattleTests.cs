@@ -191,7 +191,7 @@ public class BattleTests : GameTest
         Host.Frame();
         Assert.False(info.objs.activeSelf || map.walls[0].activeSelf);
         map.photonView.RPC("WinTeam", PhotonTargets.All, false);
-        Assert.Equal(1875, Exp());
+        Assert.Equal(240, Exp()); // the damage dealt to the winners since joining, 80 of 500
         Assert.True(popup.loseSprite.activeSelf);
         Assert.True(map.statue_Grass.transform.Find("Broken").gameObject.activeSelf);
     }

@@ -334,7 +334,7 @@ public class InterfaceTests : GameTest
 		Host.Frame();
 		Assert.InRange(love.effectTr.position.x, 299f, 299.2f);
 		Assert.True(look.transform.forward == Vector3.forward);
-		Assert.Equal(new Vector3(0, 4, 5), poison.GetComponent<Rigidbody>().force);
+		Assert.Equal(new Vector3(0, 4, 5), poison.GetComponent<Rigidbody>().velocity);
 
 		var pool = Add<PlayerPool>("PlayerPool");
 		pool.players = new List<GameObject> { cam };

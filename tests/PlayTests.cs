@@ -293,4 +293,30 @@ public class PlayTests : GameTest
         scene.player.GetPhotonView().RPC("SetPlayerToBoss", PhotonTargets.All, 7, 120);
         Assert.Equal(1f, ui.kingSprite.alpha);
     }
+
+    [Fact]
+    public void OnlyTheMasterClientMaySetAPlayersSavedStatsOrClearItsHackFlag()
+    {
+        ObscuredPrefs.SetInt("Heck", 1);
+        MapScene scene = Join(7);
+        var ppc = scene.player.GetComponent<PlayerPhotonControl>();
+        PhotonView view = scene.player.GetPhotonView();
+        var other = new PhotonMessageInfo(PhotonServer.AddRemotePlayer("other"), 0, view);
+        ppc.SetStat(50, 40, 30, 20, 10, 5, other);
+        ppc.SetNoHeck(other);
+        Assert.Equal(0, ObscuredPrefs.GetInt("Stat_Damege0"));
+        Assert.Equal(1, ObscuredPrefs.GetInt("Heck"));
+
+        view.RPC("SetStat", PhotonTargets.All, 50, 40, 30, 20, 10, 5);
+        Assert.Equal(50, ObscuredPrefs.GetInt("Stat_Damege0"));
+        Assert.Equal(5, ObscuredPrefs.GetInt("Honor0"));
+        GameObject manager = Obj("RoomManager");
+        manager.AddComponent<PhotonView>();
+        var rooms = manager.AddComponent<RoomVisibleManager>();
+        rooms.heckUser = scene.player;
+        rooms.isHeck = true;
+        Host.Frame();
+        Assert.Equal(0, ObscuredPrefs.GetInt("Heck"));
+        Assert.Equal(1, ObscuredPrefs.GetInt("ManagerSetHeck"));
+    }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Rigidbody: holds its settings and the forces it was given; nothing is simulated.
+// Stand-in for UnityEngine.Rigidbody: holds its settings and the forces it was given (an impulse changes its velocity at once); nothing is simulated.
 namespace UnityEngine
 {
     public class Rigidbody : Component
@@ -11,7 +11,7 @@ namespace UnityEngine
         public Vector3 force;
         public Vector3 torque;
 
-        public void AddForce(Vector3 f) { force += f; }
+        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) { if (mode == ForceMode.Impulse) velocity += f / mass; else force += f; }
         public void AddTorque(Vector3 t) { torque += t; }
     }
 }
