@@ -8,7 +8,7 @@ using UnityEngine;
 public class ConnectAndJoinRandom : Photon.MonoBehaviour
 {
     /// <summary>
-    /// Set by ZombieCheckJoin: 0 when the animal code is above 90 (zombie side), 1 otherwise.
+    /// Set by ZombieCheckJoin: 0 when the animal code is 90 or above (zombie side), 1 otherwise.
     /// </summary>
     public int tribeCode;
     private bool isStartGame = false;
@@ -140,14 +140,15 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
 
 
         string tempRoomName = ObscuredPrefs.GetString("INROOMNAME");
-        // A stored room name is tried first and deleted so it is used once, but the search below
-        // still runs on the next frame.
+        // A stored room name is tried first and deleted so it is used once; the search below
+        // runs only if that join fails.
         if (tempRoomName != string.Empty)
         {
 
             PhotonNetwork.JoinRoom(ObscuredPrefs.GetString("INROOMNAME"));
             ObscuredPrefs.DeleteKey("INROOMNAME");
-            yield return 0;
+            while (PhotonNetwork.connectionStateDetailed == ClientState.Joining) yield return 0;
+            if (PhotonNetwork.room != null) yield break;
         }
 
         Debug.Log(PhotonNetwork.GetRoomList().Length);
@@ -187,9 +188,9 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
         int zombieJoinMaxCount = maxZombie;
 
 
-        // Codes above 90 are zombies (tribeCode 0); everything else is treated as the living side
-        // (tribeCode 1).
-        if ((int)TagManager.instans.MyAnimalCode > 90)
+        // Codes 90 and above are zombies (tribeCode 0); everything else is treated as the living
+        // side (tribeCode 1).
+        if ((int)TagManager.instans.MyAnimalCode >= 90)
         {
             tribeCode = 0;
         }
@@ -204,7 +205,8 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
 
             PhotonNetwork.JoinRoom(ObscuredPrefs.GetString("INROOMNAME"));
             ObscuredPrefs.DeleteKey("INROOMNAME");
-            yield return 0;
+            while (PhotonNetwork.connectionStateDetailed == ClientState.Joining) yield return 0;
+            if (PhotonNetwork.room != null) yield break;
         }
 
 

@@ -152,6 +152,14 @@ public class FriendListManager : Photon.MonoBehaviour {
             while (true)
             {
                 yield return new WaitForSeconds(0.02f);
+                // A pause drops the connection (OnApplicationPause), so this server is joined again
+                // on resume.
+                if (PhotonNetwork.connectionState == ConnectionState.Disconnected)
+                {
+                    isOnLobby = false;
+                    isFiStart = false;
+                    PhotonNetwork.ConnectUsingSettings(SceneNames[connectNum] + ver + CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Heck"));
+                }
                 // isFiStart limits FindFriends to one request per connection.
                 if (isOnLobby && !isFiStart)
                 {
@@ -310,7 +318,7 @@ public class FriendListManager : Photon.MonoBehaviour {
 
     void OnApplicationPause(bool pauseStatus)
     {
-        // Drops the connection while the app is in the background.
+        // Drops the connection while the app is in the background; FindFriend connects again.
         if (pauseStatus)
         {
             if (PhotonNetwork.connectionState != ConnectionState.Disconnected)

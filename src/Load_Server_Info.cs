@@ -75,7 +75,7 @@ public class Load_Server_Info : MonoBehaviour {
 		        {
 					if(InnerNode.Name == "SERVER_VERSION_ANDROID")
 					{
-						float server_android =Convert.ToSingle(InnerNode.InnerText);
+						float server_android =Convert.ToSingle(InnerNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 						Debug.Log("SERVER_VERSION_ANDROID: "+ server_android);
 						// An update is forced only when the server version is strictly greater,
 						// for example a server 1.1 against a local 1.0.
@@ -86,7 +86,7 @@ public class Load_Server_Info : MonoBehaviour {
 					}
 					else if(InnerNode.Name == "SERVER_VERSION_IOS")
 					{
-						float server_ios =Convert.ToSingle(InnerNode.InnerText);
+						float server_ios =Convert.ToSingle(InnerNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 						Debug.Log("SERVER_VERSION_IOS: "+ server_ios);
 						if(Application.platform == RuntimePlatform.IPhonePlayer && server_ios > SERVER_VERSION_IOS)
 						{

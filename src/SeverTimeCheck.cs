@@ -25,7 +25,7 @@ public class SeverTimeCheck : MonoBehaviour
 
         // Blocking call on the caller's thread. DNS failure, a timeout or an empty address list
         // throws to the caller.
-        var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+        using var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 
         socket.Connect(ipEndPoint);
 

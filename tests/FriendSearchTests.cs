@@ -69,6 +69,19 @@ public class FriendSearchTests : GameTest
     }
 
     [Fact]
+    public void APauseWhileConnectingToAServerConnectsAgainOnResumeAndTheSearchEnds()
+    {
+        FriendListManager m = Manager();
+        Host.Run(7); // the second server's turn
+        while (PhotonNetwork.connectionState != ConnectionState.Connecting) Host.Frame();
+        m.SendMessage("OnApplicationPause", true);
+        m.SendMessage("OnApplicationPause", false);
+        Host.Run(6);
+        Assert.Equal(1f, m.loadingSprite.fillAmount);
+        Assert.Contains("FindEnd", Debug.log);
+    }
+
+    [Fact]
     public void FriendsAreAddedInFrontUpToTwentyAndDeletedWithTheirNames()
     {
         ObscuredPrefs.SetInt("Slot", 3);

@@ -81,8 +81,18 @@ public class MatchmakingTests : GameTest
         Map(7);
         Assert.Equal("Full", PhotonNetwork.room.name);
         Assert.Equal(string.Empty, ObscuredPrefs.GetString("INROOMNAME"));
+        Assert.DoesNotContain(Debug.log, l => l.StartsWith("Error")); // no search while that join is pending
 
         Host.Reset();
+        AddRoom("Horde", 6, 0, 1);
+        ObscuredPrefs.SetString("INROOMNAME", "Horde");
+        Map(30, true);
+        Assert.Equal("Horde", PhotonNetwork.room.name);
+        Assert.DoesNotContain(Debug.log, l => l.StartsWith("Error"));
+
+        // A saved room that is gone: the search runs after the failed join.
+        Host.Reset();
+        ObscuredPrefs.SetString("INROOMNAME", "Gone");
         Map(40);
         Room made = PhotonNetwork.room;
         Assert.NotNull(made);

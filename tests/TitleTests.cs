@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
@@ -34,9 +35,13 @@ public class TitleTests : GameTest
     {
         Load_Server_Info info = Title(RuntimePlatform.Android);
         info.SERVER_VERSION_ANDROID = 1.2f;
-        Serve(Xml("<SERVER_VERSION_ANDROID>1.2</SERVER_VERSION_ANDROID><SERVER_VERSION_IOS>9.0</SERVER_VERSION_IOS>"
+        // On a device whose locale groups thousands with a dot, the version still reads 1.2.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { Serve(Xml("<SERVER_VERSION_ANDROID>1.2</SERVER_VERSION_ANDROID><SERVER_VERSION_IOS>9.0</SERVER_VERSION_IOS>"
             + "<SERVER_COMBINE>3</SERVER_COMBINE><UNITY3D_ADS>1</UNITY3D_ADS><ADMOB_INTERTITIAL>0</ADMOB_INTERTITIAL>"
-            + "<ADMOB_BANNER>1</ADMOB_BANNER><SERVER_PERFORMANCE>2</SERVER_PERFORMANCE>"));
+            + "<ADMOB_BANNER>1</ADMOB_BANNER><SERVER_PERFORMANCE>2</SERVER_PERFORMANCE>")); }
+        finally { CultureInfo.CurrentCulture = culture; }
 
         Assert.Equal(1.2f, ObscuredPrefs.GetFloat("GameVersion_"));
         Assert.Equal(3, ObscuredPrefs.GetInt("SERVER_COMBINE"));
