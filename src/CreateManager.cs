@@ -322,6 +322,7 @@ public class CreateManager : MonoBehaviour
         {
             statLevels[i] = 0;
             statLevelLabels[i].text = "Lv. 0";
+            statLevel_PopupLabels[i].text = "Lv. 0";
             // The cost to reach level 1 of each stat, read from StatFormula.
             needLabels[i].text = sf.GetStatPoint(0, i).ToString();
         }

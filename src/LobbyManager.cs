@@ -64,7 +64,7 @@ public class LobbyManager : MonoBehaviour {
 	
 		LockSetting();
 
-		isSoundOn=ObscuredPrefs.GetBool("isSoundOn");
+		isSoundOn=ObscuredPrefs.GetBool("isSoundOn", isSoundOn);
 		isSoundOn=!isSoundOn;
 		
 		SoundOnOff();

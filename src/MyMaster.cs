@@ -38,8 +38,8 @@ public class MyMaster : MonoBehaviour
 	    
 	    SetTotalTrophy();
 
-	    GetComponentInChildren<UIScrollView>().ResetPosition();
 	    GetComponentInChildren<UIGrid>().Reposition();
+	    GetComponentInChildren<UIScrollView>().ResetPosition();
 	}
 
 	public void SortView()

@@ -14,12 +14,12 @@ public class SkuChanger : MonoBehaviour {
     /// </summary>
     void On_1000()
     {
-        if (Application.systemLanguage == SystemLanguage.Greek)
+        if (Application.systemLanguage == SystemLanguage.Korean)
         {
             label.text = "구매 하시겠습니까?";
             return;
         }
-        else if (Application.systemLanguage == SystemLanguage.Afrikaans)
+        else if (Application.systemLanguage == SystemLanguage.Chinese || Application.systemLanguage == SystemLanguage.ChineseSimplified)
         {
             label.text = "你要购买吗?";
             return;

@@ -8,10 +8,9 @@ public class TestSS : MonoBehaviour {
 	void Update () {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            // Only toggles the camera, but the GUI flag is always set to false, even when the
-            // camera turns back on.
+            // Toggles the camera, and the GUI with it.
             cam.enabled = !cam.enabled;
-            GameManager.instans.isGuiEnable = false;
+            GameManager.instans.isGuiEnable = cam.enabled;
         }
 	}
 }

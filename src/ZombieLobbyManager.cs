@@ -135,6 +135,7 @@ public class ZombieLobbyManager : MonoBehaviour
         {
             ObscuredPrefs.DeleteKey("Master" + i + "/" + slot);
             ObscuredPrefs.DeleteKey("KillCode" + i + "/" + slot);
+            ObscuredPrefs.DeleteKey("Trophy" + i + "/" + slot);
         }
         SetStat();
     }

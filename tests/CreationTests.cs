@@ -115,6 +115,9 @@ public class CreationTests : GameTest
         Assert.Equal("Camel", cm.animalNameLabel.text);
         Assert.Equal("20000", cm.myPointLabel.text);
 
+        cm.OnD_P();
+        cm.OnSelectAnimal(0); // choosing again resets the popup's levels too
+        Assert.Equal("Lv. 0", cm.statLevel_PopupLabels[1].text);
         cm.OnD_P(); cm.OnD_M(); cm.OnD_M();
         Assert.Equal("Lv. 0", cm.statLevelLabels[1].text);
         Assert.Equal("20000", cm.myPointLabel.text);

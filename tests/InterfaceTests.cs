@@ -257,7 +257,7 @@ public class InterfaceTests : GameTest
 		Input.SetKey(KeyCode.Escape, true);
 		timed.gameObject.SetActive(true);
 		Host.Run(0.96f);
-		Assert.Equal(new[] { true, true }, new[] { timed.gameObject.activeSelf, screenShot.cam.enabled });
+		Assert.Equal(new[] { true, true, true }, new[] { timed.gameObject.activeSelf, screenShot.cam.enabled, GameManager.instans.isGuiEnable });
 		Host.Run(0.1f);
 		Assert.False(timed.gameObject.activeSelf);
 	}
@@ -298,6 +298,12 @@ public class InterfaceTests : GameTest
 		map.OnBabyFiled();
 		sku.SendMessage("On_1000");
 		Assert.Equal(new[] { "ko", "en", "Buy?" }, new[] { korean.text, french.text, sku.GetComponent<UILabel>().text });
+		Application.systemLanguage = SystemLanguage.Korean;
+		sku.SendMessage("On_1000");
+		Assert.Equal("구매 하시겠습니까?", sku.GetComponent<UILabel>().text);
+		Application.systemLanguage = SystemLanguage.ChineseSimplified;
+		sku.SendMessage("On_1000");
+		Assert.Equal("你要购买吗?", sku.GetComponent<UILabel>().text);
 		Assert.StartsWith("According toLife Group", create.label.text);
 		Assert.StartsWith("<Rule>\n1.Filling the love heart", map.label.text);
 	}

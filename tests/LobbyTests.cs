@@ -133,10 +133,10 @@ public class LobbyTests : GameTest
         Drag(640);
         Assert.Equal(300f, spawn.transform.eulerAngles.y, 2);
 
-        Assert.Equal(0f, AudioListener.volume);
+        Assert.Equal(1f, AudioListener.volume); // no saved choice yet: sound on
         lobby.SoundOnOff();
-        Assert.Equal(1f, AudioListener.volume);
-        Assert.True(ObscuredPrefs.GetBool("isSoundOn"));
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.False(ObscuredPrefs.GetBool("isSoundOn", true));
 
         lobby.OnDeleteCharacter();
         Host.Frame();

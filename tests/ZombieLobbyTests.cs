@@ -50,6 +50,7 @@ public class ZombieLobbyTests : GameTest
         SaveSlot(7, "Husk", 0, 2);
         SaveSlot(6, "Ghoul", 0, 4);
         ObscuredPrefs.SetInt("KillCount7", 3);
+        ObscuredPrefs.SetInt("Trophy4/7", 2);
         OpenZombieLobby();
         Assert.Equal("Kill : 3  /  Death : 0  /  Honor : 0", zombie.slotLabels_1[2].text);
 
@@ -59,6 +60,7 @@ public class ZombieLobbyTests : GameTest
         zombie.OnDelete();
         Assert.Equal(" ", zombie.slotLabels_1[0].text);
         Assert.Equal(0, ObscuredPrefs.GetInt("KillCount7"));
+        Assert.False(PlayerPrefs.HasKey("Trophy4/7")); // a new character here starts with no trophy ranks
         Assert.Equal("Lv. 4", zombie.slotLabels_0[0].text);
 
         zombie.createObjs[2].SetActive(false);

@@ -23,7 +23,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static void SetLong(string key, long value) { PlayerPrefs.SetString(key, value.ToString(CultureInfo.InvariantCulture)); }
 
-        public static bool GetBool(string key) { return PlayerPrefs.GetInt(key) != 0; }
+        public static bool GetBool(string key, bool defaultValue = false) { return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0; }
         public static void SetBool(string key, bool value) { PlayerPrefs.SetInt(key, value ? 1 : 0); }
 
         public static void DeleteKey(string key) { PlayerPrefs.DeleteKey(key); }
