@@ -580,8 +580,9 @@ public class ThirdPersonController : MonoBehaviour
             summonBtnSprite.color = Color.white;
             // Teleports to the summoning view, if it still exists, within the 4 s window that
             // SetSummon sets.
-            if (PhotonView.Find(summonViewId))
-                transform.position = PhotonView.Find(summonViewId).transform.position;
+            PhotonView summoner = PhotonView.Find(summonViewId);
+            if (summoner)
+                transform.position = summoner.transform.position;
             isSummonOn = false;
             
             Instantiate(Resources.Load("Effect/PetSummon"), transform.position, Quaternion.identity);
