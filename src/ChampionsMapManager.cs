@@ -92,13 +92,13 @@ public class ChampionsMapManager : Photon.MonoBehaviour {
 		
 		if(isATeam==true)
 		{
-			hp_My.fillAmount=(float)teamHp_A/(float)maxHp;
-			hp_En.fillAmount=(float)teamHp_B/(float)maxHp;
+			hp_My.fillAmount=teamHp_A/maxHp;
+			hp_En.fillAmount=teamHp_B/maxHp;
 		}
 		else
 		{
-			hp_My.fillAmount=(float)teamHp_B/(float)maxHp;
-			hp_En.fillAmount=(float)teamHp_A/(float)maxHp;
+			hp_My.fillAmount=teamHp_B/maxHp;
+			hp_En.fillAmount=teamHp_A/maxHp;
 		}
 
 
@@ -131,14 +131,14 @@ public class ChampionsMapManager : Photon.MonoBehaviour {
 			if(isATeam==true)
 			{
 
-				hp_My.fillAmount=(float)teamHp_A/(float)maxHp;
-				hp_En.fillAmount=(float)teamHp_B/(float)maxHp;
+				hp_My.fillAmount=teamHp_A/maxHp;
+				hp_En.fillAmount=teamHp_B/maxHp;
 			}
 			else
 			{
 
-				hp_My.fillAmount=(float)teamHp_B/(float)maxHp;
-				hp_En.fillAmount=(float)teamHp_A/(float)maxHp;
+				hp_My.fillAmount=teamHp_B/maxHp;
+				hp_En.fillAmount=teamHp_A/maxHp;
 			}
 
 		}
@@ -165,14 +165,14 @@ public class ChampionsMapManager : Photon.MonoBehaviour {
 			}
 			if(isATeam==true)
 			{
-				hp_My.fillAmount=(float)teamHp_A/(float)maxHp;
-				hp_En.fillAmount=(float)teamHp_B/(float)maxHp;
+				hp_My.fillAmount=teamHp_A/maxHp;
+				hp_En.fillAmount=teamHp_B/maxHp;
 			}
 			else
 			{
 				
-				hp_My.fillAmount=(float)teamHp_B/(float)maxHp;
-				hp_En.fillAmount=(float)teamHp_A/(float)maxHp;
+				hp_My.fillAmount=teamHp_B/maxHp;
+				hp_En.fillAmount=teamHp_A/maxHp;
 			}
 		
 		}
@@ -206,13 +206,13 @@ public class ChampionsMapManager : Photon.MonoBehaviour {
 		
 		if(isATeam==true)
 		{
-			hp_My.fillAmount=(float)teamHp_A/(float)maxHp;
-			hp_En.fillAmount=(float)teamHp_B/(float)maxHp;
+			hp_My.fillAmount=teamHp_A/maxHp;
+			hp_En.fillAmount=teamHp_B/maxHp;
 		}
 		else
 		{
-			hp_My.fillAmount=(float)teamHp_B/(float)maxHp;
-			hp_En.fillAmount=(float)teamHp_A/(float)maxHp;
+			hp_My.fillAmount=teamHp_B/maxHp;
+			hp_En.fillAmount=teamHp_A/maxHp;
 		}
 
 	}
@@ -225,7 +225,7 @@ public class ChampionsMapManager : Photon.MonoBehaviour {
 		{
 			int point=3000;
 			
-			point=(int)(((float)tempHp/(float)maxHp)*point);
+			point=(int)((tempHp/maxHp)*point);
 			
 			if(point<=200)
 			{
@@ -251,9 +251,9 @@ public class ChampionsMapManager : Photon.MonoBehaviour {
 			int point =1500;
 			
 			if(isATeam == false)
-				point=(int)(((float)tempHp-(float)teamHp_A)/(float)maxHp*point);
+				point=(int)((tempHp-teamHp_A)/maxHp*point);
 			else
-				point=(int)(((float)tempHp-(float)teamHp_B)/(float)maxHp*point);
+				point=(int)((tempHp-teamHp_B)/maxHp*point);
 			
 			
 			if(point <= 100)

@@ -127,7 +127,7 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
 
         // Animal codes below 20 count as grass eaters; all others count toward the meat cap here,
         // zombies included.
-        if ((int)TagManager.instans.MyAnimalCode < 20)
+        if (TagManager.instans.MyAnimalCode < 20)
         {
             tempCount = maxGrass;
             tempTribeName = "GrassCount";
@@ -190,7 +190,7 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
 
         // Codes 90 and above are zombies (tribeCode 0); everything else is treated as the living
         // side (tribeCode 1).
-        if ((int)TagManager.instans.MyAnimalCode >= 90)
+        if (TagManager.instans.MyAnimalCode >= 90)
         {
             tribeCode = 0;
         }
@@ -284,11 +284,11 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
         string temp = "GrassCount";
 
         // Same code ranges as the join checks: below 20 grass, 20 to 89 meat, 90 and above zombie.
-        if ((int)TagManager.instans.MyAnimalCode < 20)
+        if (TagManager.instans.MyAnimalCode < 20)
         {
             temp = "GrassCount";
         }
-        else if ((int)TagManager.instans.MyAnimalCode < 90)
+        else if (TagManager.instans.MyAnimalCode < 90)
         {
             temp = "MeatCount";
         }

@@ -372,8 +372,8 @@ public class CreateManager : MonoBehaviour
             // Symbols and spaces are stripped before the length check, so the stored name is
             // always 3 to 8 characters.
             string t = NGUIText.StripSymbols(textLabel.text);
-            string s = t.Replace(" ", string.Empty);
-            t = s; if (t.Length > 8 || t.Length < 3)
+            t = t.Replace(" ", string.Empty);
+            if (t.Length > 8 || t.Length < 3)
             {
                 textLabel.text = "3 to 8 letters";
                 return;
@@ -385,7 +385,7 @@ public class CreateManager : MonoBehaviour
             && textLabel.text != playerName)
         {
             string t = NGUIText.StripSymbols(textLabel.text);
-            string s = t.Replace(" ", string.Empty); t = s;
+            t = t.Replace(" ", string.Empty);
             if (t.Length > 8 || t.Length < 3)
             {
                 textLabel.text = "3 to 8 letters";
@@ -586,7 +586,7 @@ public class CreateManager : MonoBehaviour
     {
         ObscuredPrefs.SetString("PlayerName" + slot, playerName);
         // Points left after stat spending are saved as the starting balance.
-        ObscuredPrefs.SetLong("Point" + slot, (long)point);
+        ObscuredPrefs.SetLong("Point" + slot, point);
         ObscuredPrefs.SetInt("PlayerSex" + slot, selectSex);
         ObscuredPrefs.SetInt("PlayerLevel" + slot, 1);
         ObscuredPrefs.SetInt("Stat_Damege" + slot, statLevels[0]);

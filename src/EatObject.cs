@@ -15,7 +15,7 @@ public class EatObject : MonoBehaviour
 	void Awake()
 	{
 		expPoint = maxExpPoint;
-		getPoint = (int)((int)maxExpPoint * (1.0f / eatCount));
+		getPoint = (int)(maxExpPoint * (1.0f / eatCount));
 
 		try
 		{
@@ -36,7 +36,7 @@ public class EatObject : MonoBehaviour
 		else
 		{
 			expPoint -= getPoint;
-			if((int)expPoint <= 0)
+			if(expPoint <= 0)
 				Destroy(gameObject);
 		}
 		return getPoint;
@@ -47,7 +47,7 @@ public class EatObject : MonoBehaviour
 	public void NGetPoint()
 	{
 		expPoint -= getPoint;
-		if((int)expPoint <= 0)
+		if(expPoint <= 0)
 			PhotonNetwork.Destroy(gameObject);
 	}
 
@@ -57,7 +57,7 @@ public class EatObject : MonoBehaviour
 		// 2배씩 빨리 줄어든다
 		expPoint -= getPoint * 2;
 		// 파괴시 네트워크 오브젝트이므로 마스터 클라이언트에게 파괴 통보
-		if((int)expPoint <= 0)
+		if(expPoint <= 0)
 		{
 			pv.RPC("RagdollDestroy", PhotonTargets.MasterClient, null);
 
