@@ -17,11 +17,11 @@ public class ChampionsMapManager : Photon.MonoBehaviour {
 	private ObscuredFloat maxHp=500;
 	
 	public bool isATeam=false;
-	private bool isHpMemory=false;
+	private bool isEnemyHpRecorded=false;
 	
 	public GameObject statue_Meat;
 	public GameObject statue_Grass;
-	private ObscuredFloat tempHp=0;
+	private ObscuredFloat recordedEnemyHp=0;
 	private ObscuredBool isStart=false;
 	private ObscuredFloat startTime=30;
 
@@ -114,18 +114,18 @@ public class ChampionsMapManager : Photon.MonoBehaviour {
 			stream.SendNext(isGameEnd);
 			stream.SendNext((bool)isStart);
 			stream.SendNext((float)startTime);
-			if(isHpMemory==false)
+			if(isEnemyHpRecorded==false)
 			{
 				if(isATeam==false)
 				{
-						tempHp=teamHp_A;
+						recordedEnemyHp=teamHp_A;
 				}
 				else
 				{
 
-						tempHp=teamHp_B;
+						recordedEnemyHp=teamHp_B;
 				}
-				isHpMemory=true;
+				isEnemyHpRecorded=true;
 			}
 			
 			if(isATeam==true)
@@ -150,18 +150,18 @@ public class ChampionsMapManager : Photon.MonoBehaviour {
 			isStart=(bool)stream.ReceiveNext();
 			startTime=(float)stream.ReceiveNext();
 
-			if(isHpMemory==false)
+			if(isEnemyHpRecorded==false)
 			{		
 					if(isATeam==false)
 					{		
-							tempHp=teamHp_A;
+							recordedEnemyHp=teamHp_A;
 							
 					}
 					else
 					{
-							tempHp=teamHp_B;
+							recordedEnemyHp=teamHp_B;
 					}
-				isHpMemory=true;
+				isEnemyHpRecorded=true;
 			}
 			if(isATeam==true)
 			{
@@ -218,14 +218,14 @@ public class ChampionsMapManager : Photon.MonoBehaviour {
 	}
 	
 	[PunRPC]
-	void WinTeam(bool _isATeam)
+	void WinTeam(bool isATeamWinner)
 	{
 		isGameEnd=true;
-		if(isATeam==_isATeam)
+		if(isATeam==isATeamWinner)
 		{
 			int point=3000;
 			
-			point=(int)((tempHp/maxHp)*point);
+			point=(int)((recordedEnemyHp/maxHp)*point);
 			
 			if(point<=200)
 			{
@@ -238,8 +238,8 @@ public class ChampionsMapManager : Photon.MonoBehaviour {
 			ExpMoveManager.instance.OnExp(point);
 			
 			
-			int visitCount = ObscuredPrefs.GetInt("ChampionsBattleWin"+GameManager.instans.slot)+1;
-			ObscuredPrefs.SetInt("ChampionsBattleWin"+GameManager.instans.slot,visitCount);
+			int winCount = ObscuredPrefs.GetInt("ChampionsBattleWin"+GameManager.instans.slot)+1;
+			ObscuredPrefs.SetInt("ChampionsBattleWin"+GameManager.instans.slot,winCount);
 			
 			
 			
@@ -251,9 +251,9 @@ public class ChampionsMapManager : Photon.MonoBehaviour {
 			int point =1500;
 			
 			if(isATeam == false)
-				point=(int)((tempHp-teamHp_A)/maxHp*point);
+				point=(int)((recordedEnemyHp-teamHp_A)/maxHp*point);
 			else
-				point=(int)((tempHp-teamHp_B)/maxHp*point);
+				point=(int)((recordedEnemyHp-teamHp_B)/maxHp*point);
 			
 			
 			if(point <= 100)
@@ -270,7 +270,7 @@ public class ChampionsMapManager : Photon.MonoBehaviour {
 		
 		}
 		
-		if(_isATeam==true)
+		if(isATeamWinner==true)
 		{
 			statue_Meat.SendMessage("SetBroken", SendMessageOptions.DontRequireReceiver);
 		}

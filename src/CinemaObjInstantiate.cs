@@ -18,8 +18,8 @@ public class CinemaObjInstantiate : MonoBehaviour
 
 	[PunRPC]
 	// 방, 정자, 헛간 소환
-	void Init (string name, Vector3 pos) 
+	void Init (string prefabName, Vector3 pos) 
 	{
-		Instantiate(Resources.Load(name), pos, Quaternion.identity);
+		Instantiate(Resources.Load(prefabName), pos, Quaternion.identity);
 	}
 }

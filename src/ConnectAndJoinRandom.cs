@@ -32,10 +32,10 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
 
         // The user id is the device id followed by the name saved for the current slot, so two
         // slots on one device get different ids.
-        string n = UnityEngine.SystemInfo.deviceUniqueIdentifier + ObscuredPrefs.GetString("PlayerName" + GameManager.instans.slot);
+        string userId = UnityEngine.SystemInfo.deviceUniqueIdentifier + ObscuredPrefs.GetString("PlayerName" + GameManager.instans.slot);
 
-        PhotonNetwork.player.userId = n;
-        PhotonNetwork.playerName = n;
+        PhotonNetwork.player.userId = userId;
+        PhotonNetwork.playerName = userId;
 
        PhotonNetwork.AuthValues = new AuthenticationValues { UserId = PhotonNetwork.playerName };
 
@@ -88,7 +88,7 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
         Debug.Log("OnConnectedToMaster() was called by PUN. Now this client is connected and could join a room. Calling: PhotonNetwork.JoinRandomRoom();");
         Debug.Log("PhotonNetwork.countOfPlayers: " + PhotonNetwork.countOfPlayers);
         // Both this and OnJoinedLobby can fire, so the join check may start twice.
-        JointCheck();
+        JoinCheck();
         isStartGame = true;
     }
 
@@ -98,11 +98,11 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
         Debug.Log("PhotonNetwork.countOfPlayers: " + PhotonNetwork.countOfPlayers);
         
      
-        JointCheck();
+        JoinCheck();
         isStartGame = true;
     }
 
-    void JointCheck()
+    void JoinCheck()
     {
         if (isNoZombieMap)
         {
@@ -121,28 +121,28 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
         bool isOk = false;
 
         // Default cap; always replaced below by maxGrass or maxMeat.
-        int tempCount = 5;
+        int maxTribeCount = 5;
 
-        string tempTribeName = "b";
+        string countPropertyKey = "b";
 
         // Animal codes below 20 count as grass eaters; all others count toward the meat cap here,
         // zombies included.
         if (TagManager.instans.MyAnimalCode < 20)
         {
-            tempCount = maxGrass;
-            tempTribeName = "GrassCount";
+            maxTribeCount = maxGrass;
+            countPropertyKey = "GrassCount";
         }
         else
         {
-            tempCount = maxMeat;
-            tempTribeName = "MeatCount";
+            maxTribeCount = maxMeat;
+            countPropertyKey = "MeatCount";
         }
 
 
-        string tempRoomName = ObscuredPrefs.GetString("INROOMNAME");
+        string savedRoomName = ObscuredPrefs.GetString("INROOMNAME");
         // A stored room name is tried first and deleted so it is used once; the search below
         // runs only if that join fails.
-        if (tempRoomName != string.Empty)
+        if (savedRoomName != string.Empty)
         {
 
             PhotonNetwork.JoinRoom(ObscuredPrefs.GetString("INROOMNAME"));
@@ -160,7 +160,7 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
 
             // Rooms made by CreateRoom always carry these counts; a room without the key would
             // fail this cast.
-            if ((int)game.customProperties[tempTribeName] < tempCount)
+            if ((int)game.customProperties[countPropertyKey] < maxTribeCount)
             {
                 PhotonNetwork.JoinRoom(game.name);
                 isOk = true;
@@ -199,8 +199,8 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
             tribeCode = 1;
         }
 
-        string tempRoomName = ObscuredPrefs.GetString("INROOMNAME");
-        if (tempRoomName != string.Empty)
+        string savedRoomName = ObscuredPrefs.GetString("INROOMNAME");
+        if (savedRoomName != string.Empty)
         {
 
             PhotonNetwork.JoinRoom(ObscuredPrefs.GetString("INROOMNAME"));
@@ -214,13 +214,13 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
         {
             RoomInfo game = PhotonNetwork.GetRoomList()[i];
 
-            int tempGetZombieCount = (int)game.customProperties["ZombieCount"];
+            int zombieCount = (int)game.customProperties["ZombieCount"];
 
 
             if (tribeCode == 0)
             {
                 // Zombies join a room while it holds fewer than maxZombie of them.
-                if (tempGetZombieCount < zombieJoinMaxCount)
+                if (zombieCount < zombieJoinMaxCount)
                 {
                     PhotonNetwork.JoinRoom(game.name);
                     isOk = true;
@@ -232,7 +232,7 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
                 // Living players join while non-zombies stay below the places left after reserving
                 // maxZombie. Example: 14 max, 3 zombie places, 2 zombies among 9 players: 7 < 11,
                 // so join.
-                if (game.playerCount - (tempGetZombieCount) < game.maxPlayers - zombieJoinMaxCount)
+                if (game.playerCount - (zombieCount) < game.maxPlayers - zombieJoinMaxCount)
                 {
                     PhotonNetwork.JoinRoom(game.name);
                     isOk = true;
@@ -252,7 +252,7 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
     {
     }
 
-    void CreateRoom(string _sceneName, int playerMaxCount)
+    void CreateRoom(string roomName, int playerMaxCount)
     {
         // Counts are published to the lobby so the join checks can read them from the room list
         // without joining.
@@ -281,27 +281,27 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
 
     public void OnPropertyCheck()
     {
-        string temp = "GrassCount";
+        string countPropertyKey = "GrassCount";
 
         // Same code ranges as the join checks: below 20 grass, 20 to 89 meat, 90 and above zombie.
         if (TagManager.instans.MyAnimalCode < 20)
         {
-            temp = "GrassCount";
+            countPropertyKey = "GrassCount";
         }
         else if (TagManager.instans.MyAnimalCode < 90)
         {
-            temp = "MeatCount";
+            countPropertyKey = "MeatCount";
         }
         else
         {
-            temp = "ZombieCount";
+            countPropertyKey = "ZombieCount";
         }
 
         // The whole property table is written back, so properties set by others in the meantime
         // can be overwritten.
         ExitGames.Client.Photon.Hashtable props = PhotonNetwork.room.customProperties;
         // Adds one to this side's count; nothing shown here lowers it when a player leaves.
-        props[temp] = (int)props[temp] + 1;
+        props[countPropertyKey] = (int)props[countPropertyKey] + 1;
         PhotonNetwork.room.SetCustomProperties(props, null, false);
     }
 

@@ -41,15 +41,15 @@ public class CreateManager : MonoBehaviour
     public Camera animalViewCam;
     public UILabel animalNameLabel;
 
-    private GameObject tempAnimalObj;
-    private GameObject tempAnimalObj2;
+    private GameObject animalModelObj;
+    private GameObject femaleModelObj;
 
     public Transform spawnPos;
     public GameObject[] SexCoverSpriteObjs;
-    private int tempAnimalCode = -1;
+    private int selectedAnimalCode = -1;
 
     private int selectSex;
-    private GameObject msp;
+    private GameObject mapSelectPanelObj;
 
     //public 선정
     public UILabel myPointLabel;
@@ -113,8 +113,8 @@ public class CreateManager : MonoBehaviour
         // OnSelectAnimal.
         yield return new WaitForSeconds(1f);
 
-        GameObject ap = (GameObject)Instantiate(Resources.Load("AnimalInfos"));
-        animalInfos = ap.GetComponent<AnimalInfos>();
+        GameObject animalInfosObj = (GameObject)Instantiate(Resources.Load("AnimalInfos"));
+        animalInfos = animalInfosObj.GetComponent<AnimalInfos>();
 
         isStart = true;
     }
@@ -185,45 +185,45 @@ public class CreateManager : MonoBehaviour
         spawnPos.rotation = Quaternion.Euler(0, -130, 0);
 
 
-        if (tempAnimalObj)
+        if (animalModelObj)
         {
-            Destroy(tempAnimalObj);
+            Destroy(animalModelObj);
         }
 
-        if (tempAnimalObj2)
+        if (femaleModelObj)
         {
-            Destroy(tempAnimalObj2);
+            Destroy(femaleModelObj);
         }
 
         // Animals with a female form load both models, "_M" shown and "_W" hidden, for the sex
         // buttons to swap.
         if (isWomanAnimal)
         {
-            tempAnimalObj = (GameObject)Instantiate(Resources.Load("LobbyAnimal/" + instantiateName + "_M"), spawnPos.position, Quaternion.identity);
+            animalModelObj = (GameObject)Instantiate(Resources.Load("LobbyAnimal/" + instantiateName + "_M"), spawnPos.position, Quaternion.identity);
 
-            tempAnimalObj.transform.parent = spawnPos;
-            tempAnimalObj.transform.localRotation = Quaternion.identity;
+            animalModelObj.transform.parent = spawnPos;
+            animalModelObj.transform.localRotation = Quaternion.identity;
 
 
-            tempAnimalObj2 = (GameObject)Instantiate(Resources.Load("LobbyAnimal/" + instantiateName + "_W"), spawnPos.position, Quaternion.identity);
+            femaleModelObj = (GameObject)Instantiate(Resources.Load("LobbyAnimal/" + instantiateName + "_W"), spawnPos.position, Quaternion.identity);
 
-            tempAnimalObj2.transform.parent = spawnPos;
-            tempAnimalObj2.transform.localRotation = Quaternion.identity;
+            femaleModelObj.transform.parent = spawnPos;
+            femaleModelObj.transform.localRotation = Quaternion.identity;
 
-            tempAnimalObj2.SetActive(false);
+            femaleModelObj.SetActive(false);
         }
         else
         {
-            tempAnimalObj = (GameObject)Instantiate(Resources.Load("LobbyAnimal/" + instantiateName), spawnPos.position, Quaternion.identity);
+            animalModelObj = (GameObject)Instantiate(Resources.Load("LobbyAnimal/" + instantiateName), spawnPos.position, Quaternion.identity);
 
-            tempAnimalObj.transform.parent = spawnPos;
-            tempAnimalObj.transform.localRotation = Quaternion.identity;
+            animalModelObj.transform.parent = spawnPos;
+            animalModelObj.transform.localRotation = Quaternion.identity;
         }
 
         animalNameLabel.text = name;
         popupAnimalLabel.text = name;
 
-        tempAnimalCode = animalCode;
+        selectedAnimalCode = animalCode;
 
         SexCoverSpriteObjs[0].SetActive(true);
         SexCoverSpriteObjs[1].SetActive(false);
@@ -239,7 +239,7 @@ public class CreateManager : MonoBehaviour
     {
         // Starting index kept so the loop stops after one full turn; index 0 is always unlocked,
         // so it always finds one.
-        int i = testN;
+        int startIndex = testN;
         while (true)
         {
             //break조건
@@ -256,14 +256,14 @@ public class CreateManager : MonoBehaviour
                 break;
             }
 
-            if (i == testN)
+            if (startIndex == testN)
                 break;
 
         }
     }
     public void OnNextAnimal()
     {
-        int i = testN;
+        int startIndex = testN;
 
         while (true)
         {
@@ -280,7 +280,7 @@ public class CreateManager : MonoBehaviour
                 break;
             }
 
-            if (i == testN)
+            if (startIndex == testN)
             {
                 break;
             }
@@ -335,10 +335,10 @@ public class CreateManager : MonoBehaviour
         selectSex = 0;
 
 
-        if (tempAnimalObj2)
+        if (femaleModelObj)
         {
-            tempAnimalObj2.SetActive(false);
-            tempAnimalObj.SetActive(true);
+            femaleModelObj.SetActive(false);
+            animalModelObj.SetActive(true);
 
         }
     }
@@ -350,10 +350,10 @@ public class CreateManager : MonoBehaviour
         selectSex = 1;
 
 
-        if (tempAnimalObj2)
+        if (femaleModelObj)
         {
-            tempAnimalObj2.SetActive(true);
-            tempAnimalObj.SetActive(false);
+            femaleModelObj.SetActive(true);
+            animalModelObj.SetActive(false);
             
         }
     }
@@ -371,28 +371,28 @@ public class CreateManager : MonoBehaviour
         {
             // Symbols and spaces are stripped before the length check, so the stored name is
             // always 3 to 8 characters.
-            string t = NGUIText.StripSymbols(textLabel.text);
-            t = t.Replace(" ", string.Empty);
-            if (t.Length > 8 || t.Length < 3)
+            string cleanName = NGUIText.StripSymbols(textLabel.text);
+            cleanName = cleanName.Replace(" ", string.Empty);
+            if (cleanName.Length > 8 || cleanName.Length < 3)
             {
                 textLabel.text = "3 to 8 letters";
                 return;
             }
 
-            playerName = t;
+            playerName = cleanName;
         }
         else if (textLabel.text != "3 to 8 letters"
             && textLabel.text != playerName)
         {
-            string t = NGUIText.StripSymbols(textLabel.text);
-            t = t.Replace(" ", string.Empty);
-            if (t.Length > 8 || t.Length < 3)
+            string cleanName = NGUIText.StripSymbols(textLabel.text);
+            cleanName = cleanName.Replace(" ", string.Empty);
+            if (cleanName.Length > 8 || cleanName.Length < 3)
             {
                 textLabel.text = "3 to 8 letters";
                 return;
             }
 
-            playerName = t;
+            playerName = cleanName;
         }
         else if (playerName == string.Empty)
         {
@@ -401,10 +401,10 @@ public class CreateManager : MonoBehaviour
 
         CreatePanel.SetActive(false);
 
-        msp = (GameObject)Instantiate(Resources.Load("MapSelectPanel"), Vector3.zero, Quaternion.identity);
-        msp.transform.parent = uiCam.transform;
-        msp.transform.localScale = Vector3.one;
-        msp.transform.localPosition = Vector3.zero;
+        mapSelectPanelObj = (GameObject)Instantiate(Resources.Load("MapSelectPanel"), Vector3.zero, Quaternion.identity);
+        mapSelectPanelObj.transform.parent = uiCam.transform;
+        mapSelectPanelObj.transform.localScale = Vector3.one;
+        mapSelectPanelObj.transform.localPosition = Vector3.zero;
 
     }
 
@@ -412,7 +412,7 @@ public class CreateManager : MonoBehaviour
     public void MapBackButton()
     {
         CreatePanel.SetActive(true);
-        Destroy(msp);
+        Destroy(mapSelectPanelObj);
     }
 
     public void FoodGroupInfo()
@@ -444,11 +444,11 @@ public class CreateManager : MonoBehaviour
     {
         // The cost depends on the current level and the stat; it is spent only if the budget
         // covers it, otherwise only the labels refresh.
-        long tempNeedPoint = sf.GetStatPoint(statLevels[index], index);
+        long needPoint = sf.GetStatPoint(statLevels[index], index);
 
-        if (tempNeedPoint <= point)
+        if (needPoint <= point)
         {
-            point -= (int)tempNeedPoint;
+            point -= (int)needPoint;
             statLevels[index]++;
             needLabels[index].text = sf.GetStatPoint(statLevels[index], index).ToString();
         }
@@ -537,49 +537,49 @@ public class CreateManager : MonoBehaviour
 
         popupNameLabel.text = playerName;
         popupSexSprite.spriteName = "Sex_" + selectSex;
-        string tempMapName = string.Empty;
+        string mapName = string.Empty;
 
         if (mapIndex == 0)
         {
-            tempMapName = "Siberia";
+            mapName = "Siberia";
         }
         else if (mapIndex == 1)
         {
-            tempMapName = "Pantanal";
+            mapName = "Pantanal";
         }
         else if (mapIndex == 2)
         {
-            tempMapName = "Amazon";
+            mapName = "Amazon";
         }
         else if (mapIndex == 3)
         {
-            tempMapName = "Sahara";
+            mapName = "Sahara";
         }
         else if (mapIndex == 4)
         {
-            tempMapName = "Savanna";
+            mapName = "Savanna";
         }
         else if (mapIndex == 5)
         {
-            tempMapName = "Venice";
+            mapName = "Venice";
         }
         else if (mapIndex == 6)
         {
-            tempMapName = "Wild Land";
+            mapName = "Wild Land";
         }
 
-        popupHomeLabel.text = "Home : " + tempMapName;
+        popupHomeLabel.text = "Home : " + mapName;
         popupPanl.SetActive(true);
 
         // The map panel is hidden, not destroyed, so OffReconfirm can show it again.
-        msp.SetActive(false);
+        mapSelectPanelObj.SetActive(false);
 
     }
 
     public void OffReconfirm()
     {
         popupPanl.SetActive(false);
-        msp.SetActive(true);
+        mapSelectPanelObj.SetActive(true);
     }
 
     public void OnStartGame()
@@ -594,7 +594,7 @@ public class CreateManager : MonoBehaviour
         ObscuredPrefs.SetInt("Stat_Speed" + slot, statLevels[2]);
         ObscuredPrefs.SetInt("Stat_Hp" + slot, statLevels[3]);
         ObscuredPrefs.SetInt("Stat_SkillDamege" + slot, statLevels[4]);
-        ObscuredPrefs.SetInt("AnimalCode" + slot, tempAnimalCode);
+        ObscuredPrefs.SetInt("AnimalCode" + slot, selectedAnimalCode);
         ObscuredPrefs.SetInt("MapIndex" + slot, mapIndex);
         // Both keys get the chosen map at creation.
         ObscuredPrefs.SetInt("MapSelectIndex" + slot, mapIndex);

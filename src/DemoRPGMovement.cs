@@ -45,8 +45,8 @@ public class DemoRPGMovement : MonoBehaviour
 
 	void SpawnPlayer(Transform at)
 	{
-		string name = "Players/" + (int)TagManager.instans.MyAnimalCode + (isUpZombie ? "_Up" : "");
-		newPlayerObject = PhotonNetwork.Instantiate(name, at.position, at.rotation, 0);
+		string prefabPath = "Players/" + (int)TagManager.instans.MyAnimalCode + (isUpZombie ? "_Up" : "");
+		newPlayerObject = PhotonNetwork.Instantiate(prefabPath, at.position, at.rotation, 0);
 	}
 
 	public void OnCamPlayerTarget()

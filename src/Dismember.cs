@@ -32,14 +32,14 @@ public class Dismember : MonoBehaviour {
     }
     public void OnDownParts()
     {
-        BodyPart bp = bodypart;
+        BodyPart part = bodypart;
         if(bodypart ==  BodyPart.Random)
         {
             // Integer Range excludes 4, so this yields Head, RightArm, LeftArm or Belly, never
             // Random or None.
-            bp = (BodyPart)Random.Range(0, 4);
+            part = (BodyPart)Random.Range(0, 4);
         }
-        switch (bp)
+        switch (part)
         {
             case BodyPart.Head:
                 CurrentBodyParts[0].SetActive(false);
@@ -79,71 +79,71 @@ public class Dismember : MonoBehaviour {
     /// </summary>
     void HeadDismember(GameObject member)
     {
-        Transform n1=null;
-        Transform n2=null;
-        Transform n3=null;
+        Transform head=null;
+        Transform neck=null;
+        Transform jaw=null;
 
         // Takes the first MemberBone named Neck; without one, the FindChild below throws.
         foreach(MemberBone m in bones)
         {
             if(m.transform.name == "Neck")
             {
-                n2 = m.transform;
+                neck = m.transform;
                 break;
             }
         }
-        n1 = n2.FindChild("Head");
-        n3 = n1.FindChild("CG Jaw");
+        head = neck.FindChild("Head");
+        jaw = head.FindChild("CG Jaw");
         
 
 
                 // The spawned piece must contain the same Neck/Head/CG Jaw chain; world position
                 // and rotation are copied, so its root placement does not matter.
-                member.transform.FindChild("Neck").position = n2.position;
-                member.transform.FindChild("Neck").rotation = n2.rotation;
+                member.transform.FindChild("Neck").position = neck.position;
+                member.transform.FindChild("Neck").rotation = neck.rotation;
 
-                member.transform.FindChild("Neck").transform.FindChild("Head").position = n1.position;
-                member.transform.FindChild("Neck").transform.FindChild("Head").rotation = n1.rotation;
+                member.transform.FindChild("Neck").transform.FindChild("Head").position = head.position;
+                member.transform.FindChild("Neck").transform.FindChild("Head").rotation = head.rotation;
 
-                member.transform.FindChild("Neck").transform.FindChild("Head").transform.FindChild("CG Jaw").position = n3.position;
-                member.transform.FindChild("Neck").transform.FindChild("Head").transform.FindChild("CG Jaw").rotation = n3.rotation;
+                member.transform.FindChild("Neck").transform.FindChild("Head").transform.FindChild("CG Jaw").position = jaw.position;
+                member.transform.FindChild("Neck").transform.FindChild("Head").transform.FindChild("CG Jaw").rotation = jaw.rotation;
     }
     /// <summary>
     /// Same as HeadDismember for an arm; bone names carry an "L " or "R " prefix.
     /// </summary>
     void LimbDismember(GameObject member, BodyPart limb)
     {
-        Transform n1 = null;
-        Transform n2 = null;
-        Transform n3 = null;
-        string letterarm = "L ";
+        Transform upperArm = null;
+        Transform forearm = null;
+        Transform hand = null;
+        string sidePrefix = "L ";
         if(limb == BodyPart.RightArm)
         {
-            letterarm = "R ";
+            sidePrefix = "R ";
         }
         foreach (MemberBone m in bones)
         {
-            if (m.transform.name == letterarm+"UpperArm")
+            if (m.transform.name == sidePrefix+"UpperArm")
             {
-                n1 = m.transform;
+                upperArm = m.transform;
                 break;
             }
-            Debug.Log(letterarm + "Forearm 111");
+            Debug.Log(sidePrefix + "Forearm 111");
         }
-        Debug.Log(letterarm + "Forearm");
-        n2 = n1.FindChild(letterarm + "Forearm");
-        n3 = n2.FindChild(letterarm+"Hand");
+        Debug.Log(sidePrefix + "Forearm");
+        forearm = upperArm.FindChild(sidePrefix + "Forearm");
+        hand = forearm.FindChild(sidePrefix+"Hand");
 
 
         // The piece must hold UpperArm, Forearm and Hand under the same prefix as the body.
-        member.transform.FindChild(letterarm + "UpperArm").position = n1.position;
-        member.transform.FindChild(letterarm + "UpperArm").rotation = n1.rotation;
+        member.transform.FindChild(sidePrefix + "UpperArm").position = upperArm.position;
+        member.transform.FindChild(sidePrefix + "UpperArm").rotation = upperArm.rotation;
 
-        member.transform.FindChild(letterarm + "UpperArm").transform.FindChild(letterarm + "Forearm").position = n2.position;
-        member.transform.FindChild(letterarm + "UpperArm").transform.FindChild(letterarm + "Forearm").rotation = n2.rotation;
+        member.transform.FindChild(sidePrefix + "UpperArm").transform.FindChild(sidePrefix + "Forearm").position = forearm.position;
+        member.transform.FindChild(sidePrefix + "UpperArm").transform.FindChild(sidePrefix + "Forearm").rotation = forearm.rotation;
 
-        member.transform.FindChild(letterarm + "UpperArm").transform.FindChild(letterarm + "Forearm").transform.FindChild(letterarm+"Hand").position = n3.position;
-        member.transform.FindChild(letterarm + "UpperArm").transform.FindChild(letterarm + "Forearm").transform.FindChild(letterarm + "Hand").rotation = n3.rotation;
+        member.transform.FindChild(sidePrefix + "UpperArm").transform.FindChild(sidePrefix + "Forearm").transform.FindChild(sidePrefix+"Hand").position = hand.position;
+        member.transform.FindChild(sidePrefix + "UpperArm").transform.FindChild(sidePrefix + "Forearm").transform.FindChild(sidePrefix + "Hand").rotation = hand.rotation;
     }
     /// <summary>
     /// Only restores the hidden parts on the body; spawned pieces are left as they are.
