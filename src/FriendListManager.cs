@@ -119,10 +119,10 @@ public class FriendListManager : Photon.MonoBehaviour {
             // The bar eases toward tempCn / SceneNames.Length at 1/25 per second. With 4 servers
             // and tempCn 2 the target is 0.5, which takes about 12.5 s from 0. Once the bar is at
             // or past the target it snaps to it.
-            if ((float)tempCn / (float)SceneNames.Length > loadingSprite.fillAmount)
+            if ((float)tempCn / SceneNames.Length > loadingSprite.fillAmount)
                 loadingSprite.fillAmount += Time.deltaTime / 25;
             else
-                loadingSprite.fillAmount = (float)tempCn / (float)SceneNames.Length;
+                loadingSprite.fillAmount = (float)tempCn / SceneNames.Length;
         }
 
         if (Input.GetKeyDown(KeyCode.Escape))   Application.Quit();
@@ -232,8 +232,7 @@ public class FriendListManager : Photon.MonoBehaviour {
     }
     public string[] FetchFriendsFromCommunityName() //기본 친구관리.+ slot
     {
-        string[] friendList2 = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("Friends_Name" + slot).Split('/');
-        return friendList2;
+        return CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("Friends_Name" + slot).Split('/');
     }
     public void OnUpdatedFriendList()
     {

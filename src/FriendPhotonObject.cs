@@ -59,7 +59,7 @@ public class FriendPhotonObject : Photon.MonoBehaviour {
 	void Start () {
 		chidsObj.transform.parent = FriendListPopup.instans.gridObj;
 		chidsObj.transform.localScale = Vector3.one;
-		slot = (int)GameManager.instans.slot;
+		slot = GameManager.instans.slot;
 
 		chidsObj.GetComponent<UIDragScrollView> ().scrollView = FriendListPopup.instans.gridObj.parent.GetComponent<UIScrollView>();
 
@@ -71,8 +71,7 @@ public class FriendPhotonObject : Photon.MonoBehaviour {
 
 			StartCoroutine(FindSpriteCheck());
 
-			int buninsCountOn = ObscuredPrefs.GetInt ("Baby" + slot);
-			if (buninsCountOn >= 100) {
+			if (ObscuredPrefs.GetInt ("Baby" + slot) >= 100) {
 				isMyBabyOn = true;
 			} else {
 				isMyBabyOn = false;
@@ -88,8 +87,7 @@ public class FriendPhotonObject : Photon.MonoBehaviour {
 			instance = this;
 			nameLabel.color = Color.red;
 
-			int buninsCountOn = ObscuredPrefs.GetInt ("Baby" + slot);
-			if (buninsCountOn >= 100) {
+			if (ObscuredPrefs.GetInt ("Baby" + slot) >= 100) {
 				isBabyOn = true;
 			} else {
 				isBabyOn = false;

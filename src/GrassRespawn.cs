@@ -31,7 +31,7 @@ public class GrassRespawn : MonoBehaviour
 			else
 			{
 				yield return new WaitForSeconds(20);
-				grassObj = (GameObject) Instantiate(instantiateObjs[Random.Range(0, instantiateObjs.Length)], transform.position, Quaternion.identity);
+				grassObj = Instantiate(instantiateObjs[Random.Range(0, instantiateObjs.Length)], transform.position, Quaternion.identity);
 			}
 			yield return new WaitForSeconds(0.1f);
 		}

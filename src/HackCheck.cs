@@ -66,10 +66,9 @@ public class HackCheck : MonoBehaviour
 			foreach(System.Xml.XmlNode node in nodes)
 			{
 				// 노드 트리에서 자식 노드들
-				System.Xml.XmlNodeList nodeData = node.ChildNodes;
 				
 				// 자식노드들의 갯수만큼 반복
-				foreach(System.Xml.XmlNode data in nodeData)
+				foreach(System.Xml.XmlNode data in node.ChildNodes)
 				{
 					//자식 노드의 이름이 HACK_FREE_MAX_POINT 경우...
 					if(data.Name == "HACK_FREE_MAX_POINT")

@@ -52,7 +52,7 @@ public class JawSet : Photon.MonoBehaviour
 			
 			if(tPv)
 			{
-				tPv.RPC("OnAttackDam", PhotonTargets.All, (float) damage + (count * (float) damage * 3), pvId);
+				tPv.RPC("OnAttackDam", PhotonTargets.All, damage + (count * damage * 3), pvId);
 				
 				count++;
 			}

@@ -70,8 +70,7 @@ public class Load_Server_Info : MonoBehaviour {
 		    XmlNodeList NodeList = m_RssDoc.GetElementsByTagName("FORCE_ONLINE");
 			foreach(XmlNode Node in NodeList)
 			{
-			    XmlNodeList InnerNodes = Node.ChildNodes;
-		        foreach(XmlNode InnerNode in InnerNodes)
+		        foreach(XmlNode InnerNode in Node.ChildNodes)
 		        {
 					if(InnerNode.Name == "SERVER_VERSION_ANDROID")
 					{

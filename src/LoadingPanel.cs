@@ -8,8 +8,7 @@ public class LoadingPanel : MonoBehaviour
 	public void Awake()
 	{
 		loadingObj.SetActive(true);
-		int r = UnityEngine.Random.Range(0, 2);
-		if(r == 0)
+		if(UnityEngine.Random.Range(0, 2) == 0)
 		{
 			sprite.spriteName += "2";
 		}
