@@ -28,7 +28,7 @@ public class FriendListManager : Photon.MonoBehaviour {
     public UISprite loadingSprite;
     public UIScrollView sv;
 
-    private int tempCn = 0;
+    private int searchServerIndex = 0;
 
     private float timer = 0;
     public float ver;
@@ -87,24 +87,24 @@ public class FriendListManager : Photon.MonoBehaviour {
     void Update()
     {
         // PhotonNetwork.Friends follows the order of friendListOfSomeCommunity passed to
-        // FindFriends, so ttid indexes the parallel arrays. A friend already marked keeps the
+        // FindFriends, so friendIndex indexes the parallel arrays. A friend already marked keeps the
         // first server index found.
         if (isOnLobby && PhotonNetwork.Friends != null)
         {
-            int ttid = 0;
+            int friendIndex = 0;
             foreach (FriendInfo fi in PhotonNetwork.Friends)
             {
-                if (!isTempFriendOns[ttid])
+                if (!isTempFriendOns[friendIndex])
                 {
                 
                     if(fi.IsInRoom)
                     {
-                        tempFriendSevers[ttid] = tempCn;    //tempCn은 여러 서버를 서치하는 Coroutin에서 처리됨
-                        isTempFriendOns[ttid] = true;
-                        roomNames[ttid] = fi.Room;
+                        tempFriendSevers[friendIndex] = searchServerIndex;    //searchServerIndex은 여러 서버를 서치하는 Coroutin에서 처리됨
+                        isTempFriendOns[friendIndex] = true;
+                        roomNames[friendIndex] = fi.Room;
                     }
                 }
-                ttid = ttid + 1;
+                friendIndex = friendIndex + 1;
             }
             // Set on every frame while in a lobby with results present. FindFriend waits on this
             // to leave the current server.
@@ -116,13 +116,13 @@ public class FriendListManager : Photon.MonoBehaviour {
             loadingSprite.fillAmount = 1;
         else
         {
-            // The bar eases toward tempCn / SceneNames.Length at 1/25 per second. With 4 servers
-            // and tempCn 2 the target is 0.5, which takes about 12.5 s from 0. Once the bar is at
+            // The bar eases toward searchServerIndex / SceneNames.Length at 1/25 per second. With 4 servers
+            // and searchServerIndex 2 the target is 0.5, which takes about 12.5 s from 0. Once the bar is at
             // or past the target it snaps to it.
-            if ((float)tempCn / SceneNames.Length > loadingSprite.fillAmount)
+            if ((float)searchServerIndex / SceneNames.Length > loadingSprite.fillAmount)
                 loadingSprite.fillAmount += Time.deltaTime / 25;
             else
-                loadingSprite.fillAmount = (float)tempCn / SceneNames.Length;
+                loadingSprite.fillAmount = (float)searchServerIndex / SceneNames.Length;
         }
 
         if (Input.GetKeyDown(KeyCode.Escape))   Application.Quit();
@@ -167,7 +167,7 @@ public class FriendListManager : Photon.MonoBehaviour {
                     Debug.Log("InSever : " + SceneNames[connectNum]);
                     // Recorded before the request so that Update credits friends found now to this
                     // server index.
-                    tempCn = connectNum;
+                    searchServerIndex = connectNum;
                     loadingLabel.text = "Check : " + mapNames[connectNum];
                     PhotonNetwork.FindFriends(friendListOfSomeCommunity);
                 }
@@ -195,8 +195,8 @@ public class FriendListManager : Photon.MonoBehaviour {
             yield return new WaitForSeconds(0.5f);
         }
 
-        GameObject[] players2 = GameObject.FindGameObjectsWithTag("Player");
-        foreach (GameObject player in players2)
+        GameObject[] friendItems = GameObject.FindGameObjectsWithTag("Player");
+        foreach (GameObject player in friendItems)
         {
             player.SendMessage("FinalCheck", SendMessageOptions.DontRequireReceiver);
         }
@@ -264,37 +264,37 @@ public class FriendListManager : Photon.MonoBehaviour {
     // 친구삭제
     public void DelFriend(string deleteCode)
     {
-        string[] friendList = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("Friends_Code" + slot).Split('/');
-        string[] friendList2 = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("Friends_Name" + slot).Split('/');
+        string[] friendCodes = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("Friends_Code" + slot).Split('/');
+        string[] friendNames = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("Friends_Name" + slot).Split('/');
 
-        string finalList = string.Empty;
-        string finalList2 = string.Empty;
+        string remainingCodes = string.Empty;
+        string remainingNames = string.Empty;
 
         // Every entry equal to deleteCode is dropped, and the name at the same position goes with
         // it.
-        for (int i = 0; i < friendList.Length; ++i)
+        for (int i = 0; i < friendCodes.Length; ++i)
         {
-            if (friendList[i] == deleteCode)
+            if (friendCodes[i] == deleteCode)
             {
                 continue;
             }
 
-            if (finalList != string.Empty)
+            if (remainingCodes != string.Empty)
             {
-                finalList = finalList + "/" + friendList[i];
-                finalList2 = finalList2 + "/" + friendList2[i];
+                remainingCodes = remainingCodes + "/" + friendCodes[i];
+                remainingNames = remainingNames + "/" + friendNames[i];
             }
             else if (deleteCode != string.Empty)
             {
-                finalList = friendList[i];
-                finalList2 = friendList2[i];
+                remainingCodes = friendCodes[i];
+                remainingNames = friendNames[i];
             }
         }
 
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Friends_Count" + slot, CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Friends_Count" + slot) - 1);
-        Debug.Log("Final : " + finalList);
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("Friends_Code" + slot, finalList);
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("Friends_Name" + slot, finalList2);
+        Debug.Log("Final : " + remainingCodes);
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("Friends_Code" + slot, remainingCodes);
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("Friends_Name" + slot, remainingNames);
     }
 
     public IEnumerator OnGoButton(int inIndex)
@@ -306,13 +306,13 @@ public class FriendListManager : Photon.MonoBehaviour {
         PhotonNetwork.Disconnect();
         isOnLobby = false;
         // A friend never found keeps the default 0, which gives the first scene.
-        int tempSever = tempFriendSevers[inIndex];
+        int serverIndex = tempFriendSevers[inIndex];
 
         // The room name is saved for the scene that loads next.
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("INROOMNAME", roomNames[inIndex]);
 
         yield return new WaitForSeconds(1);
-        Application.LoadLevel(SceneNames[tempSever]);
+        Application.LoadLevel(SceneNames[serverIndex]);
     }
 
     void OnApplicationPause(bool pauseStatus)

@@ -23,13 +23,13 @@ public class FriendPhotonObject : Photon.MonoBehaviour {
 	private bool isZombie = false;
 	private int mySex;
 
-	private bool isFind=false;
+	private bool isFriendListChecked=false;
 
 	private bool isLike = false;
 	public GameObject likeOnBtn;
 	public GameObject likeOffBtn;
 
-	private bool isBed = false;
+	private bool isBad = false;
 	public GameObject badOnBtn;
 	public GameObject badOffBtn;
 
@@ -198,16 +198,16 @@ public class FriendPhotonObject : Photon.MonoBehaviour {
 					}
 				}
 
-				if (!isFind) {
-					string[] uId = ObscuredPrefs.GetString ("Friends_Code" + (int)GameManager.instans.slot).Split ('/');
-					for (int i = 0; i < uId.Length; i++) {
-						if (uId [i] == photonView.owner.userId) {
+				if (!isFriendListChecked) {
+					string[] friendCodes = ObscuredPrefs.GetString ("Friends_Code" + (int)GameManager.instans.slot).Split ('/');
+					for (int i = 0; i < friendCodes.Length; i++) {
+						if (friendCodes [i] == photonView.owner.userId) {
 							addButton.SetActive (false);
 							delButton.SetActive (true);
 							break;
 						}
 					}
-					isFind = true;
+					isFriendListChecked = true;
 				}
 			}
 		}
@@ -229,7 +229,7 @@ public class FriendPhotonObject : Photon.MonoBehaviour {
 		likeOnBtn.SetActive (false);
 		likeOffBtn.SetActive (true);
 
-		isBed = true;
+		isBad = true;
 		badOnBtn.SetActive (false);
 		badOffBtn.SetActive (true);
 
@@ -253,10 +253,10 @@ public class FriendPhotonObject : Photon.MonoBehaviour {
 	}
 
 	public void OnBed(){
-		if (isBed) {
+		if (isBad) {
 			return;
 		}
-		isBed = true;
+		isBad = true;
 
 		badOnBtn.SetActive (false);
 		badOffBtn.SetActive (true);
@@ -411,9 +411,9 @@ public class FriendPhotonObject : Photon.MonoBehaviour {
 	}
 
 	public void AddFriend(){
-		string[] uId = ObscuredPrefs.GetString ("Friends_Code" + slot).Split ('/');
+		string[] friendCodes = ObscuredPrefs.GetString ("Friends_Code" + slot).Split ('/');
 
-		if (uId.Length >= 20)
+		if (friendCodes.Length >= 20)
 			return;
 		
 		if (ObscuredPrefs.GetString ("Friends_Code" + slot) != string.Empty) {
@@ -429,37 +429,37 @@ public class FriendPhotonObject : Photon.MonoBehaviour {
 		addButton.SetActive (false);
 		delButton.SetActive (true);
 
-		int tCount = ObscuredPrefs.GetInt ("AddFriendCount" + GameManager.instans.slot)+1;
-		if (tCount < 501) {
-			ObscuredPrefs.SetInt ("AddFriendCount" + GameManager.instans.slot, tCount);
+		int addFriendCount = ObscuredPrefs.GetInt ("AddFriendCount" + GameManager.instans.slot)+1;
+		if (addFriendCount < 501) {
+			ObscuredPrefs.SetInt ("AddFriendCount" + GameManager.instans.slot, addFriendCount);
 		}
 
 		FriendListPopup.instans.SetListInfo ();
 	}
 
 	public void DelFriend(){
-		string[] uId = ObscuredPrefs.GetString ("Friends_Code" + slot).Split ('/');
-		string[] uName = ObscuredPrefs.GetString ("Friends_Name" + slot).Split ('/');
+		string[] friendCodes = ObscuredPrefs.GetString ("Friends_Code" + slot).Split ('/');
+		string[] friendNames = ObscuredPrefs.GetString ("Friends_Name" + slot).Split ('/');
 
-		string tuId = string.Empty;
-		string tuName = string.Empty;
-		for (int i = 0; i < uId.Length; i++) {
-			if (uId [i] == photonView.owner.userId)
+		string remainingCodes = string.Empty;
+		string remainingNames = string.Empty;
+		for (int i = 0; i < friendCodes.Length; i++) {
+			if (friendCodes [i] == photonView.owner.userId)
 				continue;
 
-			if (tuId == string.Empty) {
-				tuId += uId [i];
-				tuName += uName [i];
-			} else if (uId [i] != string.Empty) {
-				tuId = tuId + "/" + uId [i];
-				tuName = tuName + "/" + uName [i];
+			if (remainingCodes == string.Empty) {
+				remainingCodes += friendCodes [i];
+				remainingNames += friendNames [i];
+			} else if (friendCodes [i] != string.Empty) {
+				remainingCodes = remainingCodes + "/" + friendCodes [i];
+				remainingNames = remainingNames + "/" + friendNames [i];
 			}
 				
 		}
 
-		Debug.Log (tuId);
-		ObscuredPrefs.SetString ("Friends_Code" + slot, tuId);
-		ObscuredPrefs.SetString ("Friends_Name" + slot, tuName);
+		Debug.Log (remainingCodes);
+		ObscuredPrefs.SetString ("Friends_Code" + slot, remainingCodes);
+		ObscuredPrefs.SetString ("Friends_Name" + slot, remainingNames);
 
 		addButton.SetActive (true);
 		delButton.SetActive (false);

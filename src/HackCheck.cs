@@ -80,18 +80,18 @@ public class HackCheck : MonoBehaviour
 						// 현재 전투력을 게산한다
 						int slot = ObscuredPrefs.GetInt("Slot");
 
-						int a_damege = ObscuredPrefs.GetInt("Stat_Damege" + slot);
-						int a2_damege = ObscuredPrefs.GetInt("Stat_SkillDamege" + slot);
-						int d_defance = ObscuredPrefs.GetInt("Stat_Defance" + slot); 
-						int s_speed = ObscuredPrefs.GetInt("Stat_Speed" + slot);
-						int h_hp = ObscuredPrefs.GetInt("Stat_Hp" + slot);
+						int damageStat = ObscuredPrefs.GetInt("Stat_Damege" + slot);
+						int skillDamageStat = ObscuredPrefs.GetInt("Stat_SkillDamege" + slot);
+						int defenceStat = ObscuredPrefs.GetInt("Stat_Defance" + slot); 
+						int speedStat = ObscuredPrefs.GetInt("Stat_Speed" + slot);
+						int hpStat = ObscuredPrefs.GetInt("Stat_Hp" + slot);
 
 						long playerPoint = 0;
-						playerPoint += statFormula.GetHackCheck(a_damege, 0);
-						playerPoint += statFormula.GetHackCheck(d_defance, 1);
-						playerPoint += statFormula.GetHackCheck(s_speed, 2);
-						playerPoint += statFormula.GetHackCheck(h_hp, 3);
-						playerPoint += statFormula.GetHackCheck(a2_damege, 4);
+						playerPoint += statFormula.GetHackCheck(damageStat, 0);
+						playerPoint += statFormula.GetHackCheck(defenceStat, 1);
+						playerPoint += statFormula.GetHackCheck(speedStat, 2);
+						playerPoint += statFormula.GetHackCheck(hpStat, 3);
+						playerPoint += statFormula.GetHackCheck(skillDamageStat, 4);
 
 						if(severPoint < playerPoint)
 						{

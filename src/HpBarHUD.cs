@@ -33,8 +33,8 @@ public class HpBarHUD : MonoBehaviour
 
 		Vector3 screenpos = Camera.main.WorldToScreenPoint(gameObject.transform.position);
 
-		Vector3 forward = (Camera.main.transform.position - transform.position).normalized;
-		float dot = Vector3.Dot(forward, Camera.main.transform.forward);
+		Vector3 toCamera = (Camera.main.transform.position - transform.position).normalized;
+		float dot = Vector3.Dot(toCamera, Camera.main.transform.forward);
 
 		if (dot < 0.6f)
 		{

@@ -10,8 +10,8 @@ public class JawSet : Photon.MonoBehaviour
 	public int jawNum;
 	
 	// 무는놈
-	private PhotonView tPv;
-	private Transform ttr;
+	private PhotonView targetPv;
+	private Transform ragdollTr;
 	private int count;
 	private CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat damage = 0;
 	
@@ -22,7 +22,7 @@ public class JawSet : Photon.MonoBehaviour
 	
 	void Start()
 	{
-		ttr = GetComponentInChildren<Set_Ragdoll>().transform;
+		ragdollTr = GetComponentInChildren<Set_Ragdoll>().transform;
 	}
 	
 	void Update()
@@ -50,9 +50,9 @@ public class JawSet : Photon.MonoBehaviour
 				break;
 			}
 			
-			if(tPv)
+			if(targetPv)
 			{
-				tPv.RPC("OnAttackDam", PhotonTargets.All, damage + (count * damage * 3), pvId);
+				targetPv.RPC("OnAttackDam", PhotonTargets.All, damage + (count * damage * 3), pvId);
 				
 				count++;
 			}
@@ -71,7 +71,7 @@ public class JawSet : Photon.MonoBehaviour
 	{
 		weight = _weight;
 		targetObj = target;
-		tPv = targetObj.GetPhotonView();
+		targetPv = targetObj.GetPhotonView();
 		pvId = vId;
 		damage = _damage;
 		jawNum = targetObj.GetComponent<BiteCheck>().SetBite(weight, photonView.viewID);

@@ -55,11 +55,11 @@ public class Load_Server_Info : MonoBehaviour {
 		yield return www;
 		if(www.error == null)
 		{
-			XmlDocument m_RssDoc = new XmlDocument();
+			XmlDocument serverInfoDoc = new XmlDocument();
 			// A null resolver stops the parser from fetching external entities or DTDs.
-			m_RssDoc.XmlResolver = null;
+			serverInfoDoc.XmlResolver = null;
 			try{
-			    m_RssDoc.LoadXml(www.text.Trim());
+			    serverInfoDoc.LoadXml(www.text.Trim());
 			}
 			catch(System.Exception e){
 				Debug.Log("StartLoadXML Error: "+e);
@@ -67,7 +67,7 @@ public class Load_Server_Info : MonoBehaviour {
 			
 		    // If LoadXml failed above, the document is empty, so no nodes are found and no
 		    // settings are changed.
-		    XmlNodeList NodeList = m_RssDoc.GetElementsByTagName("FORCE_ONLINE");
+		    XmlNodeList NodeList = serverInfoDoc.GetElementsByTagName("FORCE_ONLINE");
 			foreach(XmlNode Node in NodeList)
 			{
 		        foreach(XmlNode InnerNode in Node.ChildNodes)

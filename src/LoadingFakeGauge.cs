@@ -3,14 +3,14 @@ using UnityEngine;
 public class LoadingFakeGauge : MonoBehaviour 
 {
 	public UISprite sprite;
-	float g = 0;
+	float gaugeFill = 0;
 
 	void Update () 
 	{
-		g += Time.deltaTime / 2;
-		if(g >= 1)
-			g = 0;
+		gaugeFill += Time.deltaTime / 2;
+		if(gaugeFill >= 1)
+			gaugeFill = 0;
 
-		sprite.fillAmount = g;
+		sprite.fillAmount = gaugeFill;
 	}
 }

@@ -10,7 +10,7 @@ public class LobbyAnimalSpwan : MonoBehaviour {
 	
 	public int slot;		// 어느슬롯인지(자기꺼만 지워줘야하니까)
 	
-	GameObject tempAnimalObj;
+	GameObject animalObj;
 	
 	public GameObject viewQuad;
 	
@@ -74,9 +74,9 @@ public class LobbyAnimalSpwan : MonoBehaviour {
 			
 			// The model is parented to this spawn point with identity rotation, so it faces the
 			// spawn point's forward direction.
-			tempAnimalObj = (GameObject)Instantiate(Resources.Load(animalPath), transform.position, Quaternion.identity);
-			tempAnimalObj.transform.parent = transform;
-			tempAnimalObj.transform.localRotation = Quaternion.identity;	//. 셋팅한 대비 정면으로
+			animalObj = (GameObject)Instantiate(Resources.Load(animalPath), transform.position, Quaternion.identity);
+			animalObj.transform.parent = transform;
+			animalObj.transform.localRotation = Quaternion.identity;	//. 셋팅한 대비 정면으로
 			
 			viewQuad.SetActive(true);
 		}
@@ -94,7 +94,7 @@ public class LobbyAnimalSpwan : MonoBehaviour {
 	{
 		if(slot == LobbyManager.instance.slotIndex)
 		{
-			Destroy(tempAnimalObj);
+			Destroy(animalObj);
 		}
 	}
 
