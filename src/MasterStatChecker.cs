@@ -24,7 +24,6 @@ public class MasterStatChecker : MonoBehaviour
 	
     public int OnCheckMaster(int code)
     {
-        int masterNum = ObscuredPrefs.GetInt("Master" + code + "/" + slot);
-        return masterNum;
+        return ObscuredPrefs.GetInt("Master" + code + "/" + slot);
     }
 }

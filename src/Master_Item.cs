@@ -97,7 +97,7 @@ public class Master_Item : MonoBehaviour
 	public void OnGet()
 	{
 		currRank++;
-		ObscuredPrefs.SetInt("Master" + index + "/" + GameManager.instans.slot, (int)currRank);
+		ObscuredPrefs.SetInt("Master" + index + "/" + GameManager.instans.slot, currRank);
 
 		if (currRank == 0)
 		{

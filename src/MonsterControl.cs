@@ -153,7 +153,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 		}
 
 		//체력바 연계
-		NameUiObj.SendMessage ("SetHpFill", ((float)currHp / (float)maxHp), SendMessageOptions.DontRequireReceiver);
+		NameUiObj.SendMessage ("SetHpFill", ((float)currHp / maxHp), SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void MoveStop(){

@@ -109,7 +109,7 @@ public class MonsterPhotonControl : Photon.MonoBehaviour {
 				damCa = 100;
 			}
 			
-			mc.currHp -= (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)damCa;
+			mc.currHp -= damCa;
 			if(mc.currHp <= 0){
 				PlayerDie (viewId);
 			}
@@ -138,7 +138,7 @@ public class MonsterPhotonControl : Photon.MonoBehaviour {
 				damCa = 100;
 			}
 			
-			mc.currHp -= (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)damCa;
+			mc.currHp -= damCa;
 			if(mc.currHp <= 0){
 				PlayerDie (viewId);
 			}
