@@ -8,7 +8,7 @@ public class LobbyManager : MonoBehaviour {
 	public GameObject PrevBtn;
 
 	public GameObject slotViewObj=null;
-	private Vector3 tPos=Vector3.zero;
+	private Vector3 slotViewTargetPos=Vector3.zero;
 	public GameObject viewObjs = null;
 	public GameObject stateObjs = null;
 	public int slotIndex=0;
@@ -58,7 +58,7 @@ public class LobbyManager : MonoBehaviour {
 		}
 		
 		targetPos=slotIndex*700;
-		tPos.x=targetPos;
+		slotViewTargetPos.x=targetPos;
 		SetSelectInfo(slotIndex);
 		
 	
@@ -79,9 +79,9 @@ public class LobbyManager : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		targetPos=slotIndex*-700;
-		tPos.x=targetPos;
+		slotViewTargetPos.x=targetPos;
 
-		slotViewObj.transform.localPosition=Vector3.Lerp(slotViewObj.transform.localPosition,tPos,Time.deltaTime*10);
+		slotViewObj.transform.localPosition=Vector3.Lerp(slotViewObj.transform.localPosition,slotViewTargetPos,Time.deltaTime*10);
 
 
 		if(timer<=0)

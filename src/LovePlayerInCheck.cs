@@ -18,17 +18,17 @@ public class LovePlayerInCheck : MonoBehaviour {
 				GameObject[] playerObjs=GameObject.FindGameObjectsWithTag ("Player");
 				if(playerObjs.Length==2)
 				{
-					bool isIn =false;
+					bool isOut =false;
 					for(int i=0; i<2; i++)
 					{
 				
 						if(Vector3.Distance(playerObjs[i].transform.position, transform.position)>8)
 						{
 					
-								isIn=true;
+								isOut=true;
 						}
 					}
-					LoveManager.instance.isInPlayer=!isIn;
+					LoveManager.instance.isInPlayer=!isOut;
 				}
 			}catch{
 				Debug.Log ("EEEE");

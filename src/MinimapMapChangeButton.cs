@@ -10,8 +10,8 @@ public class MinimapMapChangeButton : MonoBehaviour {
 	void Start () {
 		int mapIndex = ObscuredPrefs.GetInt ("MapIndex"+GameManager.instans.slot);
 		if (index == mapIndex) {
-			UISprite uis = GetComponentInChildren<UISprite>();
-			uis.spriteName = uis.spriteName + "1";
+			UISprite sprite = GetComponentInChildren<UISprite>();
+			sprite.spriteName = sprite.spriteName + "1";
 		}
 		if (index == 11&&TagManager.instans.isZombiePlayer) {
 			index = 112;

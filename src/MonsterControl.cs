@@ -19,7 +19,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 	[HideInInspector]
 	public Animator animt;
 
-	private string findStr = "Player";
+	private string targetTag = "Player";
 	private PhotonView photonView;
 
 	private float playerFindTimer;
@@ -42,7 +42,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 		photonView = GetComponent<PhotonView>();
 		nv = GetComponent<UnityEngine.AI.NavMeshAgent> ();
 		if (isNomalBoss) {
-			findStr = "ZombiePlayer";
+			targetTag = "ZombiePlayer";
 		}
 	}
 	void Start(){
@@ -74,7 +74,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 			if(monsterState != ZombieMonsterState.Attack && monsterState != ZombieMonsterState.Skill){
 				//타겟 찾기***********************************************
 				if(playerFindTimer <= 0){
-					GameObject[] playerList = GameObject.FindGameObjectsWithTag(findStr);
+					GameObject[] playerList = GameObject.FindGameObjectsWithTag(targetTag);
 					int rand = Random.Range(0,2);
 					if(rand ==0 ){
 						for(int i = playerList.Length-1;i >= 0 ; i--){
@@ -106,7 +106,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 					}
 					
 					if(moveTargetObj==null){
-						moveTargetObj = GameObject.FindGameObjectWithTag(findStr);
+						moveTargetObj = GameObject.FindGameObjectWithTag(targetTag);
 					}
 					playerFindTimer = findDelay;
 				}
@@ -124,9 +124,9 @@ using CodeStage.AntiCheat.ObscuredTypes;
 				if(moveTargetObj){
 					if(Vector3.Distance(moveTargetObj.transform.position ,transform.position) <= StopDist){
 						monsterState = ZombieMonsterState.Idle;
-						Vector3 v3 = moveTargetObj.transform.position;
-						v3.y = transform.position.y;
-						transform.LookAt(v3);
+						Vector3 lookPos = moveTargetObj.transform.position;
+						lookPos.y = transform.position.y;
+						transform.LookAt(lookPos);
 						MoveStop();
 					}
 					else{

@@ -27,8 +27,8 @@ public class MonsterHpBar : MonoBehaviour {
 		hpSprite.color = Color.red; 
 	}
 	
-	public void OnSetTarget(GameObject tObj){
-		target = tObj;
+	public void OnSetTarget(GameObject targetObj){
+		target = targetObj;
 	}
 	
 	private IEnumerator DelayUpdate()

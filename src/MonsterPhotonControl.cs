@@ -15,8 +15,8 @@ public class MonsterPhotonControl : Photon.MonoBehaviour {
 	private PlayerSound playerSound;
 	public float bloodRandomRange = 1;
 
-	private Vector3 correctPlayerPos = Vector3.zero;
-	private Quaternion correctPlayerRot = Quaternion.identity;
+	private Vector3 correctPos = Vector3.zero;
+	private Quaternion correctRot = Quaternion.identity;
 	public float ragdollUpGap = 1;
 
 	void Awake () {
@@ -33,17 +33,17 @@ public class MonsterPhotonControl : Photon.MonoBehaviour {
 		//데이터 받기
 		if (!photonView.isMine)
 		{
-			transform.position = Vector3.Lerp(transform.position, this.correctPlayerPos, Time.deltaTime * 5);
-			transform.rotation = Quaternion.Lerp(transform.rotation, this.correctPlayerRot, Time.deltaTime * 5);
+			transform.position = Vector3.Lerp(transform.position, this.correctPos, Time.deltaTime * 5);
+			transform.rotation = Quaternion.Lerp(transform.rotation, this.correctRot, Time.deltaTime * 5);
 			
-			if (Vector3.Distance (transform.position, correctPlayerPos) >= 10) {
-				transform.position = this.correctPlayerPos;
+			if (Vector3.Distance (transform.position, correctPos) >= 10) {
+				transform.position = this.correctPos;
 			}
 		}
 		//---------------------------------------
 		else{
-			correctPlayerPos = transform.position;
-			correctPlayerRot = transform.rotation;
+			correctPos = transform.position;
+			correctRot = transform.rotation;
 		}
 	}
 
@@ -58,12 +58,12 @@ public class MonsterPhotonControl : Photon.MonoBehaviour {
 			stream.SendNext (animt.GetFloat ("Speed"));
 			stream.SendNext (animt.GetBool ("IsEat"));
 			stream.SendNext (isUnbeatable);
-			correctPlayerPos = transform.position;
+			correctPos = transform.position;
 		}
 		else 
 		{
-			correctPlayerPos = (Vector3)stream.ReceiveNext();
-			correctPlayerRot = (Quaternion)stream.ReceiveNext();
+			correctPos = (Vector3)stream.ReceiveNext();
+			correctRot = (Quaternion)stream.ReceiveNext();
 			mc.currHp = (float)stream.ReceiveNext();
 			animt.SetFloat("Speed", (float) stream.ReceiveNext());
 			animt.SetBool("IsEat", (bool) stream.ReceiveNext());
@@ -72,14 +72,14 @@ public class MonsterPhotonControl : Photon.MonoBehaviour {
 	}
 
 	[PunRPC]
-	void OnAnimSet(int num)
+	void OnAnimSet(int animIndex)
 	{
-		mc.SetTriggerStyleInt(num);
-		if (num == 2) {
+		mc.SetTriggerStyleInt(animIndex);
+		if (animIndex == 2) {
 			playerSound.AttackSoundPlayOneShot();
 		}
-		else if(num>2){
-			playerSound.ListSoundPlayOneShot(num-3);
+		else if(animIndex>2){
+			playerSound.ListSoundPlayOneShot(animIndex-3);
 		}
 	}
 	
@@ -100,16 +100,16 @@ public class MonsterPhotonControl : Photon.MonoBehaviour {
 		}
 
 		if (photonView.isMine && mc.currHp > 0) {
-			float damCa = damage;
+			float clampedDamage = damage;
 			
-			if(damCa <= 1){
-				damCa = 1;
+			if(clampedDamage <= 1){
+				clampedDamage = 1;
 			}
 			else if(damage >= 100){
-				damCa = 100;
+				clampedDamage = 100;
 			}
 			
-			mc.currHp -= damCa;
+			mc.currHp -= clampedDamage;
 			if(mc.currHp <= 0){
 				PlayerDie (viewId);
 			}
@@ -129,16 +129,16 @@ public class MonsterPhotonControl : Photon.MonoBehaviour {
 		}
 		
 		if (photonView.isMine && mc.currHp > 0) {
-			float damCa = damage;
+			float clampedDamage = damage;
 			
-			if(damCa <= 1){
-				damCa = 1;
+			if(clampedDamage <= 1){
+				clampedDamage = 1;
 			}
 			else if(damage >= 100){
-				damCa = 100;
+				clampedDamage = 100;
 			}
 			
-			mc.currHp -= damCa;
+			mc.currHp -= clampedDamage;
 			if(mc.currHp <= 0){
 				PlayerDie (viewId);
 			}

@@ -14,7 +14,7 @@ public class MonsterSkill_Dragon : MonoBehaviour {
 	public bool isZombie;
 	public ObscuredFloat skillDamege_1 = 10;
 	private HingeJoint hj;
-	string zomPreStr = string.Empty;
+	string zombieSuffix = string.Empty;
 	// Use this for initialization
 	void Awake () {
 		mc = GetComponent<MonsterControl> ();
@@ -23,7 +23,7 @@ public class MonsterSkill_Dragon : MonoBehaviour {
 
 		OnBreath (false);
 		if (isZombie) {
-			zomPreStr = "_Z";		
+			zombieSuffix = "_Z";		
 		}
 	}
 	void OnBreath(bool isOn){
@@ -58,12 +58,12 @@ public class MonsterSkill_Dragon : MonoBehaviour {
 
 	void OnSkillAttack(int num){
 		if (num == 1) {
-			Instantiate(Resources.Load("Effect/Dragon_Skill_1"+zomPreStr), transform.position + transform.forward * 15, transform.rotation);
+			Instantiate(Resources.Load("Effect/Dragon_Skill_1"+zombieSuffix), transform.position + transform.forward * 15, transform.rotation);
 		}
 		else if (num == 2) {
 			OnBreath(false);
 		} else if (num == 3) {
-			Instantiate(Resources.Load("Effect/Dragon_SKill_Fire"+zomPreStr), transform.position, transform.rotation);
+			Instantiate(Resources.Load("Effect/Dragon_SKill_Fire"+zombieSuffix), transform.position, transform.rotation);
 			OnBreath(true);
 		} else if (num == 4) {
 			StartCoroutine(UpMesh(1.1f));
@@ -152,7 +152,7 @@ public class MonsterSkill_Dragon : MonoBehaviour {
 				count --;
 				if(Vector3.Distance(transform.position, players[count].transform.position) <= 50){
 
-					photonView.RPC ("OnEffectInstantiate", PhotonTargets.All, "Lighting_ThunderStrike_Dragon"+zomPreStr, players[count].transform.position + Vector3.up * 0.5f, Quaternion.identity, 0.5f);
+					photonView.RPC ("OnEffectInstantiate", PhotonTargets.All, "Lighting_ThunderStrike_Dragon"+zombieSuffix, players[count].transform.position + Vector3.up * 0.5f, Quaternion.identity, 0.5f);
 				}
 			}catch{
 				Debug.Log("CallThunder_Er");

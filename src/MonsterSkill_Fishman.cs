@@ -20,16 +20,16 @@ public class MonsterSkill_Fishman : MonoBehaviour {
 
     void OnAttackCheck()
     {
-        int index = Random.Range(0, 18);
-        if (index < 7)
+        int rand = Random.Range(0, 18);
+        if (rand < 7)
         {
             attackIndex = 0;
         }
-        else if (index < 11)
+        else if (rand < 11)
         {
             attackIndex = 1;
         }
-        else if (index < 15)
+        else if (rand < 15)
         {
             attackIndex = 2;
         }
@@ -63,9 +63,9 @@ public class MonsterSkill_Fishman : MonoBehaviour {
             Instantiate(Resources.Load("Effect/Fishman_StrikeEffect"), this.transform.position + this.transform.forward * 5f + Vector3.up * 4f, this.transform.rotation);
             if (photonView.isMine && mc.skillTargetObj)
             {
-                var uPv = mc.skillTargetObj.transform.parent.GetComponent<PhotonView>();
-                uPv.RPC("OnSkillDam", PhotonTargets.All, (float)skillDamege_1,photonView.viewID);
-                photonView.TransferOwnership(uPv.ownerId);
+                var targetPv = mc.skillTargetObj.transform.parent.GetComponent<PhotonView>();
+                targetPv.RPC("OnSkillDam", PhotonTargets.All, (float)skillDamege_1,photonView.viewID);
+                photonView.TransferOwnership(targetPv.ownerId);
             }
         }
         else if (num == 2)
@@ -84,8 +84,8 @@ public class MonsterSkill_Fishman : MonoBehaviour {
 
         if(hj.connectedBody!=null && PhotonNetwork.isMasterClient)
         {
-            var pnView = hj.connectedBody.GetComponentInParent<PhotonView>();
-            pnView.RPC("RagdollDestroy", PhotonTargets.All);
+            var ragdollPv = hj.connectedBody.GetComponentInParent<PhotonView>();
+            ragdollPv.RPC("RagdollDestroy", PhotonTargets.All);
         }
         mc.OnAttackFinish();
     }

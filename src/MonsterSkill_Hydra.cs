@@ -30,16 +30,16 @@ public class MonsterSkill_Hydra : MonoBehaviour
 
     void OnAttackCheck()
     {
-        int index = Random.Range(0, 18);
-        if (index < 7)
+        int rand = Random.Range(0, 18);
+        if (rand < 7)
         {
             attackIndex = 0;
         }
-        else if (index < 11)
+        else if (rand < 11)
         {
             attackIndex = 1;
         }
-        else if (index < 15)
+        else if (rand < 15)
         {
             attackIndex = 2;
         }
@@ -82,7 +82,7 @@ public class MonsterSkill_Hydra : MonoBehaviour
         }
     }
 
-    int tempRagdollId = -1;
+    int eatenRagdollViewId = -1;
     void OnSkillEnd()
     {
 
@@ -93,12 +93,12 @@ public class MonsterSkill_Hydra : MonoBehaviour
 
     void OnSkillEatFinish()
     {
-        if (tempRagdollId > 0 && PhotonNetwork.isMasterClient)
+        if (eatenRagdollViewId > 0 && PhotonNetwork.isMasterClient)
         {
-            PhotonView.Find(tempRagdollId).RPC("RagdollDestroy", PhotonTargets.MasterClient);
+            PhotonView.Find(eatenRagdollViewId).RPC("RagdollDestroy", PhotonTargets.MasterClient);
         }
         mc.OnAttackFinish();
-        tempRagdollId = -1;
+        eatenRagdollViewId = -1;
     }
 
 
@@ -123,9 +123,9 @@ public class MonsterSkill_Hydra : MonoBehaviour
             mc.OnAttackFinish();
         }
     }
-    public void SetRagdollObj(int vId)
+    public void SetRagdollObj(int viewId)
     {
-        tempRagdollId = vId;
+        eatenRagdollViewId = viewId;
     }
 
 

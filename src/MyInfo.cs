@@ -51,10 +51,10 @@ public class MyInfo : MonoBehaviour
 	{
 		slot = GameManager.instans.slot;
 
-		int l = ObscuredPrefs.GetInt("PlayerLevel" + slot);
+		int playerLevel = ObscuredPrefs.GetInt("PlayerLevel" + slot);
 
-		rankSprite.spriteName = "class_ui_" + (l / 10).ToString();
-		levelLabel.text = l.ToString();
+		rankSprite.spriteName = "class_ui_" + (playerLevel / 10).ToString();
+		levelLabel.text = playerLevel.ToString();
 
 		honor = ObscuredPrefs.GetInt("Honor" + slot);
 		honorLabel.text = honor.ToString();
@@ -125,14 +125,14 @@ public class MyInfo : MonoBehaviour
 				lastTime = eatTime;
 				lastDateTime = DateTime.Parse(lastTime);
 
-				double calc = (DateTime.Now.Ticks - lastDateTime.Ticks) / 10000000.0f;
+				double elapsedSeconds = (DateTime.Now.Ticks - lastDateTime.Ticks) / 10000000.0f;
 				float maxtime = 86400.0f;
-				if (calc >= maxtime)
+				if (elapsedSeconds >= maxtime)
 				{
-					calc = maxtime;
+					elapsedSeconds = maxtime;
 				}
 				
-				babyGauge.fillAmount = (float)(1.0 - (calc / maxtime));
+				babyGauge.fillAmount = (float)(1.0 - (elapsedSeconds / maxtime));
 			}
 		}
 	}
@@ -149,9 +149,9 @@ public class MyInfo : MonoBehaviour
 	}
 
 	// true == complete
-	bool UpStat(int i)
+	bool UpStat(int statIndex)
 	{
-		long need = sf.GetStatPoint(statLvs[i], i);
+		long need = sf.GetStatPoint(statLvs[statIndex], statIndex);
 
 		if (point >= need)
 		{
@@ -161,9 +161,9 @@ public class MyInfo : MonoBehaviour
 		    
 			pointLabel.text = point.ToString();
 		    
-			statLvs[i]++;
-			statLevelLabels[i].text = "Lv. " + statLvs[i];
-			statPointLabels[i].text = sf.GetStatPoint(statLvs[i], i).ToString();
+			statLvs[statIndex]++;
+			statLevelLabels[statIndex].text = "Lv. " + statLvs[statIndex];
+			statPointLabels[statIndex].text = sf.GetStatPoint(statLvs[statIndex], statIndex).ToString();
 
 			return true;
 		}
@@ -230,10 +230,10 @@ public class MyInfo : MonoBehaviour
 
 		    DemoRPGMovement.instance.petObj.SendMessage("OnDie", SendMessageOptions.DontRequireReceiver);
 
-			int i= ObscuredPrefs.GetInt("BabyDelete" + GameManager.instans.slot) + 1;
-			if (i < 101)
+			int babyDeleteCount= ObscuredPrefs.GetInt("BabyDelete" + GameManager.instans.slot) + 1;
+			if (babyDeleteCount < 101)
 			{
-				ObscuredPrefs.SetInt("BabyDelete" + GameManager.instans.slot, i);
+				ObscuredPrefs.SetInt("BabyDelete" + GameManager.instans.slot, babyDeleteCount);
 			}
 
 		    babyObj.SetActive(false);

@@ -50,76 +50,76 @@ public class MyMaster : MonoBehaviour
 
 	public void SetTotalTrophy()
 	{
-		int r1 = 0;
-		int r2 = 0;
-		int r3 = 0;
+		int rank1Count = 0;
+		int rank2Count = 0;
+		int rank3Count = 0;
 	    
 		for (int i = 0; i <= 27; i++)
 		{
 			if (ObscuredPrefs.GetInt("Master" + i + "/" + GameManager.instans.slot) >= 1)
 			{
-				r1++;
+				rank1Count++;
 
 				if (ObscuredPrefs.GetInt("Master" + i + "/" + GameManager.instans.slot) >= 2)
 				{
-					r2++;
+					rank2Count++;
 				}
 
 				if (ObscuredPrefs.GetInt("Master" + i + "/" + GameManager.instans.slot) >= 3)
 				{
-					r3++;
+					rank3Count++;
 				}
 			}
 		}
 	    
 		if (ObscuredPrefs.GetInt("Master" + 110 + "/" + GameManager.instans.slot) >= 1)
 		{
-			r1++;
+			rank1Count++;
 		}
 
 		if (ObscuredPrefs.GetInt("Master" + 110 + "/" + GameManager.instans.slot) >= 2)
 		{
-			r2++;
+			rank2Count++;
 		}
 
 		if (ObscuredPrefs.GetInt("Master" + 110 + "/" + GameManager.instans.slot) >= 3)
 		{
-			r3++;
+			rank3Count++;
 		}
 
 		if (ObscuredPrefs.GetInt("Master" + 111 + "/" + GameManager.instans.slot) >= 1)
 		{
-			r1++;
+			rank1Count++;
 		}
 
 		if (ObscuredPrefs.GetInt("Master" + 111 + "/" + GameManager.instans.slot) >= 2)
 		{
-			r2++;
+			rank2Count++;
 		}
 
 		if (ObscuredPrefs.GetInt("Master" + 111 + "/" + GameManager.instans.slot) >= 3)
 		{
-			r3++;
+			rank3Count++;
 		}
 
 		if (ObscuredPrefs.GetInt("Master" + 120 + "/" + GameManager.instans.slot) >= 1)
 		{
-			r1++;
+			rank1Count++;
 		}
 
 		if (ObscuredPrefs.GetInt("Master" + 120 + "/" + GameManager.instans.slot) >= 2)
 		{
-			r2++;
+			rank2Count++;
 		}
 
 		if (ObscuredPrefs.GetInt("Master" + 120 + "/" + GameManager.instans.slot)	>= 3)
 		{
-			r3++;
+			rank3Count++;
 		}
 	    
-		trophyLabels[0].text = string.Empty + r1.ToString();
-		trophyLabels[1].text = string.Empty + r2.ToString();
-		trophyLabels[2].text = string.Empty + r3.ToString();
+		trophyLabels[0].text = string.Empty + rank1Count.ToString();
+		trophyLabels[1].text = string.Empty + rank2Count.ToString();
+		trophyLabels[2].text = string.Empty + rank3Count.ToString();
 	}
 
 	public void GetItemOnEffect(string spriteName)
