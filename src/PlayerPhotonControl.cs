@@ -91,7 +91,7 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
 
         ps.Init();
 
-        if ((int)TagManager.instans.MyAnimalCode >= 90)
+        if (TagManager.instans.MyAnimalCode >= 90)
         {
             isZombie = true; 
         }
@@ -290,7 +290,7 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
         {
             if (animalCode >= 0 && animalCode <= 30)
             {
-                if ((int)TagManager.instans.MyAnimalCode == 99)
+                if (TagManager.instans.MyAnimalCode == 99)
                 {
                     if (animalCode < 20)
                     {
@@ -315,8 +315,7 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
         {
             GameObject[] tagGameObjects = GameObject.FindGameObjectsWithTag("TE");
 
-            int tempKill = ObscuredPrefs.GetInt("KillCode" + animalCode + "/" + GameManager.instans.slot) + 1;
-            ObscuredPrefs.SetInt("KillCode" + animalCode + "/" + GameManager.instans.slot, tempKill);
+            ObscuredPrefs.SetInt("KillCode" + animalCode + "/" + GameManager.instans.slot, ObscuredPrefs.GetInt("KillCode" + animalCode + "/" + GameManager.instans.slot) + 1);
 
             ps.KillUp();
 
@@ -595,7 +594,7 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
     {
         _thirdPersonController.SetTriggerStyleInt(num);
 
-        if (num == 2)
+        if (num == (int)CharacterState.Attack)
         {
             playerSound.AttackSoundPlayOneShot();
         }

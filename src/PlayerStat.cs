@@ -96,7 +96,7 @@ public class PlayerStat : MonoBehaviour {
 	{
 		// Every prefs key is the name plus this slot number, so each save slot keeps its own
 		// stats.
-		slot = (int)GameManager.instans.slot;
+		slot = GameManager.instans.slot;
 		point = ObscuredPrefs.GetLong("Point" + slot);
 		cashPoint = ObscuredPrefs.GetLong("CashPoint" + slot); ;
 
@@ -125,7 +125,7 @@ public class PlayerStat : MonoBehaviour {
 
 		// The name plate gets the level divided by 10 (level 37 sends 3). It is resent on every
 		// level-up so all clients stay in step.
-		NameUiObj.GetPhotonView().RPC("Init",PhotonTargets.All,(string)playerName,(int)sex,(int)level / 10, GetComponent<PhotonView>().viewID);
+		NameUiObj.GetPhotonView().RPC("Init",PhotonTargets.All,(string)playerName,(int)sex,level / 10, GetComponent<PhotonView>().viewID);
 		GetComponent<UiTargetFollow>().targetUi = NameUiObj.transform;
 		levelLabel = GameObject.Find("PlayerLevelLabel").GetComponentInChildren<UILabel>();
 		expLabel = GameObject.Find("PlayerExpLabel").GetComponentInChildren<UILabel>();
@@ -216,7 +216,7 @@ public class PlayerStat : MonoBehaviour {
 	}
 	float GetStatDamage()
 	{
-		return damage*((int)Stat_Damege*0.03f);
+		return damage*(Stat_Damege*0.03f);
 	}
 	public float GetSkillDam(int masterDam)
 	{
@@ -229,14 +229,14 @@ public class PlayerStat : MonoBehaviour {
 	}
 	float GetStatSkillDamage()
 	{
-		return skillDam*((int)Stat_SkillDamege*0.01f);
+		return skillDam*(Stat_SkillDamege*0.01f);
 	}
 	/// <summary>
 	/// Defence comes only from the upgrade count, at 0.03 per point.
 	/// </summary>
 	public float GetDefence()
 	{
-		return ((int)Stat_Defance*0.03f);
+		return (Stat_Defance*0.03f);
 	}
 
 	public void SetExpAndPoint(int expPoint)
@@ -282,7 +282,7 @@ public class PlayerStat : MonoBehaviour {
             if (levelup)
             {
                 levelUpObj.SendMessage("OnLevelUp", (int)level, SendMessageOptions.DontRequireReceiver);
-                NameUiObj.GetPhotonView().RPC("Init", PhotonTargets.All, (string)playerName, (int)sex, (int)level / 10, GetComponent<PhotonView>().viewID);
+                NameUiObj.GetPhotonView().RPC("Init", PhotonTargets.All, (string)playerName, (int)sex, level / 10, GetComponent<PhotonView>().viewID);
             }
 		}
 		catch
@@ -315,7 +315,7 @@ public class PlayerStat : MonoBehaviour {
 		levelLabel.text = "Lv." + level.ToString();
 
 		long levelUpExp = GetLevelUpExp(level);
-		expSprite.fillAmount = (float)exp / (float)levelUpExp;
+		expSprite.fillAmount = (float)exp / levelUpExp;
 		float exppercent= expSprite.fillAmount * 100;
 		// A nearly full bar, such as 0.995, shows as 100%.
 		if (exppercent >= 99) {
@@ -363,12 +363,12 @@ public class PlayerStat : MonoBehaviour {
 	{
 
         // Example: maxHP 100, Stat_Hp 10 and Baby_Level 2 gives 100+20+20=140.
-        return maxHP + (maxHP * (int)Stat_Hp * 0.02f) + (maxHP * (int)Baby_Level * 0.1f);
+        return maxHP + (maxHP * Stat_Hp * 0.02f) + (maxHP * Baby_Level * 0.1f);
 	}
 	public float GetSpeed()
 	{
 		// Speed upgrades add a flat 0.01 each, not a percentage.
-		return speed + (int)Stat_Speed * 0.01f;
+		return speed + Stat_Speed * 0.01f;
 	}
 	public void NameUiEnable(bool isOn)
 	{

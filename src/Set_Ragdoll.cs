@@ -18,8 +18,7 @@ public class Set_Ragdoll : MonoBehaviour
 
    void Set_Rigidbody()
     {
-        Rigidbody[] _rVal = GetComponentsInChildren<Rigidbody>();
-        foreach (Rigidbody r in _rVal)
+        foreach (Rigidbody r in GetComponentsInChildren<Rigidbody>())
         {
         	r.mass = mass;
         	// When isDragInfinity is set, infinite drag overrides the drag field.
@@ -37,8 +36,7 @@ public class Set_Ragdoll : MonoBehaviour
 		SoftJointLimit jMin = new SoftJointLimit () {
 			limit = -70
 		};
-		CharacterJoint[] _cJ = GetComponentsInChildren<CharacterJoint>();
-       	foreach (CharacterJoint cj in _cJ)
+       	foreach (CharacterJoint cj in GetComponentsInChildren<CharacterJoint>())
         {
         	cj.enableProjection = true;
         	cj.lowTwistLimit = jMin;
