@@ -17,7 +17,7 @@ public class PetController : Photon.MonoBehaviour
 		Eat
 	}
 	public PetState _petState;
-	Vector3 tempTargetPos;
+	Vector3 eatTargetPos;
 
 	public bool isEat;
 
@@ -56,8 +56,8 @@ public class PetController : Photon.MonoBehaviour
 		PhotonNetwork.Destroy(this.gameObject);
 	}
 
-	Vector3 correctPlayerPos = Vector3.zero;
-	Quaternion correctPlayerRot = Quaternion.identity;
+	Vector3 correctPetPos = Vector3.zero;
+	Quaternion correctPetRot = Quaternion.identity;
 	
 	void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
 	{
@@ -69,8 +69,8 @@ public class PetController : Photon.MonoBehaviour
 		}
 		else
 		{
-			correctPlayerPos = (Vector3)stream.ReceiveNext();
-			correctPlayerRot = (Quaternion)stream.ReceiveNext();
+			correctPetPos = (Vector3)stream.ReceiveNext();
+			correctPetRot = (Quaternion)stream.ReceiveNext();
 			animator.SetFloat("Speed", (float)stream.ReceiveNext());
 		}
 	}
@@ -89,7 +89,7 @@ public class PetController : Photon.MonoBehaviour
 
 			if(tpc._characterState==CharacterState.Eat && tpc.eatObj)
 			{
-				tempTargetPos = tpc.eatObj.transform.position;
+				eatTargetPos = tpc.eatObj.transform.position;
 				_petState = PetState.Eat;
 			}
 			else if(tpc._characterState != CharacterState.Eat && _petState == PetState.Eat)
@@ -121,7 +121,7 @@ public class PetController : Photon.MonoBehaviour
 			
 			if(_petState == PetState.Eat)
 			{
-				if (Vector3.Distance(transform.position, tempTargetPos) <= 3.5f)
+				if (Vector3.Distance(transform.position, eatTargetPos) <= 3.5f)
 				{
 					if (isEat == false)
 					{
@@ -136,7 +136,7 @@ public class PetController : Photon.MonoBehaviour
 				}
 				else
 				{
-					nv.SetDestination(tempTargetPos);
+					nv.SetDestination(eatTargetPos);
 					animator.SetFloat("Speed", 1);
 					isEat = false;
 					animator.SetBool("IsEat", false);
@@ -160,11 +160,11 @@ public class PetController : Photon.MonoBehaviour
 		}
 		else
 		{
-			transform.position = Vector3.Lerp(transform.position, correctPlayerPos, Time.deltaTime * 5);
-			transform.rotation = Quaternion.Lerp(transform.rotation, correctPlayerRot, Time.deltaTime * 5);
-			if (Vector3.Distance(transform.position, correctPlayerPos) >= 5)
+			transform.position = Vector3.Lerp(transform.position, correctPetPos, Time.deltaTime * 5);
+			transform.rotation = Quaternion.Lerp(transform.rotation, correctPetRot, Time.deltaTime * 5);
+			if (Vector3.Distance(transform.position, correctPetPos) >= 5)
 			{
-				transform.position = correctPlayerPos;
+				transform.position = correctPetPos;
 			}
 		}
 	}

@@ -34,8 +34,8 @@ public class PetNmaUi : Photon.MonoBehaviour
 
 			if (targetId != 0)
 			{
-				GameObject go = PhotonView.Find(targetId).gameObject;
-				go.GetComponent<UiTargetFollow>().targetUi = transform;
+				GameObject targetObject = PhotonView.Find(targetId).gameObject;
+				targetObject.GetComponent<UiTargetFollow>().targetUi = transform;
 				gradeSprite.alpha = 1f;
 				break;
 			}

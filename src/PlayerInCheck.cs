@@ -87,11 +87,11 @@ public class PlayerInCheck : MonoBehaviour
 			{
 				yield return new WaitForSeconds(0.05f);
 
-				GameObject[] e_players2 = GameObject.FindGameObjectsWithTag("MO");
+				GameObject[] monsters = GameObject.FindGameObjectsWithTag("MO");
 
-				for(int i= 0;i<e_players2.Length;i++)
+				for(int i= 0;i<monsters.Length;i++)
 				{
-					if(Vector3.Distance(e_players2[i].transform.position,transform.position) < 10f)
+					if(Vector3.Distance(monsters[i].transform.position,transform.position) < 10f)
 					{	
 						isInEnnemy = true;
 						break;	
@@ -108,9 +108,9 @@ public class PlayerInCheck : MonoBehaviour
 			GameObject[] t_players = GameObject.FindGameObjectsWithTag("TE");
 			tpc.isInTeam = false;
 
-			for(int i2 = 0;i2<t_players.Length;i2++)
+			for(int i = 0;i<t_players.Length;i++)
 			{
-				if(Vector3.Distance(t_players[i2].transform.position,transform.position) < 15f)
+				if(Vector3.Distance(t_players[i].transform.position,transform.position) < 15f)
 				{
 					tpc.isInTeam = true;
 					break;
@@ -124,19 +124,19 @@ public class PlayerInCheck : MonoBehaviour
 	{
 		while(true)
 		{
-			GameObject[] players = GameObject.FindGameObjectsWithTag("Grounder Quadruped");
+			GameObject[] grounders = GameObject.FindGameObjectsWithTag("Grounder Quadruped");
 
 			try
 			{
-				for(int i= 0;i<players.Length;i++)
+				for(int i= 0;i<grounders.Length;i++)
 				{
-					if(Vector3.Distance(players[i].transform.position,transform.position) < 30f)
+					if(Vector3.Distance(grounders[i].transform.position,transform.position) < 30f)
 					{
-						players[i].GetComponent<GrounderQuadruped>().enabled = true;
+						grounders[i].GetComponent<GrounderQuadruped>().enabled = true;
 					}
 					else
 					{
-						players[i].GetComponent<GrounderQuadruped>().enabled = false;
+						grounders[i].GetComponent<GrounderQuadruped>().enabled = false;
 					}
 				}
 			}

@@ -21,7 +21,7 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
 
     bool isEffectCheck;
 
-    int killLog;
+    int killStreak;
 
     PlayerSound playerSound;
 
@@ -29,13 +29,13 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
 
     bool isRest;
 
-    int sCount;
+    int receiveCount;
 
     bool isEasterEgg_HopeTree;
 
     public bool isZombie;
 
-    bool isFristTouch;
+    bool hasBeenHit;
 
     PhotonView dragObj;
 
@@ -134,8 +134,8 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
 
             if (!isEffectCheck)
             {
-                sCount++;
-                if (sCount >= 3)
+                receiveCount++;
+                if (receiveCount >= 3)
                 {
                     if (wingE == 1)
                     {
@@ -203,9 +203,9 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
 
     void OnSuperKillChat()
     {
-        string inText = "[FF0000]Attention! [" + ps.playerName + "] became a cruel hunter";
+        string noticeText = "[FF0000]Attention! [" + ps.playerName + "] became a cruel hunter";
 
-        photonView.RPC("SystemChatRpc", PhotonTargets.All, inText);
+        photonView.RPC("SystemChatRpc", PhotonTargets.All, noticeText);
     }
 
     [PunRPC]
@@ -242,8 +242,8 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
 
         newRagdoll.GetPhotonView().TransferOwnership(photonView.owner);
 
-        PhotonView ragPhotonview = PhotonView.Find(vId);
-        ragPhotonview.RPC("RagdollCamSet", ragPhotonview.owner, newRagdoll.GetComponent<PhotonView>().viewID);
+        PhotonView friendView = PhotonView.Find(vId);
+        friendView.RPC("RagdollCamSet", friendView.owner, newRagdoll.GetComponent<PhotonView>().viewID);
     }
 
     public void OnMyRagdoll()
@@ -260,8 +260,8 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
     {
         GameObject newRagdoll = PhotonNetwork.InstantiateSceneObject("Ragdolls/" + ragdollName, transform.position + Vector3.up * ragdollUpGap, transform.rotation, 0, null);
 
-        PhotonView ragPhotonview = PhotonView.Find(vId);
-        ragPhotonview.RPC("RagdollCamSet", ragPhotonview.owner, newRagdoll.GetComponent<PhotonView>().viewID);
+        PhotonView friendView = PhotonView.Find(vId);
+        friendView.RPC("RagdollCamSet", friendView.owner, newRagdoll.GetComponent<PhotonView>().viewID);
 
 
         newRagdoll.GetComponent<PhotonView>().RPC("OnEatDragged", PhotonTargets.All, monVid);
@@ -323,9 +323,9 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
             {
                 if (tagGameObjects[i] && Vector3.Distance(transform.position, tagGameObjects[i].transform.position) <= shareDist)
                 {
-                    PhotonView subView = tagGameObjects[i].transform.parent.gameObject.GetPhotonView();
+                    PhotonView teammateView = tagGameObjects[i].transform.parent.gameObject.GetPhotonView();
 
-                    subView.RPC("OnExpUp", subView.owner, (int)(exp / 3f), false, animalCode, isBossDie);
+                    teammateView.RPC("OnExpUp", teammateView.owner, (int)(exp / 3f), false, animalCode, isBossDie);
                 }
             }
 
@@ -341,20 +341,20 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
             }
             else if (animalCode >= 120)
             {
-                int dragonCount = ObscuredPrefs.GetInt("BigMonster" + GameManager.instans.slot) + 1;
+                int bigMonsterCount = ObscuredPrefs.GetInt("BigMonster" + GameManager.instans.slot) + 1;
 
-                if (dragonCount < 1000)
+                if (bigMonsterCount < 1000)
                 {
-                    ObscuredPrefs.SetInt("BigMonster" + GameManager.instans.slot, dragonCount);
+                    ObscuredPrefs.SetInt("BigMonster" + GameManager.instans.slot, bigMonsterCount);
                 }
 
                 photonView.RPC("SetPlayerToBoss", PhotonTargets.All, (int)TagManager.instans.MyAnimalCode, animalCode);
             }
 
 
-            killLog++;
+            killStreak++;
 
-            if (killLog == 15)
+            if (killStreak == 15)
             {
                 OnSuperKillChat();
             }
@@ -395,7 +395,7 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
 
         if (ps.curHP <= 0)
         {
-            if (!isFristTouch)
+            if (!hasBeenHit)
             {
                 ps.curHP = 1;
             }
@@ -405,7 +405,7 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
             }
         }
 
-        isFristTouch = true;
+        hasBeenHit = true;
     }
 
     [PunRPC]
@@ -436,7 +436,7 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
 
         if (ps.curHP <= 0)
         {
-            if (!isFristTouch)
+            if (!hasBeenHit)
             {
                 ps.curHP = 1;
             }
@@ -450,7 +450,7 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
             _thirdPersonController.OnHit();
         }
 
-        isFristTouch = true;
+        hasBeenHit = true;
     }
 
     void PlayerDie(int viewId)
@@ -470,10 +470,10 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
 
         try
         {
-            PhotonView subView = PhotonView.Find(viewId);
+            PhotonView killerView = PhotonView.Find(viewId);
 
-            subView.RPC("OnExpUp", subView.owner, ps.GetDieExpPoint(), true, (int)TagManager.instans.MyAnimalCode, false);
-            if (FightManager.instance) subView.RPC("PvPWin", subView.owner);
+            killerView.RPC("OnExpUp", killerView.owner, ps.GetDieExpPoint(), true, (int)TagManager.instans.MyAnimalCode, false);
+            if (FightManager.instance) killerView.RPC("PvPWin", killerView.owner);
         }
         catch
         {
@@ -577,9 +577,9 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
 
         for (int i = 0; i < tagGameObjects.Length; i++)
         {
-            PhotonView subView = tagGameObjects[i].transform.parent.GetComponent<PhotonView>();
+            PhotonView teammateView = tagGameObjects[i].transform.parent.GetComponent<PhotonView>();
 
-            subView.RPC("SetSummonTarget", subView.owner, photonView.viewID);
+            teammateView.RPC("SetSummonTarget", teammateView.owner, photonView.viewID);
         }
     }
 
@@ -590,15 +590,15 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
     }
 
     [PunRPC]
-    void OnAnimSet(int num)
+    void OnAnimSet(int animState)
     {
-        _thirdPersonController.SetTriggerStyleInt(num);
+        _thirdPersonController.SetTriggerStyleInt(animState);
 
-        if (num == (int)CharacterState.Attack)
+        if (animState == (int)CharacterState.Attack)
         {
             playerSound.AttackSoundPlayOneShot();
         }
-        else if (num == 3)
+        else if (animState == 3)
         {
             playerSound.SkillSoundPlayOneShot();
         }
@@ -621,12 +621,12 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
     }
 
     [PunRPC]
-    void SetBiteInfo(int in1, int in2, int in3, int in4)
+    void SetBiteInfo(int weight, int bitePlayer1, int bitePlayer2, int bitePlayer3)
     {
-        bc.weight = in1;
-        bc.bitePlayer1 = in2;
-        bc.bitePlayer2 = in3;
-        bc.bitePlayer3 = in4;
+        bc.weight = weight;
+        bc.bitePlayer1 = bitePlayer1;
+        bc.bitePlayer2 = bitePlayer2;
+        bc.bitePlayer3 = bitePlayer3;
     }
 
     [PunRPC]

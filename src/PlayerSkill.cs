@@ -33,7 +33,7 @@ public class PlayerSkill : MonoBehaviour
 
     float runspeed = 20;
 
-    float breakSpeed = 7.3f;
+    float brakeSpeed = 7.3f;
 
     float stopTimer = 2;
 
@@ -155,7 +155,7 @@ public class PlayerSkill : MonoBehaviour
 
         if (isRunAttackActionOn)
         {
-            runspeed -= (breakSpeed * 2.5f) * Time.deltaTime;
+            runspeed -= (brakeSpeed * 2.5f) * Time.deltaTime;
 
             if (runspeed <= 0)
             {
@@ -175,7 +175,7 @@ public class PlayerSkill : MonoBehaviour
 
             if (stopTimer <= 0)
             {
-                runspeed -= breakSpeed * Time.deltaTime;
+                runspeed -= brakeSpeed * Time.deltaTime;
             }
 
             if (runspeed <= 0)

@@ -11,11 +11,11 @@ public class RoomVisibleManager : Photon.MonoBehaviour
 
     ObscuredFloat bossReTime = 180;
 
-    float bossColl = 15;
+    float bossCoolTime = 15;
 
-    float findColl = 5;
+    float findCoolTime = 5;
 
-    bool isCheck = true;
+    bool isMonsterFound = true;
 
     public static RoomVisibleManager instance;
     #endregion
@@ -48,34 +48,34 @@ public class RoomVisibleManager : Photon.MonoBehaviour
             {
                 timer += Time.deltaTime;
 
-                if (isCheck == false)
+                if (isMonsterFound == false)
                 {
-                    bossColl -= Time.deltaTime;
+                    bossCoolTime -= Time.deltaTime;
                 }
 
-                findColl -= Time.deltaTime;
+                findCoolTime -= Time.deltaTime;
 
                 MonCheck();
             
                 if (isBossZone)
                 {
-                    if (findColl <= 0)
+                    if (findCoolTime <= 0)
                     {
                         if(GameObject.FindGameObjectWithTag("Monster"))
                         {
-                            isCheck = true;
-                            bossColl = bossReTime;
+                            isMonsterFound = true;
+                            bossCoolTime = bossReTime;
                         }
                         else
                         {
-                            isCheck = false;
+                            isMonsterFound = false;
                         }
 
                     }
 
-                    if (bossColl <= 0)
+                    if (bossCoolTime <= 0)
                     {
-                        bossColl = bossReTime;
+                        bossCoolTime = bossReTime;
                         GameManager.instans.BossSummon();
                     }
                 }
@@ -104,11 +104,11 @@ public class RoomVisibleManager : Photon.MonoBehaviour
 
         }
 
-        int time = 3600; 
+        int secondsPerHour = 3600; 
 
-        int mok = (int)(timer / time);
+        int hours = (int)(timer / secondsPerHour);
 
-        if (mok >= monIndex)
+        if (hours >= monIndex)
         {
             monIndex++;
             GameObject[] monsters =
@@ -131,7 +131,7 @@ public class RoomVisibleManager : Photon.MonoBehaviour
             //time
             stream.SendNext((float)timer);
             stream.SendNext((int)monIndex);
-            stream.SendNext(bossColl);
+            stream.SendNext(bossCoolTime);
 
             if (timer >= 3600f * 24f)
             {
@@ -142,7 +142,7 @@ public class RoomVisibleManager : Photon.MonoBehaviour
         {
             timer = (float)stream.ReceiveNext();
             monIndex = (int)stream.ReceiveNext();
-            bossColl = (float)stream.ReceiveNext();
+            bossCoolTime = (float)stream.ReceiveNext();
         }
     }
 }
