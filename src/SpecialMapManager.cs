@@ -37,7 +37,7 @@ public class SpecialMapManager : Photon.MonoBehaviour
     {
         if (isZombieMap)
         {
-            if ((int)TagManager.instans.MyAnimalCode < 90)
+            if (TagManager.instans.MyAnimalCode < 90)
             {
                 isATeam = true;
             }
@@ -48,7 +48,7 @@ public class SpecialMapManager : Photon.MonoBehaviour
         }
         else
         {
-            if ((int)TagManager.instans.MyAnimalCode < 20)
+            if (TagManager.instans.MyAnimalCode < 20)
             {
                 isATeam = true;
             }
@@ -200,8 +200,7 @@ public class SpecialMapManager : Photon.MonoBehaviour
 
         if (isATeam == _isATeam)
         {
-            int expCount = 50;
-            expCount = (maxKill - tempKill) * expCount;
+            int expCount = (maxKill - tempKill) * 50;
 
             if (expCount <= 150)
             {
@@ -229,14 +228,14 @@ public class SpecialMapManager : Photon.MonoBehaviour
         }
         else
         {
-            int expCount = 20;
+            int expCount;
             if (isATeam)
             {
-                expCount = (teamKillCount_A - tempKill) * expCount;
+                expCount = (teamKillCount_A - tempKill) * 20;
             }
             else
             {
-                expCount = (teamKillCount_B - tempKill) * expCount;
+                expCount = (teamKillCount_B - tempKill) * 20;
             }
 
             if (expCount <= 100)

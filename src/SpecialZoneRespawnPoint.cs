@@ -13,19 +13,19 @@ public class SpecialZoneRespawnPoint : MonoBehaviour
         // below 20, and the fallback takes codes 90 and above.
         if (isMeat)
         {
-            if ((int)TagManager.instans.MyAnimalCode < 90 && (int)TagManager.instans.MyAnimalCode >= 20)
+            if (TagManager.instans.MyAnimalCode < 90 && TagManager.instans.MyAnimalCode >= 20)
             {
                 DemoRPGMovement.instance.spRespawnPos = transform;
             }
         }
         else if(isGrass)
         {
-            if ((int)TagManager.instans.MyAnimalCode < 20)
+            if (TagManager.instans.MyAnimalCode < 20)
             {
                 DemoRPGMovement.instance.spRespawnPos = transform;
             }
         }
-        else if((int)TagManager.instans.MyAnimalCode>=90)
+        else if(TagManager.instans.MyAnimalCode>=90)
         {
             DemoRPGMovement.instance.spRespawnPos = transform;
         }

@@ -10,9 +10,7 @@ public class StatFormula : MonoBehaviour {
 	{
 		// Example: level 1, type 0 gives 1000+960=1960, and level 9, type 1 gives 1000+3800=4800.
 		// Each step up in type lowers the factor by 0.1.
-		long Point = 1000 + (int)(1000 * (Level + 1) * (0.48f - type * 0.1f));
-
-		return Point;
+		return 1000 + (int)(1000 * (Level + 1) * (0.48f - type * 0.1f));
 	}
 
     /// <summary>

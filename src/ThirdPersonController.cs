@@ -143,7 +143,7 @@ public class ThirdPersonController : MonoBehaviour
             summonBtnSprite = GameObject.Find("SummonButton").GetComponentInChildren<UISprite>();
             summonBtnSpriteFill = GameObject.Find("SummonButtonFill").GetComponentInChildren<UISprite>();
             skillCoolSprite = GameObject.Find("PowerBtnCoolTime").GetComponentInChildren<UISprite>();
-            myAnimalCode = (int)TagManager.instans.MyAnimalCode;
+            myAnimalCode = TagManager.instans.MyAnimalCode;
 
         }
     }
@@ -426,8 +426,7 @@ public class ThirdPersonController : MonoBehaviour
             {
                 // During attacks and skills normal movement is skipped, so the character is pushed
                 // down here to keep it on the ground.
-                Vector3 mo = Time.deltaTime*Vector3.down * 8f;
-                collisionFlags = controller.Move(mo);
+                collisionFlags = controller.Move(Time.deltaTime*Vector3.down * 8f);
             }
             
 
@@ -666,7 +665,7 @@ public class ThirdPersonController : MonoBehaviour
     public void SetTriggerStyleInt(int inState)
     {
         animt.SetTrigger("AnimT_" + inState);
-        if (inState == 5)
+        if (inState == (int)CharacterState.Eat)
         {
             animt.SetBool("IsEat", true);
         }

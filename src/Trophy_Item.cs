@@ -109,7 +109,7 @@ public class Trophy_Item : MonoBehaviour {
 		
 		countLabel.text = currCount+" / "+maxCount.ToString();
 		// If maxCount is 0, this float division gives NaN or Infinity rather than throwing.
-		gaugeSprite.fillAmount = (float)currCount/(float)maxCount;
+		gaugeSprite.fillAmount = (float)currCount/maxCount;
 		// The get button shows only while the goal is met and the rank is still below 3.
 		if(currCount >= maxCount && currRank < 3)
 		{
@@ -188,7 +188,7 @@ public class Trophy_Item : MonoBehaviour {
 		}
 		
 		countLabel.text = currCount+" / "+maxCount.ToString();
-		gaugeSprite.fillAmount = (float)currCount/(float)maxCount;
+		gaugeSprite.fillAmount = (float)currCount/maxCount;
 		
 		// Totals are refreshed after the rank is saved, because SetTotalTrophy reads them back
 		// from prefs.
