@@ -22,7 +22,7 @@ public class SpecialMapManager : Photon.MonoBehaviour
 
     public static SpecialMapManager instance;
 
-    ObscuredInt tempKill = 0;
+    ObscuredInt recordedKillCount = 0;
 
     public GameObject[] walls;
 
@@ -31,7 +31,7 @@ public class SpecialMapManager : Photon.MonoBehaviour
         instance = this;
     }
 
-    bool isKillMemory;
+    bool isKillCountRecorded;
 
     void Start()
     {
@@ -90,37 +90,37 @@ public class SpecialMapManager : Photon.MonoBehaviour
             stream.SendNext((int)teamKillCount_A);
             stream.SendNext((int)teamKillCount_B);
 			
-            if (isKillMemory == false)
+            if (isKillCountRecorded == false)
             {
 
                 if (isATeam == true)
                 {
-                    tempKill = teamKillCount_A;
+                    recordedKillCount = teamKillCount_A;
                 }
                 else
                 {
-                    tempKill = teamKillCount_B;
+                    recordedKillCount = teamKillCount_B;
                 }
 
-                isKillMemory = true;
+                isKillCountRecorded = true;
             }
         }
         else
         {
             teamKillCount_A = (int)stream.ReceiveNext();
             teamKillCount_B = (int)stream.ReceiveNext();
-            if (isKillMemory == false)
+            if (isKillCountRecorded == false)
             {
                 if (isATeam == true)
                 {
-                    tempKill = teamKillCount_A;
+                    recordedKillCount = teamKillCount_A;
                 }
                 else
                 {
-                    tempKill = teamKillCount_B;
+                    recordedKillCount = teamKillCount_B;
                 }
 
-                isKillMemory = true;
+                isKillCountRecorded = true;
             }
 
             OnSetLabel();
@@ -200,7 +200,7 @@ public class SpecialMapManager : Photon.MonoBehaviour
 
         if (isATeam == _isATeam)
         {
-            int expCount = (maxKill - tempKill) * 50;
+            int expCount = (maxKill - recordedKillCount) * 50;
 
             if (expCount <= 150)
             {
@@ -231,11 +231,11 @@ public class SpecialMapManager : Photon.MonoBehaviour
             int expCount;
             if (isATeam)
             {
-                expCount = (teamKillCount_A - tempKill) * 20;
+                expCount = (teamKillCount_A - recordedKillCount) * 20;
             }
             else
             {
-                expCount = (teamKillCount_B - tempKill) * 20;
+                expCount = (teamKillCount_B - recordedKillCount) * 20;
             }
 
             if (expCount <= 100)

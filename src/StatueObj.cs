@@ -16,9 +16,9 @@ public class StatueObj : MonoBehaviour {
     {
         // The same random value offsets both forward and left, so the effect lands on a diagonal
         // line.
-        float ran = Random.Range(-3.5f, 3.5f);
-        Instantiate(Resources.Load("Effect/Earth_Obstacle_Su"), transform.position + Vector3.forward * ran
-           + Vector3.left * ran + Vector3.up * 1.5f, Quaternion.identity);
+        float randomOffset = Random.Range(-3.5f, 3.5f);
+        Instantiate(Resources.Load("Effect/Earth_Obstacle_Su"), transform.position + Vector3.forward * randomOffset
+           + Vector3.left * randomOffset + Vector3.up * 1.5f, Quaternion.identity);
         // Every client shows the effect, but only the master client applies the damage, so it is
         // counted once.
         if (!PhotonNetwork.isMasterClient)
@@ -34,9 +34,9 @@ public class StatueObj : MonoBehaviour {
     [PunRPC]
     void OnSkillDam(float damage, int viewId)
     {
-        float ran = Random.Range(-3.5f, 3.5f);
-        Instantiate(Resources.Load("Effect/Earth_Obstacle_Su"), transform.position + Vector3.forward * ran
-           + Vector3.left * ran + Vector3.up * 1.5f, Quaternion.identity);
+        float randomOffset = Random.Range(-3.5f, 3.5f);
+        Instantiate(Resources.Load("Effect/Earth_Obstacle_Su"), transform.position + Vector3.forward * randomOffset
+           + Vector3.left * randomOffset + Vector3.up * 1.5f, Quaternion.identity);
         if (!PhotonNetwork.isMasterClient)
         {
             return;

@@ -301,9 +301,9 @@ public class ThirdPersonController : MonoBehaviour
         return Mathf.Sqrt(2 * targetJumpHeight * gravity);
     }
 
-    public void OnJump(float hi)
+    public void OnJump(float height)
     {
-        jumpHeight = hi;
+        jumpHeight = height;
         lastJumpButtonTime = Time.time;
     }
     
@@ -537,11 +537,11 @@ public class ThirdPersonController : MonoBehaviour
 
                     ObscuredPrefs.SetString("babyEatTime"+GameManager.instans.slot, System.DateTime.Now.ToString());
 
-                    int tempCount = ObscuredPrefs.GetInt("EatCount" + GameManager.instans.slot) + 1;
+                    int eatCount = ObscuredPrefs.GetInt("EatCount" + GameManager.instans.slot) + 1;
                     // The stored counts are capped, so the eat count stops rising at 999.
-                    if (tempCount < 1000)
+                    if (eatCount < 1000)
                     {
-                        ObscuredPrefs.SetInt("EatCount" + GameManager.instans.slot, tempCount);
+                        ObscuredPrefs.SetInt("EatCount" + GameManager.instans.slot, eatCount);
                     }
                 }
             }
@@ -592,10 +592,10 @@ public class ThirdPersonController : MonoBehaviour
             summonCoolTimer = 0f;
             summonBtnSprite.color = Color.white;
             
-            int tempCount = ObscuredPrefs.GetInt("SummonCount" + GameManager.instans.slot) + 1;
-            if (tempCount < 10000)
+            int summonCount = ObscuredPrefs.GetInt("SummonCount" + GameManager.instans.slot) + 1;
+            if (summonCount < 10000)
             {
-                ObscuredPrefs.SetInt("SummonCount" + GameManager.instans.slot, tempCount);
+                ObscuredPrefs.SetInt("SummonCount" + GameManager.instans.slot, summonCount);
             }
         }
         
@@ -628,20 +628,20 @@ public class ThirdPersonController : MonoBehaviour
         BiteCheck bc = biteTarget.GetComponent<BiteCheck>();
         if (bc == null)
             return true;
-        int blankCheck = bc.CheckBlank();
-        if (bc.CheckWeight(weight) && blankCheck > 0)
+        int freeSlot = bc.CheckBlank();
+        if (bc.CheckWeight(weight) && freeSlot > 0)
         {
-            if (blankCheck == 1)
+            if (freeSlot == 1)
             {
                 // The jaw prefab's suffix matches the free slot number from CheckBlank, which
                 // covers 1 to 3.
                 jawObj = PhotonNetwork.Instantiate("JawObjs/" + JawBiteName + 1.ToString(), transform.position, Quaternion.identity, 0);
             }
-            else if (blankCheck == 2)
+            else if (freeSlot == 2)
             {
                 jawObj = PhotonNetwork.Instantiate("JawObjs/" + JawBiteName + 2.ToString(), transform.position, Quaternion.identity, 0);
             }
-            else if (blankCheck == 3)
+            else if (freeSlot == 3)
             {
                 jawObj = PhotonNetwork.Instantiate("JawObjs/" + JawBiteName + 3.ToString(), transform.position, Quaternion.identity, 0);
             }
@@ -677,21 +677,21 @@ public class ThirdPersonController : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(2.5f);
-            int rn = UnityEngine.Random.Range(0, 2);
+            int idleRandomNum = UnityEngine.Random.Range(0, 2);
             if (tempDragObj)
             {
                 animt.SetInteger("IdleRandomNum", 0);
             }
             else
             {
-                animt.SetInteger("IdleRandomNum", rn);
+                animt.SetInteger("IdleRandomNum", idleRandomNum);
             }
         }
         
     }
 
     
-    bool isAu = false;
+    bool isAttackReleased = false;
 
     public void OnAttackButton()
     {
@@ -702,7 +702,7 @@ public class ThirdPersonController : MonoBehaviour
             return;
         }
         
-        isAu = false;
+        isAttackReleased = false;
         if (_characterState != CharacterState.Hit && _characterState != CharacterState.Attack && _characterState != CharacterState.Skill)
         {
             // The button releases a dragged body, starts a drag when a ragdoll is in reach with no
@@ -755,7 +755,7 @@ public class ThirdPersonController : MonoBehaviour
     
     public void UpAttackBtn()
     {
-        isAu = true;
+        isAttackReleased = true;
         if(jawObj)
         {
             OnUnBite();
@@ -780,10 +780,10 @@ public class ThirdPersonController : MonoBehaviour
             {
                 PhotonView pv = targetObj.transform.parent.GetComponent<PhotonView>();
                 int animalCode = pv.GetComponentInChildren<TagChange>().AnimalCode;
-                int cmc = msc.OnCheckMaster(animalCode);
-                pv.RPC("OnAttackDam", PhotonTargets.All, ps.GetDam(cmc), photonView.viewID);
+                int masterNum = msc.OnCheckMaster(animalCode);
+                pv.RPC("OnAttackDam", PhotonTargets.All, ps.GetDam(masterNum), photonView.viewID);
             }
-            else if(isAu)
+            else if(isAttackReleased)
             {
                 OnUnBite();
             }
@@ -833,8 +833,8 @@ public class ThirdPersonController : MonoBehaviour
     {
         PhotonView pv = skillTaget.transform.parent.GetComponent<PhotonView>();
         int animalCode = pv.GetComponentInChildren<TagChange>().AnimalCode;
-        int cmc = msc.OnCheckMaster(animalCode);
-        pv.RPC("OnSkillDam", PhotonTargets.All, ps.GetSkillDam(cmc), photonView.viewID);
+        int masterNum = msc.OnCheckMaster(animalCode);
+        pv.RPC("OnSkillDam", PhotonTargets.All, ps.GetSkillDam(masterNum), photonView.viewID);
     }
 
     UISprite skillCoolSprite;

@@ -139,12 +139,12 @@ public class Trophy_Item : MonoBehaviour {
 			tropiySprite.spriteName = "Trophy_Big2_S";
 			MyTrophy.instance.GetItemOnEffect(tropiySprite.spriteName);
 			
-			int temp = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Trophy_B"+GameManager.instans.slot);
-			temp += 1;
+			int bronzeCount = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Trophy_B"+GameManager.instans.slot);
+			bronzeCount += 1;
 			// Each per-medal tally stops rising once it reaches 49.
-			if(temp < 50)
+			if(bronzeCount < 50)
 			{
-				CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Trophy_B"+GameManager.instans.slot, temp);
+				CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Trophy_B"+GameManager.instans.slot, bronzeCount);
 			}
 		}
 		else if(currRank == 2)
@@ -153,11 +153,11 @@ public class Trophy_Item : MonoBehaviour {
 			tropiySprite.spriteName = "Trophy_Big2_G";
 			MyTrophy.instance.GetItemOnEffect(tropiySprite.spriteName);
 			
-			int temp = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Trophy_S"+GameManager.instans.slot);
-			temp += 1;
-			if(temp < 50)
+			int silverCount = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Trophy_S"+GameManager.instans.slot);
+			silverCount += 1;
+			if(silverCount < 50)
 			{
-				CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Trophy_S"+GameManager.instans.slot, temp);
+				CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Trophy_S"+GameManager.instans.slot, silverCount);
 			}
 		}
 		else if(currRank == 3)
@@ -166,11 +166,11 @@ public class Trophy_Item : MonoBehaviour {
 			tropiySprite.spriteName = "Trophy_Big2_G";
 			MyTrophy.instance.GetItemOnEffect(tropiySprite.spriteName);
 			
-			int temp = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Trophy_G"+GameManager.instans.slot);
-			temp += 1;
-			if(temp < 50)
+			int goldCount = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Trophy_G"+GameManager.instans.slot);
+			goldCount += 1;
+			if(goldCount < 50)
 			{
-				CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Trophy_G"+GameManager.instans.slot, temp);
+				CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Trophy_G"+GameManager.instans.slot, goldCount);
 			}
 		}
 		
@@ -204,9 +204,9 @@ public class Trophy_Item : MonoBehaviour {
 		}
 	}
 	
-	private void HonorUp(int upH){
+	private void HonorUp(int amount){
 		int honor = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Honor"+GameManager.instans.slot);
-		honor += upH;
+		honor += amount;
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Honor"+GameManager.instans.slot, honor);
 	}
 }

@@ -21,7 +21,7 @@ public class ZombieLobbyManager : MonoBehaviour
 
     public GameObject[] createObjs;
 
-    int tempDelIndex;
+    int deleteSlot;
 
     void Start()
     {
@@ -50,7 +50,7 @@ public class ZombieLobbyManager : MonoBehaviour
     {
         if (ObscuredPrefs.GetInt("PlayerLevel" + 6) > 0)
         {
-            tempDelIndex = 6;
+            deleteSlot = 6;
             createObjs[1].SetActive(false);
             createObjs[2].SetActive(true);
 
@@ -60,7 +60,7 @@ public class ZombieLobbyManager : MonoBehaviour
     {
         if (ObscuredPrefs.GetInt("PlayerLevel" + 7) > 0)
         {
-            tempDelIndex = 7;
+            deleteSlot = 7;
             createObjs[1].SetActive(false);
             createObjs[2].SetActive(true);
         }
@@ -90,7 +90,7 @@ public class ZombieLobbyManager : MonoBehaviour
 
     public void OnDelete()
     {
-        DeletSlot(tempDelIndex);
+        DeletSlot(deleteSlot);
     }
 
     public void DeletSlot(int slot)
