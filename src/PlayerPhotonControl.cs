@@ -315,7 +315,8 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
         {
             GameObject[] tagGameObjects = GameObject.FindGameObjectsWithTag("TE");
 
-            ObscuredPrefs.SetInt("KillCode" + animalCode + "/" + GameManager.instans.slot, ObscuredPrefs.GetInt("KillCode" + animalCode + "/" + GameManager.instans.slot) + 1);
+            int killCount = ObscuredPrefs.GetInt("KillCode" + animalCode + "/" + GameManager.instans.slot) + 1;
+            ObscuredPrefs.SetInt("KillCode" + animalCode + "/" + GameManager.instans.slot, killCount);
 
             ps.KillUp();
 
