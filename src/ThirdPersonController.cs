@@ -821,10 +821,10 @@ public class ThirdPersonController : MonoBehaviour
             _characterState = CharacterState.Skill;
 
             
-            int tempCount = ObscuredPrefs.GetInt("PowerAttackCount" + GameManager.instans.slot) + 1;
-            if (tempCount < 10000)
+            int powerAttackCount = ObscuredPrefs.GetInt("PowerAttackCount" + GameManager.instans.slot) + 1;
+            if (powerAttackCount < 10000)
             {
-                ObscuredPrefs.SetInt("PowerAttackCount" + GameManager.instans.slot, tempCount);
+                ObscuredPrefs.SetInt("PowerAttackCount" + GameManager.instans.slot, powerAttackCount);
             }
         }
     }
